@@ -1,0 +1,5 @@
+public enum TGenerationType
+{
+    Canon,
+    Explosion,
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+[AddComponentMenu("- Enigma -/System/Gizmo/Gizmo floating point (DEPRECATED)")]
+public class GizmoFloatingPoint : MonoBehaviour 
+{
+}
