@@ -1,0 +1,15 @@
+// One shared instance per class, made on first use.
+public class Singleton<T> where T : new()
+{
+	private static T instance;
+
+	public static T Instance
+	{
+		get
+		{
+			if (instance == null)
+				instance = new T();
+			return instance;
+		}
+	}
+}

@@ -1,0 +1,161 @@
+// Stand-in for UnityEngine.Transform: a plain position/rotation/scale hierarchy.
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public enum Space { World, Self }
+
+	public class Transform : Component, IEnumerable
+	{
+		internal Transform parentTransform;
+		internal List<Transform> children = new List<Transform>();
+		Vector3 localPos;
+		Quaternion localRot = Quaternion.identity;
+		Vector3 localScl = Vector3.one;
+
+		public Vector3 localPosition { get { return localPos; } set { localPos = value; } }
+		public Quaternion localRotation { get { return localRot; } set { localRot = value; } }
+		public Vector3 localScale { get { return localScl; } set { localScl = value; } }
+		public Vector3 localEulerAngles { get { return localRot.eulerAngles; } set { localRot = Quaternion.Euler(value); } }
+
+		public Vector3 position
+		{
+			get { return parentTransform == null ? localPos : parentTransform.TransformPoint(localPos); }
+			set { localPos = parentTransform == null ? value : parentTransform.InverseTransformPoint(value); }
+		}
+		public Quaternion rotation
+		{
+			get { return parentTransform == null ? localRot : parentTransform.rotation * localRot; }
+			set { localRot = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value; }
+		}
+		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
+		public Vector3 lossyScale
+		{
+			get { return parentTransform == null ? localScl : Vector3.Scale(parentTransform.lossyScale, localScl); }
+		}
+
+		public Vector3 right { get { return rotation * Vector3.right; } set { rotation = Quaternion.FromToRotation(Vector3.right, value); } }
+		public Vector3 up { get { return rotation * Vector3.up; } set { rotation = Quaternion.FromToRotation(Vector3.up, value); } }
+		public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
+
+		public Matrix4x4 localToWorldMatrix
+		{
+			get
+			{
+				Matrix4x4 local = Matrix4x4.TRS(localPos, localRot, localScl);
+				return parentTransform == null ? local : parentTransform.localToWorldMatrix * local;
+			}
+		}
+		public Matrix4x4 worldToLocalMatrix { get { return localToWorldMatrix.inverse; } }
+
+		public Vector3 TransformPoint(Vector3 p) { return localToWorldMatrix.MultiplyPoint3x4(p); }
+		public Vector3 InverseTransformPoint(Vector3 p) { return worldToLocalMatrix.MultiplyPoint3x4(p); }
+		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
+		public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
+
+		// Unity keeps the world pose when the parent changes.
+		public Transform parent
+		{
+			get { return parentTransform; }
+			set
+			{
+				Vector3 p = position;
+				Quaternion r = rotation;
+				Vector3 s = lossyScale;
+				if (parentTransform != null)
+					parentTransform.children.RemoveAll(x => ReferenceEquals(x, this));
+				parentTransform = value;
+				if (value != null)
+					value.children.Add(this);
+				position = p;
+				rotation = r;
+				Vector3 ps = value == null ? Vector3.one : value.lossyScale;
+				localScl = new Vector3(s.x / (ps.x == 0 ? 1 : ps.x), s.y / (ps.y == 0 ? 1 : ps.y), s.z / (ps.z == 0 ? 1 : ps.z));
+			}
+		}
+		public Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
+		public int childCount { get { return children.Count; } }
+		public int GetChildCount() { return children.Count; }
+		public Transform GetChild(int index) { return children[index]; }
+		public bool IsChildOf(Transform t) { return this == t || (parentTransform != null && parentTransform.IsChildOf(t)); }
+		public void DetachChildren()
+		{
+			foreach (Transform c in children.ToArray())
+				c.parent = null;
+		}
+		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
+
+		// Finds a child by name or by a path "a/b"; inactive children are found too.
+		public Transform Find(string path)
+		{
+			Transform t = this;
+			foreach (string part in path.Split('/'))
+			{
+				Transform next = null;
+				foreach (Transform c in t.children)
+				{
+					if (!c.destroyed && c.name == part)
+					{
+						next = c;
+						break;
+					}
+				}
+				if (next == null)
+					return null;
+				t = next;
+			}
+			return t;
+		}
+		public Transform FindChild(string path) { return Find(path); }
+
+		public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
+		public void Translate(Vector3 translation, Space relativeTo)
+		{
+			position += relativeTo == Space.Self ? TransformDirection(translation) : translation;
+		}
+		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
+
+		public void Rotate(Vector3 eulerAngles) { Rotate(eulerAngles, Space.Self); }
+		public void Rotate(Vector3 eulerAngles, Space relativeTo)
+		{
+			Quaternion q = Quaternion.Euler(eulerAngles);
+			if (relativeTo == Space.Self)
+				localRot = localRot * q;
+			else
+				rotation = q * rotation;
+		}
+		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z), Space.Self); }
+		public void Rotate(float x, float y, float z, Space relativeTo) { Rotate(new Vector3(x, y, z), relativeTo); }
+		public void Rotate(Vector3 axis, float angle) { Rotate(axis, angle, Space.Self); }
+		public void Rotate(Vector3 axis, float angle, Space relativeTo)
+		{
+			if (relativeTo == Space.Self)
+				localRot = localRot * Quaternion.AngleAxis(angle, axis);
+			else
+				rotation = Quaternion.AngleAxis(angle, axis) * rotation;
+		}
+		public void RotateAround(Vector3 point, Vector3 axis, float angle)
+		{
+			Quaternion q = Quaternion.AngleAxis(angle, axis);
+			position = point + q * (position - point);
+			rotation = q * rotation;
+		}
+		public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }
+		public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
+		public void LookAt(Vector3 worldPosition, Vector3 worldUp)
+		{
+			Vector3 dir = worldPosition - position;
+			if (dir.sqrMagnitude > 0f)
+				rotation = Quaternion.LookRotation(dir, worldUp);
+		}
+
+		internal override Component CloneFor(GameObject target)
+		{
+			Transform copy = (Transform)base.CloneFor(target);
+			copy.parentTransform = null;
+			copy.children = new List<Transform>();
+			return copy;
+		}
+	}
+}
