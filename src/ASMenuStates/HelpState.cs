@@ -38,7 +38,7 @@ namespace Behaviours.ASMenuStates
 			    entity.dManager.gameState == DataManager.GameState.Dlc2    ||
 			    entity.dManager.gameState == DataManager.GameState.DlcAll) {
 				optionAvailable = new []{true, true, true, true};
-			}else if( entity.dManager.gameState == DataManager.GameState.Demo) {
+			}else if( entity.dManager.gameState == DataManager.GameState.PressDemo) {
 				optionAvailable = new []{true, true, true, false};
 			}else{
 				optionAvailable = new []{true, true, true, true};

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Minigames.Menu;
 
 namespace Behaviours.ASMenuStates
 {

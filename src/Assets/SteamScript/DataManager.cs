@@ -62,7 +62,10 @@ public class DataManager : MonoBehaviour
 		Dlc1,
 		Dlc2,
 		DlcAll,
-		Max
+		Max,
+		Unknown,
+		None,
+		Undefined
 	}
 	
 	[System.Serializable]	// Información del nivel actualmente cargado en el datamanager.
@@ -176,7 +179,8 @@ public class DataManager : MonoBehaviour
 		FOREST=0,
 		POND,
 		CAVES,
-		NONEMAX
+		NONEMAX,
+		PROLOGUE
 	}
 				
 	[System.Serializable]
@@ -1073,7 +1077,7 @@ public class DataManager : MonoBehaviour
 		
 		if( ( GetCurrentRawLevel() >= 0 ) 
 			&& Globals.game!=null
-			&& Globals.game.GetPad().GetMode() == Pad.TMode.PAD
+			&& Globals.game.GetPad().GetMode() == Pad.GAMEMODE
 			&& m_pad.IsMouseInactive()==false
 			&& m_pad.IsPadLastUsedControl()==false )
 			{ 

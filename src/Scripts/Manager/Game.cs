@@ -153,7 +153,7 @@ public class Game : MonoBehaviour
 		}
 		obj = null;
 		
-		if (dManager != null && dManager.gameState == DataManager.GameState.Demo)
+		if (dManager != null && dManager.gameState == DataManager.GameState.PressDemo)
 		{
 			pad.ResetIdleTime();
 		}
@@ -252,7 +252,7 @@ public class Game : MonoBehaviour
 						} else {
 							dManager.LoadLevel(1);
 						}
-					} else if (dManager.gameState == DataManager.GameState.Demo) {
+					} else if (dManager.gameState == DataManager.GameState.PressDemo) {
 						DataManager.ENVIRONMENT nextEnvironment = (DataManager.ENVIRONMENT)dManager.GetCurrentEnv() + 1;
 						if (nextEnvironment == DataManager.ENVIRONMENT.NONEMAX) {
 							dManager.LoadLevel(1);

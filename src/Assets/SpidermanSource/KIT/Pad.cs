@@ -914,7 +914,7 @@ public class Pad {
     //
     /////////////////////////////////
 	
-    const int GAMEMODE = 0;
+    public const int GAMEMODE = 0;
     const int UIMODE = 1;
 
     //////////////////////////////////

@@ -1,10 +1,12 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using Enigma;
 
 // Named messages sent to one object: a listener that is a script hears those sent to its own object;
 // a listener that belongs to no object (a state) hears every message of that name.
-public static class MessageDispatcher<T>
+// A message sent with a delay waits in the MessageManager.
+public static class MessageDispatcher<T> where T : MessageArgs
 {
 	private static readonly Dictionary<string, List<Action<string, T>>> listeners = new Dictionary<string, List<Action<string, T>>>();
 
@@ -24,6 +26,14 @@ public static class MessageDispatcher<T>
 	}
 
 	public static void DispatchTo(string message, GameObject target, T args)
+	{
+		if (args.delay > 0f)
+			MessageManager.Instance.Post(args.delay, () => Deliver(message, target, args));
+		else
+			Deliver(message, target, args);
+	}
+
+	private static void Deliver(string message, GameObject target, T args)
 	{
 		List<Action<string, T>> list;
 		if (!listeners.TryGetValue(message, out list))

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Behaviours.ASMenu;
 using Behaviours.ASMenuStates;
 
  public class SettingsStateCommon

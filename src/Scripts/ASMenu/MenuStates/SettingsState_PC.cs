@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Behaviours.ASMenu;
 using Behaviours.ASMenuStates;
 
 namespace Behaviours.ASMenuStates

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using ENUMS;
 
 namespace Behaviours.ASMenuStates
 {

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Runtime.InteropServices;
 
 using Behaviours.ASMenuStates;
-using ENUMS;
 
 
 //====================================================================
@@ -100,7 +99,7 @@ public class MainMenuCommonState
 		if(entity.dManager.gameState == DataManager.GameState.Full || entity.dManager.gameState == DataManager.GameState.Dlc1 ||
 		   entity.dManager.gameState == DataManager.GameState.Dlc2 || entity.dManager.gameState == DataManager.GameState.DlcAll)
 			gameflowText.active = entity.dManager.GetConfigUnlockMode();
-		else if(entity.dManager.gameState == DataManager.GameState.Demo)
+		else if(entity.dManager.gameState == DataManager.GameState.PressDemo)
 		{
 			gameflowText.active = false;
 			entity.dManager.SetConfigUnlockMode(true);

@@ -592,7 +592,7 @@ public class StatisticsScreen : MonoBehaviour
             if (num < 5)
             {
                 this.UpdateStarObjects(num + 1, "NextChallengeStarsCenterPosition", true);
-                long challengeScoreStar = this.m_gsi.GetChallengeScoreStar(this.m_MinScore, this.m_MaxScore, (long)(num + 1));
+                long challengeScoreStar = this.m_gsi.GetChallengeScoreStar(this.m_MinScore, this.m_MaxScore, num + 1);
                 MenuText component = this.m_ElementsObj.Find("NextChallengeScore").Find("NextChallengeScoreVALUE").GetComponent<MenuText>();
                 component.AssignValue(challengeScoreStar);
             }

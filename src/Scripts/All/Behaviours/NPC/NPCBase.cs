@@ -30,7 +30,7 @@ public class NPCBase : MonoBehaviour
 
     #endregion
 	
-	public void PlaySound(string soundName, bool loop)
+	public void PlaySound(string soundName, bool loop = false)
 	{
 		soundCatalog.PlaySound(soundName, loop);
 	}

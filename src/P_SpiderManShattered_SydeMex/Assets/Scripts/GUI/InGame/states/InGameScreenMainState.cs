@@ -1,6 +1,4 @@
 using UnityEngine;
-using Driver;
-using Multimedia;
 
 
 namespace Behaviours.InGameScreenStates
@@ -214,7 +212,7 @@ namespace Behaviours.InGameScreenStates
 				case EOptions.Achievements:
 					if (entity.dManager != null)
 					{
-						Driver.Trophies tr = entity.dManager.GetComponent<Driver.Trophies> ();
+						Trophies tr = entity.dManager.GetComponent<Trophies> ();
 						tr.ShowAchievementsUI ();
 						entity.PlayAcceptSound ();
 					}

@@ -1,7 +1,4 @@
 using UnityEngine;
-using Driver.Utils;
-using Driver;
-using Multimedia;
 
 namespace Behaviours.InGameScreenStates
 {

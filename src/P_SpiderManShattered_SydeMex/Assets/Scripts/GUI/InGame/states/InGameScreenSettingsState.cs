@@ -1,9 +1,5 @@
 using System;
 using UnityEngine;
-using Driver;
-using Multimedia;
-using Driver.Utils;
-using Driver.Audio;
 
 namespace Behaviours.InGameScreenStates
 {

@@ -2,8 +2,6 @@
 
 using System;
 using Behaviours.ASMenuStates;
-using fp;
-using Localization;
 using UnityEngine;
 using Random = UnityEngine.Random;
 
@@ -177,7 +175,7 @@ namespace Behaviours.ASMenuStates
 			}
 
 			SelectedRanking = EOptionsRanking.OverallScores;
-			SelectedMap = LeaderBoardScript.MAP_VIEW_ID.LVL1;
+			SelectedMap = LeaderBoardScript.MAP_VIEW_ID.MAP_FOREST_01;
 
 			for (EOptionsRanking i = EOptionsRanking.OverallScores; i < EOptionsRanking.Max; ++i)
 			{
