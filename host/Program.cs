@@ -16,7 +16,7 @@ namespace Host
 			return 0;
 		}
 
-		public static void Setup(TextWriter output)
+		public static void Setup()
 		{
 			Engine.Reset();
 			foreach (string line in File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "bindings.txt")))
@@ -26,14 +26,14 @@ namespace Host
 					continue;
 				Engine.Bind(f[0], f[1], f.Length > 2 ? float.Parse(f[2], System.Globalization.CultureInfo.InvariantCulture) : 0f);
 			}
-			Engine.Log = (type, message) => output.WriteLine((type == LogType.Log ? "" : type + ": ") + message);
 			Scenes.Register();
 		}
 
 		// One input line a frame: the keys held in it (an empty line holds none); "wait N" runs N frames.
 		public static void Run(TextReader input, TextWriter output)
 		{
-			Setup(output);
+			Engine.Log = (type, message) => output.WriteLine((type == LogType.Log ? "" : type + ": ") + message);
+			Setup();
 			var screen = new Screen(output);
 			Engine.LoadLevel(0);
 			screen.Print();

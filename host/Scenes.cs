@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using UnityEngine;
 
 namespace Host
@@ -8,7 +10,121 @@ namespace Host
 	{
 		public static void Register()
 		{
-			Engine.AddScene(0, "Boot", () => { });
+			Engine.AddScene(0, "Boot", Boot);
+			Engine.AddScene(1, "MainMenu", MainMenu);
+			Engine.AddScene(5, "LoadingScreen", LoadingScreen);
+			for (int scene = (int)DataManager.MAP.LEVEL_FOREST_01; scene < (int)DataManager.MAP.MAX; scene++)
+				Engine.AddScene(scene, "Level" + scene, Level);
+		}
+
+		public static GameObject Obj(string name, Transform parent, params Type[] components)
+		{
+			GameObject obj = new GameObject(name, components);
+			obj.transform.parent = parent;
+			return obj;
+		}
+
+		// A MenuText with its TextMain (TextMesh and MeshRenderer).
+		public static MenuText Text(Transform parent, string name, string label)
+		{
+			GameObject obj = Obj(name, parent);
+			Obj("TextMain", obj.transform, typeof(TextMesh), typeof(MeshRenderer));
+			MenuText text = obj.AddComponent<MenuText>();
+			text.Label = label;
+			return text;
+		}
+
+		public static AudioClip Clip(string name)
+		{
+			return new AudioClip(name, 1f);
+		}
+
+		static void Camera(string name)
+		{
+			GameObject camera = Obj(name, null, typeof(Camera), typeof(AudioListener));
+			camera.tag = "MainCamera";
+		}
+
+		// Build index 0: the persistent DataManager as the Steam build ships it, its message window and music.
+		static void Boot()
+		{
+			Camera("Main Camera");
+			GameObject go = Obj("DataManager", null, typeof(AudioSource));
+			DataManager data = go.AddComponent<DataManager>();
+			data.swUseSteam = true;
+			data.gameState = DataManager.GameState.Full;
+			data.startUpLevel = DataManager.MAP.MENU_MAINMENU;
+			ReadLevelTables(data);
+			WindowManager windows = go.AddComponent<WindowManager>();
+			windows.GenericAcceptSound = Clip("GenericAccept");
+			windows.GenericCancelSound = Clip("GenericCancel");
+			go.AddComponent<RichPresence>();
+			go.AddComponent<Trophies>();
+			go.AddComponent<LeaderBoardScript>();
+			go.AddComponent<DRM_Manager>();
+			Music music = Obj("Music", go.transform, typeof(AudioSource)).AddComponent<Music>();
+			music.tracks = Array.ConvertAll(Enum.GetNames(typeof(MusicEnum)), Clip);
+			Transform window = Obj("GUI_MsgScreenSmall", Obj("MessageWindows", go.transform).transform).transform;
+			Text(window, "MsgText", "");
+			Text(Obj("MsgButton(A)", window).transform, "Text", "");
+			Text(Obj("MsgButton(B)", window).transform, "Text", "");
+			window.gameObject.SetActiveRecursively(false);
+		}
+
+		// levels.txt: which scene ids the host builds, and each level's table row.
+		static void ReadLevelTables(DataManager data)
+		{
+			foreach (string line in File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "levels.txt")))
+			{
+				string[] f = line.Split(' ');
+				if (f[0] == "scene")
+				{
+					data.mapPaths[int.Parse(f[1])].idUnity = int.Parse(f[2]);
+					data.mapPaths[int.Parse(f[1])].available = true;
+				}
+				else if (f[0] == "level")
+				{
+					DataManager.FixedDataClass.FixedDataLevel level = data.fixedData.Level[int.Parse(f[1])];
+					level.minMapScore = int.Parse(f[2]);
+					level.maxMapScore = int.Parse(f[3]);
+					level.parMapTimeSeconds = int.Parse(f[4]);
+					level.starsSpecialLevel = int.Parse(f[5]);
+					level.numHighValueItems = int.Parse(f[6]);
+					level.levelMusic = Enum.Parse<MusicEnum>(f[7]);
+					level.levelSFX = Enum.Parse<SFXEnum>(f[8]);
+				}
+			}
+		}
+
+		// Build index 1: the main menu.
+		static void MainMenu()
+		{
+			Camera("Main Camera");
+			GameObject go = Obj("ASMenu", null, typeof(AudioSource));
+			foreach (string screen in new[] { "TITLE_SCREEN", "MAIN_MENU", "ENVIRONMENT", "ENVIRONMENT_FOREST_INFO", "ENVIRONMENT_POND_INFO",
+				"ENVIRONMENT_CAVES_INFO", "STATISTICS", "LEADERBOARDS", "SETTINGS_PC", "HELP", "HELP_CONTROLS", "HELP_HOWTOPLAY",
+				"HELP_CREDITS", "SELECT_LEVEL_FOREST", "SELECT_LEVEL_POND", "SELECT_LEVEL_CAVES", "COMMON_CONTROLSBAR", "CONTROLS_DEMO",
+				"DEMO_FINAL_SCREEN" })
+				Obj(screen, go.transform);
+			Text(go.transform.Find("TITLE_SCREEN"), "TextPressStart", "TITLE_PRESS_START");
+			ASMenu menu = go.AddComponent<ASMenu>();
+			menu.menuFade = Obj("MenuFade", null).AddComponent<CameraTransitionOverlay>();
+			menu.GenericAccept = Clip("GenericAccept");
+			menu.GenericCancel = Clip("GenericCancel");
+			menu.GenericSelect = Clip("GenericSelect");
+		}
+
+		// Build index 5: the loading screen, which loads the level DataManager asked for.
+		static void LoadingScreen()
+		{
+			Camera("Main Camera");
+			Obj("LoadingScreen", null, typeof(LoadingScreen));
+		}
+
+		// The level scenes.
+		static void Level()
+		{
+			Camera("Main Camera");
 		}
 	}
 }

@@ -1,4 +1,5 @@
 // Stand-in for the BlowFishCS cipher class: Blowfish-CBC from BouncyCastle.Cryptography, adapted to strings (key = the key string's UTF-8 bytes).
+// The cipher text is base64, so that a whole save fits the 9392 characters SaveDataManager reads back.
 using System;
 using System.Security.Cryptography;
 using System.Text;
@@ -21,7 +22,7 @@ namespace BlowFishCS
 			this.key = new KeyParameter(Encoding.UTF8.GetBytes(key));
 		}
 
-		// UTF-8 text, PKCS7 padded, a random 8-byte IV in front, as lowercase hex.
+		// UTF-8 text, PKCS7 padded, a random 8-byte IV in front, as base64.
 		public string Encrypt_CBC(string plainText)
 		{
 			byte[] iv = RandomNumberGenerator.GetBytes(8);
@@ -29,15 +30,15 @@ namespace BlowFishCS
 			byte[] all = new byte[iv.Length + body.Length];
 			iv.CopyTo(all, 0);
 			body.CopyTo(all, iv.Length);
-			return Convert.ToHexStringLower(all);
+			return Convert.ToBase64String(all);
 		}
 
-		// null when the text is not such a cipher text (bad hex, length, padding or UTF-8).
+		// null when the text is not such a cipher text (bad base64, length, padding or UTF-8).
 		public string Decrypt_CBC(string cipherText)
 		{
 			try
 			{
-				byte[] all = Convert.FromHexString(cipherText);
+				byte[] all = Convert.FromBase64String(cipherText);
 				if (all.Length < 16 || all.Length % 8 != 0)
 					return null;
 				return strictUtf8.GetString(Run(false, all[..8], all, 8));

@@ -36,14 +36,16 @@ namespace UnityEngine
 				&& !(t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>));
 		}
 
-		// Null arrays and lists become empty, null [Serializable] objects (and array elements) get made.
+		// Null strings, arrays and lists become empty, null [Serializable] objects (and array elements) get made.
 		internal static void FillDefaults(object target)
 		{
 			foreach (FieldInfo f in SerializedFields(target.GetType()))
 			{
 				object v = f.GetValue(target);
 				Type t = f.FieldType;
-				if (v == null && t.IsArray)
+				if (v == null && t == typeof(string))
+					f.SetValue(target, "");
+				else if (v == null && t.IsArray)
 					f.SetValue(target, Array.CreateInstance(t.GetElementType(), 0));
 				else if (v == null && t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
 					f.SetValue(target, Activator.CreateInstance(t));

@@ -204,7 +204,7 @@ namespace UnityEngine
 					Call(c, "OnPreRender", null);
 					MethodInfo image = c.GetType().GetMethod("OnRenderImage", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 					if (image != null)
-						image.Invoke(c, new object[] { new RenderTexture(Screen.width, Screen.height, 24), cam.targetTexture });
+						Run(() => image.Invoke(c, new object[] { new RenderTexture(Screen.width, Screen.height, 24), cam.targetTexture }));
 					Call(c, "OnPostRender", null);
 				}
 			}
@@ -499,16 +499,7 @@ namespace UnityEngine
 				return false;
 			MethodInfo m = methods.FirstOrDefault(x => x.GetParameters().Length == (value == null ? 0 : 1)
 				&& (value == null || x.GetParameters()[0].ParameterType.IsInstanceOfType(value))) ?? methods[0];
-			object result;
-			try
-			{
-				result = m.Invoke(c, m.GetParameters().Length == 0 ? null : new[] { value });
-			}
-			catch (TargetInvocationException e)
-			{
-				System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
-				throw;
-			}
+			object result = Run(() => m.Invoke(c, m.GetParameters().Length == 0 ? null : new[] { value }));
 			if (result is IEnumerator && (name == "Start" || name.StartsWith("On")))
 				StartCoroutine((MonoBehaviour)c, (IEnumerator)result, name);
 			return true;
@@ -517,7 +508,21 @@ namespace UnityEngine
 		internal static object Invoke(Component c, string name, object value)
 		{
 			MethodInfo m = Methods(c.GetType(), name).FirstOrDefault();
-			return m == null ? null : m.Invoke(c, m.GetParameters().Length == 0 ? null : new[] { value });
+			return m == null ? null : Run(() => m.Invoke(c, m.GetParameters().Length == 0 ? null : new[] { value }));
+		}
+
+		// As in Unity, an exception in a script's message is logged and the frame goes on.
+		static object Run(Func<object> call)
+		{
+			try
+			{
+				return call();
+			}
+			catch (Exception e)
+			{
+				Debug.LogException(e is TargetInvocationException ? e.InnerException : e);
+				return null;
+			}
 		}
 
 		// SendMessage: every script on the object, also disabled ones.
@@ -561,17 +566,7 @@ namespace UnityEngine
 
 		static void Advance(Coroutine co)
 		{
-			bool more;
-			try
-			{
-				more = co.routine.MoveNext();
-			}
-			catch
-			{
-				co.done = true;
-				coroutines.Remove(co);
-				throw;
-			}
+			bool more = (bool)(Run(() => co.routine.MoveNext()) ?? false);
 			if (!more)
 			{
 				co.done = true;

@@ -1,4 +1,3 @@
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -15,7 +14,7 @@ public class PadTests
 
 	static Pad NewPad()
 	{
-		Host.Program.Setup(TextWriter.Null);
+		Host.Program.Setup();
 		return pad = new Pad();
 	}
 

@@ -17,7 +17,8 @@ public enum SFXEnum
 	Caves
 }
 
-// The music player under the DataManager: the current level's track (the menu's outside a level) on its AudioSource.
+// The music player under the DataManager: the current level's track (the menu's outside a level) on its AudioSource,
+// at DataManager.MUSIC_MULTIPLIER of the music volume set.
 [AddComponentMenu("- Enigma -/System/Music")]
 public class Music : MonoBehaviour
 {
@@ -32,13 +33,13 @@ public class Music : MonoBehaviour
 			return;
 		audio.clip = tracks[track];
 		audio.loop = true;
-		audio.volume = dManager.GetConfigMusicVol();
+		SetVolume(dManager.GetConfigMusicVol());
 		audio.Play();
 	}
 
 	public void SetVolume(float volume)
 	{
-		audio.volume = volume;
+		audio.volume = volume * DataManager.MUSIC_MULTIPLIER;
 	}
 
 	public void StopMusic()
