@@ -13,6 +13,8 @@ namespace Host
 			Engine.AddScene(0, "Boot", Boot);
 			Engine.AddScene(1, "MainMenu", MainMenu);
 			Engine.AddScene(5, "LoadingScreen", LoadingScreen);
+			Engine.AddScene(11, "Level11", Level);
+			Engine.AddScene(12, "Level12", Level);
 			for (int scene = (int)DataManager.MAP.LEVEL_FOREST_01; scene < (int)DataManager.MAP.MAX; scene++)
 				Engine.AddScene(scene, "Level" + scene, Level);
 		}
@@ -100,18 +102,7 @@ namespace Host
 		static void MainMenu()
 		{
 			Camera("Main Camera");
-			GameObject go = Obj("ASMenu", null, typeof(AudioSource));
-			foreach (string screen in new[] { "TITLE_SCREEN", "MAIN_MENU", "ENVIRONMENT", "ENVIRONMENT_FOREST_INFO", "ENVIRONMENT_POND_INFO",
-				"ENVIRONMENT_CAVES_INFO", "STATISTICS", "LEADERBOARDS", "SETTINGS_PC", "HELP", "HELP_CONTROLS", "HELP_HOWTOPLAY",
-				"HELP_CREDITS", "SELECT_LEVEL_FOREST", "SELECT_LEVEL_POND", "SELECT_LEVEL_CAVES", "COMMON_CONTROLSBAR", "CONTROLS_DEMO",
-				"DEMO_FINAL_SCREEN" })
-				Obj(screen, go.transform);
-			Text(go.transform.Find("TITLE_SCREEN"), "TextPressStart", "TITLE_PRESS_START");
-			ASMenu menu = go.AddComponent<ASMenu>();
-			menu.menuFade = Obj("MenuFade", null).AddComponent<CameraTransitionOverlay>();
-			menu.GenericAccept = Clip("GenericAccept");
-			menu.GenericCancel = Clip("GenericCancel");
-			menu.GenericSelect = Clip("GenericSelect");
+			MenuScene.Build();
 		}
 
 		// Build index 5: the loading screen, which loads the level DataManager asked for.

@@ -130,6 +130,11 @@ namespace UnityEngine
 
 		internal static void RequestLoad(int index, AsyncOperation operation)
 		{
+			if (!scenes.ContainsKey(index))
+			{
+				Debug.LogError("Level " + index + " couldn't be loaded because it has not been added to the build settings.");
+				return;
+			}
 			pendingLevel = index;
 			pendingOperation = operation;
 		}

@@ -11,7 +11,7 @@ public class BootTests
 	static extern int setenv(string name, string value, int overwrite);
 
 	// The Steam plugin stand-in keeps its files in the folder the game runs from.
-	static void NewRunFolder()
+	internal static void NewRunFolder()
 	{
 		string dir = Path.Combine(Path.GetTempPath(), "spidy-" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(dir);

@@ -194,14 +194,14 @@ public class ASMenu : MonoBehaviour
 		case DataManager.ENVIRONMENT.FOREST:
 			if(dManager.gameState == DataManager.GameState.Trial)
 			{
-				if(dManager.GetPrevRawLevel() == 36 && dManager.IsPrevLevelAccomplished())
+				if(dManager.GetPrevScnLevel() == 36 && dManager.IsPrevLevelAccomplished())
 					menuState = State.MainMenu;
 				else
 					menuState = State.SelectLevelForest;
 			}
 			else
 			{
-				if(dManager.GetPrevRawLevel() == 38 && dManager.IsPrevLevelAccomplished())
+				if(dManager.GetPrevScnLevel() == 38 && dManager.IsPrevLevelAccomplished())
 					menuState = State.Environment;
 				else
 					menuState = State.SelectLevelForest;
@@ -209,7 +209,7 @@ public class ASMenu : MonoBehaviour
 			break;
 			
 		case DataManager.ENVIRONMENT.POND:
-			if(dManager.GetPrevRawLevel() == 63 && dManager.IsPrevLevelAccomplished())
+			if(dManager.GetPrevScnLevel() == 63 && dManager.IsPrevLevelAccomplished())
 				menuState = State.Environment;
 			else
 				menuState = State.SelectLevelPond;
@@ -219,7 +219,7 @@ public class ASMenu : MonoBehaviour
 			if(dManager.gameState == DataManager.GameState.Full || dManager.gameState == DataManager.GameState.Dlc1 
 				|| dManager.gameState == DataManager.GameState.Dlc2 || dManager.gameState == DataManager.GameState.DlcAll)
 			{
-				if(dManager.GetPrevRawLevel() == 88 && dManager.IsPrevLevelAccomplished())
+				if(dManager.GetPrevScnLevel() == 88 && dManager.IsPrevLevelAccomplished())
 					menuState = State.Environment;
 				else
 					menuState = State.SelectLevelCaves;
