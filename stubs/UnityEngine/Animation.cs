@@ -9,21 +9,11 @@ namespace UnityEngine
 	public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
 	public enum AnimationCullingType { AlwaysAnimate = 0, BasedOnRenderers = 1, BasedOnClipBounds = 2, BasedOnUserBounds = 3 }
 
-	// A method called by name on the animated object when the clip's time passes `time`; the last parameter set is sent.
+	// A method called by name on the animated object when the clip's time passes `time`.
 	public sealed class AnimationEvent
 	{
-		string stringValue = "";
-		float floatValue;
-		int intValue;
-		Object objectValue;
-		internal object parameter;
-
 		public float time;
 		public string functionName = "";
-		public string stringParameter { get { return stringValue; } set { stringValue = value; parameter = value; } }
-		public float floatParameter { get { return floatValue; } set { floatValue = value; parameter = value; } }
-		public int intParameter { get { return intValue; } set { intValue = value; parameter = value; } }
-		public Object objectReferenceParameter { get { return objectValue; } set { objectValue = value; parameter = value; } }
 	}
 
 	public sealed class AnimationClip : Object
@@ -31,22 +21,10 @@ namespace UnityEngine
 		readonly List<AnimationEvent> eventList = new List<AnimationEvent>();
 
 		public float length;
-		public float frameRate = 30f;
 		public WrapMode wrapMode;
 
 		public AnimationClip() { }
-		public AnimationClip(string name, float length, WrapMode wrapMode)
-		{
-			this.name = name;
-			this.length = length;
-			this.wrapMode = wrapMode;
-		}
 
-		public AnimationEvent[] events
-		{
-			get { return eventList.ToArray(); }
-			set { eventList.Clear(); eventList.AddRange(value); }
-		}
 		public void AddEvent(AnimationEvent evt) { eventList.Add(evt); }
 		internal List<AnimationEvent> EventList { get { return eventList; } }
 	}
@@ -74,14 +52,8 @@ namespace UnityEngine
 		}
 
 		public float length { get { return clip.length; } }
-		public float normalizedTime
-		{
-			get { return length > 0f ? time / length : 0f; }
-			set { time = value * length; }
-		}
 		public void AddMixingTransform(Transform mix) { AddMixingTransform(mix, true); }
 		public void AddMixingTransform(Transform mix, bool recursive) { mixing.Add(mix); }
-		public void RemoveMixingTransform(Transform mix) { mixing.Remove(mix); }
 
 		internal WrapMode Mode { get { return wrapMode != WrapMode.Default ? wrapMode : owner.wrapMode; } }
 
@@ -158,7 +130,6 @@ namespace UnityEngine
 
 		public bool playAutomatically = true;
 		public WrapMode wrapMode;
-		public bool animatePhysics;
 		public AnimationCullingType cullingType;
 
 		public AnimationClip clip
@@ -174,7 +145,6 @@ namespace UnityEngine
 
 		public AnimationState this[string name] { get { return states.FirstOrDefault(s => s.name == name); } }
 		public IEnumerator GetEnumerator() { return states.ToList().GetEnumerator(); }
-		public int GetClipCount() { return states.Count; }
 		public AnimationClip GetClip(string name) { AnimationState s = this[name]; return s == null ? null : s.clip; }
 
 		public void AddClip(AnimationClip clip, string newName)
@@ -184,8 +154,6 @@ namespace UnityEngine
 				states.Remove(old);
 			states.Add(new AnimationState(this, clip, newName));
 		}
-		public void RemoveClip(string name) { states.RemoveAll(s => s.name == name); }
-		public void RemoveClip(AnimationClip clip) { states.RemoveAll(s => s.clip == clip); }
 
 		public bool isPlaying { get { return states.Any(s => s.enabled); } }
 		public bool IsPlaying(string name) { AnimationState s = this[name]; return s != null && s.enabled; }
@@ -214,10 +182,8 @@ namespace UnityEngine
 		// A cross-fade here is a play that takes effect at once.
 		public void CrossFade(string name) { Play(name, PlayMode.StopSameLayer); }
 		public void CrossFade(string name, float fadeLength) { Play(name, PlayMode.StopSameLayer); }
-		public void CrossFade(string name, float fadeLength, PlayMode mode) { Play(name, mode); }
 
 		public void Blend(string name) { Blend(name, 1f, 0.3f); }
-		public void Blend(string name, float targetWeight) { Blend(name, targetWeight, 0.3f); }
 		public void Blend(string name, float targetWeight, float fadeLength)
 		{
 			AnimationState state = Find(name);
@@ -231,25 +197,6 @@ namespace UnityEngine
 			foreach (AnimationState s in states)
 				s.Stop();
 		}
-		public void Stop(string name)
-		{
-			autoPlayDone = true;
-			AnimationState s = this[name];
-			if (s != null)
-				s.Stop();
-		}
-		public void Rewind()
-		{
-			foreach (AnimationState s in states)
-				s.time = 0f;
-		}
-		public void Rewind(string name)
-		{
-			AnimationState s = this[name];
-			if (s != null)
-				s.time = 0f;
-		}
-		public void Sample() { }
 
 		AnimationState Find(string name)
 		{
@@ -282,7 +229,7 @@ namespace UnityEngine
 					continue;
 				foreach (AnimationEvent e in s.Advance(deltaTime))
 					if (!destroyed && !owner.destroyed)
-						Engine.Send(owner, e.functionName, e.parameter, false);
+						Engine.Send(owner, e.functionName, null, false);
 			}
 		}
 	}

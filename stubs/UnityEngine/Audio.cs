@@ -31,13 +31,10 @@ namespace UnityEngine
 		public float volume = 1f;
 		public float pitch = 1f;
 		public bool loop;
-		public bool mute;
 		public bool playOnAwake = true;
-		public bool ignoreListenerVolume;
 		public bool ignoreListenerPause;
 
 		public bool isPlaying { get { return playing || oneShots.Count > 0; } }
-		public float time { get { return position; } set { position = value; } }
 
 		// Play restarts the clip, or resumes it after Pause.
 		public void Play()

@@ -16,7 +16,6 @@ namespace UnityEngine
 		static readonly List<Component> pendingAwake = new List<Component>();
 		static readonly List<KeyValuePair<Object, float>> pendingDestroy = new List<KeyValuePair<Object, float>>();
 		static readonly List<Coroutine> coroutines = new List<Coroutine>();
-		static readonly List<Scheduled> scheduled = new List<Scheduled>();
 		static readonly Dictionary<int, KeyValuePair<string, Action>> scenes = new Dictionary<int, KeyValuePair<string, Action>>();
 		static readonly Dictionary<string, Object> resources = new Dictionary<string, Object>();
 		static readonly Dictionary<string, List<KeyValuePair<string, float>>> bindings = new Dictionary<string, List<KeyValuePair<string, float>>>();
@@ -45,7 +44,6 @@ namespace UnityEngine
 			pendingAwake.Clear();
 			pendingDestroy.Clear();
 			coroutines.Clear();
-			scheduled.Clear();
 			scenes.Clear();
 			resources.Clear();
 			bindings.Clear();
@@ -62,7 +60,6 @@ namespace UnityEngine
 		}
 
 		public static void AddScene(int index, string name, Action build) { scenes[index] = new KeyValuePair<string, Action>(name, build); }
-		public static void AddResource(string path, Object asset) { resources[path] = asset; }
 		internal static Object LoadResource(string path) { Object o; return resources.TryGetValue(path, out o) ? o : null; }
 
 		// A key feeds a virtual button (value 0) or adds value to a virtual axis.
@@ -168,7 +165,6 @@ namespace UnityEngine
 			StartPending();
 			foreach (Component c in AllBehaviours(true))
 				Call(c, "Update", null);
-			RunScheduled();
 			ResumeCoroutines(null);
 			foreach (GameObject go in Objects.ToArray())
 				if (go.activeSelf && !go.destroyed)
@@ -355,7 +351,6 @@ namespace UnityEngine
 			started.Remove(c);
 			pendingAwake.RemoveAll(x => ReferenceEquals(x, c));
 			coroutines.RemoveAll(r => r.owner == c);
-			scheduled.RemoveAll(s => s.owner == c);
 			if (c is Collider || c is Rigidbody)
 				Physics.Forget(c);
 		}
@@ -510,12 +505,6 @@ namespace UnityEngine
 			return true;
 		}
 
-		internal static object Invoke(Component c, string name, object value)
-		{
-			MethodInfo m = Methods(c.GetType(), name).FirstOrDefault();
-			return m == null ? null : Run(() => m.Invoke(c, m.GetParameters().Length == 0 ? null : new[] { value }));
-		}
-
 		// As in Unity, an exception in a script's message is logged and the frame goes on.
 		static object Run(Func<object> call)
 		{
@@ -554,7 +543,7 @@ namespace UnityEngine
 					Call(c, "Start", null);
 		}
 
-		// ---- coroutines and Invoke ----------------------------------------------------------------------
+		// ---- coroutines ---------------------------------------------------------------------------------
 
 		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string name)
 		{
@@ -607,41 +596,6 @@ namespace UnityEngine
 					ready = true;
 				if (ready)
 					Advance(co);
-			}
-		}
-
-		internal static void StopCoroutines(MonoBehaviour owner, string name)
-		{
-			coroutines.RemoveAll(c => c.owner == owner && (name == null || c.name == name));
-		}
-
-		class Scheduled
-		{
-			public MonoBehaviour owner;
-			public string name;
-			public float at;
-			public float repeat;
-		}
-
-		internal static void Schedule(MonoBehaviour owner, string name, float delay, float repeat)
-		{
-			scheduled.Add(new Scheduled { owner = owner, name = name, at = Time.time + delay, repeat = repeat });
-		}
-		internal static void CancelSchedule(MonoBehaviour owner, string name) { scheduled.RemoveAll(s => s.owner == owner && (name == null || s.name == name)); }
-		internal static bool IsScheduled(MonoBehaviour owner, string name) { return scheduled.Any(s => s.owner == owner && s.name == name); }
-
-		static void RunScheduled()
-		{
-			foreach (Scheduled s in scheduled.ToArray())
-			{
-				if (s.at > Time.time || !scheduled.Contains(s))
-					continue;
-				if (s.repeat < 0f)
-					scheduled.Remove(s);
-				else
-					s.at += s.repeat > 0f ? s.repeat : FrameTime;
-				if (s.owner.gameObject.activeSelf && s.owner.enabled)
-					Invoke(s.owner, s.name, null);
 			}
 		}
 	}

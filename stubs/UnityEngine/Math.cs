@@ -17,13 +17,6 @@ namespace UnityEngine
 			this.z = z;
 		}
 
-		public Vector3(float x, float y)
-		{
-			this.x = x;
-			this.y = y;
-			z = 0f;
-		}
-
 		public static Vector3 zero => new Vector3(0f, 0f, 0f);
 		public static Vector3 one => new Vector3(1f, 1f, 1f);
 		public static Vector3 up => new Vector3(0f, 1f, 0f);
@@ -95,21 +88,6 @@ namespace UnityEngine
 
 		public static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
 
-		public static Vector3 Project(Vector3 vector, Vector3 onNormal)
-		{
-			float sqr = Dot(onNormal, onNormal);
-			return sqr < Mathf.Epsilon ? zero : onNormal * Dot(vector, onNormal) / sqr;
-		}
-
-		public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDistanceDelta)
-		{
-			Vector3 d = target - current;
-			float mag = d.magnitude;
-			if (mag <= maxDistanceDelta || mag == 0f)
-				return target;
-			return current + d / mag * maxDistanceDelta;
-		}
-
 		public static Vector3 Min(Vector3 a, Vector3 b) => new Vector3(Mathf.Min(a.x, b.x), Mathf.Min(a.y, b.y), Mathf.Min(a.z, b.z));
 		public static Vector3 Max(Vector3 a, Vector3 b) => new Vector3(Mathf.Max(a.x, b.x), Mathf.Max(a.y, b.y), Mathf.Max(a.z, b.z));
 
@@ -121,8 +99,6 @@ namespace UnityEngine
 		public static Vector3 operator /(Vector3 a, float d) => new Vector3(a.x / d, a.y / d, a.z / d);
 		public static bool operator ==(Vector3 a, Vector3 b) => (a - b).sqrMagnitude < 9.99999944E-11f;
 		public static bool operator !=(Vector3 a, Vector3 b) => !(a == b);
-		public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
-		public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0f);
 
 		public override bool Equals(object other) => other is Vector3 v && x.Equals(v.x) && y.Equals(v.y) && z.Equals(v.z);
 		public override int GetHashCode() => x.GetHashCode() ^ y.GetHashCode() << 2 ^ z.GetHashCode() >> 2;
@@ -141,9 +117,6 @@ namespace UnityEngine
 		}
 
 		public static Vector2 zero => new Vector2(0f, 0f);
-		public static Vector2 one => new Vector2(1f, 1f);
-		public static Vector2 up => new Vector2(0f, 1f);
-		public static Vector2 right => new Vector2(1f, 0f);
 
 		public float magnitude => Mathf.Sqrt(x * x + y * y);
 		public float sqrMagnitude => x * x + y * y;
@@ -165,40 +138,8 @@ namespace UnityEngine
 			return Mathf.Acos(Mathf.Clamp(Dot(from.normalized, to.normalized), -1f, 1f)) * Mathf.Rad2Deg;
 		}
 
-		public static Vector2 Lerp(Vector2 a, Vector2 b, float t)
-		{
-			t = Mathf.Clamp01(t);
-			return new Vector2(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t);
-		}
-
-		public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
 		public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
-		public static Vector2 operator -(Vector2 a) => new Vector2(-a.x, -a.y);
-		public static Vector2 operator *(Vector2 a, float d) => new Vector2(a.x * d, a.y * d);
-		public static Vector2 operator *(float d, Vector2 a) => new Vector2(a.x * d, a.y * d);
 		public static Vector2 operator /(Vector2 a, float d) => new Vector2(a.x / d, a.y / d);
-		public static bool operator ==(Vector2 a, Vector2 b) => (a - b).sqrMagnitude < 9.99999944E-11f;
-		public static bool operator !=(Vector2 a, Vector2 b) => !(a == b);
-
-		public override bool Equals(object other) => other is Vector2 v && x.Equals(v.x) && y.Equals(v.y);
-		public override int GetHashCode() => x.GetHashCode() ^ y.GetHashCode() << 2;
-		public override string ToString() => string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1})", x, y);
-	}
-
-	public struct Vector4
-	{
-		public float x;
-		public float y;
-		public float z;
-		public float w;
-
-		public Vector4(float x, float y, float z, float w)
-		{
-			this.x = x;
-			this.y = y;
-			this.z = z;
-			this.w = w;
-		}
 	}
 
 	public struct Quaternion
@@ -258,10 +199,6 @@ namespace UnityEngine
 				}
 				return new Vector3(Wrap360(ex), Wrap360(ey), Wrap360(ez));
 			}
-			set
-			{
-				this = Euler(value);
-			}
 		}
 
 		static float Wrap360(double radians)
@@ -281,8 +218,6 @@ namespace UnityEngine
 			float s = (float)Math.Sin(h);
 			return new Quaternion(n.x * s, n.y * s, n.z * s, (float)Math.Cos(h));
 		}
-
-		public static Quaternion LookRotation(Vector3 forward) => LookRotation(forward, Vector3.up);
 
 		public static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
 		{
@@ -349,38 +284,6 @@ namespace UnityEngine
 			return n < Mathf.Epsilon ? identity : new Quaternion(q.x / n, q.y / n, q.z / n, q.w / n);
 		}
 
-		public static float Angle(Quaternion a, Quaternion b)
-		{
-			float d = Dot(a, b);
-			return d > 0.999999f ? 0f : Mathf.Acos(Mathf.Min(Mathf.Abs(d), 1f)) * 2f * Mathf.Rad2Deg;
-		}
-
-		public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
-		{
-			t = Mathf.Clamp01(t);
-			float cos = Dot(a, b);
-			if (cos < 0f)
-			{
-				b = new Quaternion(-b.x, -b.y, -b.z, -b.w);
-				cos = -cos;
-			}
-			float ka = 1f - t, kb = t;
-			if (cos < 0.9995f)
-			{
-				float th = Mathf.Acos(cos), s = Mathf.Sin(th);
-				ka = Mathf.Sin(ka * th) / s;
-				kb = Mathf.Sin(kb * th) / s;
-			}
-			return Normalize(new Quaternion(a.x * ka + b.x * kb, a.y * ka + b.y * kb, a.z * ka + b.z * kb, a.w * ka + b.w * kb));
-		}
-
-		public static Quaternion Lerp(Quaternion a, Quaternion b, float t)
-		{
-			t = Mathf.Clamp01(t);
-			float kb = Dot(a, b) < 0f ? -t : t, ka = 1f - t;
-			return Normalize(new Quaternion(a.x * ka + b.x * kb, a.y * ka + b.y * kb, a.z * ka + b.z * kb, a.w * ka + b.w * kb));
-		}
-
 		public static Quaternion Inverse(Quaternion q)
 		{
 			float n = Dot(q, q);
@@ -406,19 +309,10 @@ namespace UnityEngine
 				(xy + wz) * p.x + (1f - (xx + zz)) * p.y + (yz - wx) * p.z,
 				(xz - wy) * p.x + (yz + wx) * p.y + (1f - (xx + yy)) * p.z);
 		}
-
-		public static bool operator ==(Quaternion a, Quaternion b) => Dot(a, b) > 0.999999f;
-		public static bool operator !=(Quaternion a, Quaternion b) => !(a == b);
-
-		public override bool Equals(object other) => other is Quaternion q && x.Equals(q.x) && y.Equals(q.y) && z.Equals(q.z) && w.Equals(q.w);
-		public override int GetHashCode() => x.GetHashCode() ^ y.GetHashCode() << 2 ^ z.GetHashCode() >> 2 ^ w.GetHashCode() >> 1;
-		public override string ToString() => string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1}, {3:F1})", x, y, z, w);
 	}
 
 	public static class Mathf
 	{
-		public const float PI = 3.14159274f;
-		public const float Infinity = float.PositiveInfinity;
 		public static readonly float Epsilon = float.Epsilon;
 		public const float Deg2Rad = 0.0174532924f;
 		public const float Rad2Deg = 57.29578f;
@@ -430,17 +324,6 @@ namespace UnityEngine
 		public static int Min(int a, int b) => a < b ? a : b;
 		public static float Max(float a, float b) => a > b ? a : b;
 		public static int Max(int a, int b) => a > b ? a : b;
-
-		public static float Min(params float[] values)
-		{
-			if (values.Length == 0)
-				return 0f;
-			float m = values[0];
-			for (int i = 1; i < values.Length; i++)
-				if (values[i] < m)
-					m = values[i];
-			return m;
-		}
 
 		public static float Max(params float[] values)
 		{
@@ -456,8 +339,6 @@ namespace UnityEngine
 		public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
 		public static int Clamp(int value, int min, int max) => value < min ? min : value > max ? max : value;
 		public static float Clamp01(float value) => value < 0f ? 0f : value > 1f ? 1f : value;
-		public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
-		public static float InverseLerp(float a, float b, float value) => a != b ? Clamp01((value - a) / (b - a)) : 0f;
 
 		public static float MoveTowards(float current, float target, float maxDelta)
 		{
@@ -465,77 +346,13 @@ namespace UnityEngine
 		}
 
 		public static float Sin(float f) => (float)Math.Sin(f);
-		public static float Cos(float f) => (float)Math.Cos(f);
 		public static float Tan(float f) => (float)Math.Tan(f);
-		public static float Asin(float f) => (float)Math.Asin(f);
 		public static float Acos(float f) => (float)Math.Acos(f);
-		public static float Atan(float f) => (float)Math.Atan(f);
-		public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
 		public static float Sqrt(float f) => (float)Math.Sqrt(f);
-		public static float Pow(float f, float p) => (float)Math.Pow(f, p);
-		public static float Exp(float power) => (float)Math.Exp(power);
-		public static float Log(float f) => (float)Math.Log(f);
 		public static float Floor(float f) => (float)Math.Floor(f);
-		public static float Ceil(float f) => (float)Math.Ceiling(f);
 		public static float Round(float f) => (float)Math.Round(f);
-		public static int FloorToInt(float f) => (int)Math.Floor(f);
 		public static int CeilToInt(float f) => (int)Math.Ceiling(f);
 		public static int RoundToInt(float f) => (int)Math.Round(f);
-
-		public static bool Approximately(float a, float b)
-		{
-			return Abs(b - a) < Max(1E-06f * Max(Abs(a), Abs(b)), Epsilon * 8f);
-		}
-
-		public static float Repeat(float t, float length) => Clamp(t - Floor(t / length) * length, 0f, length);
-
-		public static float PingPong(float t, float length)
-		{
-			t = Repeat(t, length * 2f);
-			return length - Abs(t - length);
-		}
-
-		// Unity passes Time.deltaTime here; the stand-in assumes the default 50 Hz step so it needs no Time.
-		public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime)
-		{
-			return SmoothDamp(current, target, ref currentVelocity, smoothTime, Infinity, 1f / 50f);
-		}
-
-		public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime, float maxSpeed, float deltaTime)
-		{
-			smoothTime = Max(0.0001f, smoothTime);
-			float omega = 2f / smoothTime;
-			float k = omega * deltaTime;
-			float exp = 1f / (1f + k + 0.48f * k * k + 0.235f * k * k * k);
-			float change = current - target;
-			float original = target;
-			float maxChange = maxSpeed * smoothTime;
-			change = Clamp(change, -maxChange, maxChange);
-			target = current - change;
-			float temp = (currentVelocity + omega * change) * deltaTime;
-			currentVelocity = (currentVelocity - omega * temp) * exp;
-			float result = target + (change + temp) * exp;
-			if (original - current > 0f == result > original)
-			{
-				result = original;
-				currentVelocity = (result - original) / deltaTime;
-			}
-			return result;
-		}
-
-		public static float DeltaAngle(float current, float target)
-		{
-			float d = Repeat(target - current, 360f);
-			return d > 180f ? d - 360f : d;
-		}
-
-		public static float LerpAngle(float a, float b, float t)
-		{
-			float d = Repeat(b - a, 360f);
-			if (d > 180f)
-				d -= 360f;
-			return a + d * Clamp01(t);
-		}
 	}
 
 	public struct Color
@@ -553,47 +370,11 @@ namespace UnityEngine
 			this.a = a;
 		}
 
-		public Color(float r, float g, float b)
-		{
-			this.r = r;
-			this.g = g;
-			this.b = b;
-			a = 1f;
-		}
-
 		public static Color red => new Color(1f, 0f, 0f, 1f);
 		public static Color green => new Color(0f, 1f, 0f, 1f);
 		public static Color blue => new Color(0f, 0f, 1f, 1f);
 		public static Color white => new Color(1f, 1f, 1f, 1f);
-		public static Color black => new Color(0f, 0f, 0f, 1f);
-		public static Color yellow => new Color(1f, 0.92f, 0.016f, 1f);
 		public static Color cyan => new Color(0f, 1f, 1f, 1f);
-		public static Color magenta => new Color(1f, 0f, 1f, 1f);
-		public static Color gray => new Color(0.5f, 0.5f, 0.5f, 1f);
-		public static Color grey => new Color(0.5f, 0.5f, 0.5f, 1f);
-		public static Color clear => new Color(0f, 0f, 0f, 0f);
-
-		public static Color Lerp(Color a, Color b, float t)
-		{
-			t = Mathf.Clamp01(t);
-			return new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
-		}
-
-		public static Color operator +(Color a, Color b) => new Color(a.r + b.r, a.g + b.g, a.b + b.b, a.a + b.a);
-		public static Color operator *(Color a, Color b) => new Color(a.r * b.r, a.g * b.g, a.b * b.b, a.a * b.a);
-		public static Color operator *(Color a, float f) => new Color(a.r * f, a.g * f, a.b * f, a.a * f);
-
-		public static bool operator ==(Color lhs, Color rhs)
-		{
-			float dr = lhs.r - rhs.r, dg = lhs.g - rhs.g, db = lhs.b - rhs.b, da = lhs.a - rhs.a;
-			return dr * dr + dg * dg + db * db + da * da < 9.99999944E-11f;
-		}
-
-		public static bool operator !=(Color lhs, Color rhs) => !(lhs == rhs);
-
-		public override bool Equals(object other) => other is Color c && r.Equals(c.r) && g.Equals(c.g) && b.Equals(c.b) && a.Equals(c.a);
-		public override int GetHashCode() => r.GetHashCode() ^ g.GetHashCode() << 2 ^ b.GetHashCode() >> 2 ^ a.GetHashCode() >> 1;
-		public override string ToString() => string.Format(CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a);
 	}
 
 	public struct Rect
@@ -614,9 +395,7 @@ namespace UnityEngine
 		public float yMin => y;
 		public float xMax => x + width;
 		public float yMax => y + height;
-		public Vector2 center => new Vector2(x + width / 2f, y + height / 2f);
 
-		public bool Contains(Vector2 point) => point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
 		public bool Contains(Vector3 point) => point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
 	}
 
@@ -626,8 +405,6 @@ namespace UnityEngine
 		public float m10, m11, m12, m13;
 		public float m20, m21, m22, m23;
 		public float m30, m31, m32, m33;
-
-		public static Matrix4x4 identity => new Matrix4x4 { m00 = 1f, m11 = 1f, m22 = 1f, m33 = 1f };
 
 		public static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s)
 		{
@@ -639,15 +416,6 @@ namespace UnityEngine
 				m20 = r.z, m21 = u.z, m22 = f.z, m23 = pos.z,
 				m33 = 1f
 			};
-		}
-
-		public Vector3 MultiplyPoint(Vector3 v)
-		{
-			float w = 1f / (m30 * v.x + m31 * v.y + m32 * v.z + m33);
-			return new Vector3(
-				(m00 * v.x + m01 * v.y + m02 * v.z + m03) * w,
-				(m10 * v.x + m11 * v.y + m12 * v.z + m13) * w,
-				(m20 * v.x + m21 * v.y + m22 * v.z + m23) * w);
 		}
 
 		public Vector3 MultiplyPoint3x4(Vector3 v)
@@ -734,19 +502,16 @@ namespace UnityEngine
 		public Vector3 size
 		{
 			get => extents * 2f;
-			set => extents = value * 0.5f;
 		}
 
 		public Vector3 min
 		{
 			get => center - extents;
-			set => SetMinMax(value, max);
 		}
 
 		public Vector3 max
 		{
 			get => center + extents;
-			set => SetMinMax(min, value);
 		}
 
 		public void SetMinMax(Vector3 min, Vector3 max)
@@ -771,42 +536,6 @@ namespace UnityEngine
 		{
 			SetMinMax(Vector3.Min(min, point), Vector3.Max(max, point));
 		}
-
-		public void Encapsulate(Bounds b)
-		{
-			Encapsulate(b.min);
-			Encapsulate(b.max);
-		}
-
-		public bool IntersectRay(Ray ray) => IntersectRay(ray, out _);
-
-		// Slab method; distance is to the entry point (negative when the ray starts inside).
-		public bool IntersectRay(Ray ray, out float distance)
-		{
-			distance = 0f;
-			Vector3 o = ray.origin, d = ray.direction, lo = min, hi = max;
-			float tMin = float.NegativeInfinity, tMax = float.PositiveInfinity;
-			for (int i = 0; i < 3; i++)
-			{
-				if (Mathf.Abs(d[i]) < 1e-8f)
-				{
-					if (o[i] < lo[i] || o[i] > hi[i])
-						return false;
-					continue;
-				}
-				float t1 = (lo[i] - o[i]) / d[i], t2 = (hi[i] - o[i]) / d[i];
-				if (t1 > t2)
-					(t1, t2) = (t2, t1);
-				tMin = Mathf.Max(tMin, t1);
-				tMax = Mathf.Min(tMax, t2);
-				if (tMin > tMax)
-					return false;
-			}
-			if (tMax < 0f)
-				return false;
-			distance = tMin;
-			return true;
-		}
 	}
 
 	public struct Ray
@@ -820,14 +549,6 @@ namespace UnityEngine
 		}
 
 		public Vector3 origin { get; set; }
-
-		public Vector3 direction
-		{
-			get => m_Direction;
-			set => m_Direction = value.normalized;
-		}
-
-		public Vector3 GetPoint(float distance) => origin + m_Direction * distance;
 	}
 
 	public static class Random
@@ -837,7 +558,6 @@ namespace UnityEngine
 
 		public static int seed
 		{
-			get => s_Seed;
 			set
 			{
 				s_Seed = value;
@@ -851,41 +571,5 @@ namespace UnityEngine
 		public static float Range(float min, float max) => min + (max - min) * value;
 
 		public static int Range(int min, int max) => min <= max ? s_Rng.Next(min, max) : s_Rng.Next(max + 1, min + 1);
-
-		public static Vector3 insideUnitSphere
-		{
-			get
-			{
-				Vector3 p;
-				do
-					p = new Vector3(Range(-1f, 1f), Range(-1f, 1f), Range(-1f, 1f));
-				while (p.sqrMagnitude > 1f);
-				return p;
-			}
-		}
-
-		public static Vector2 insideUnitCircle
-		{
-			get
-			{
-				Vector2 p;
-				do
-					p = new Vector2(Range(-1f, 1f), Range(-1f, 1f));
-				while (p.sqrMagnitude > 1f);
-				return p;
-			}
-		}
-
-		public static Vector3 onUnitSphere
-		{
-			get
-			{
-				Vector3 p;
-				do
-					p = insideUnitSphere;
-				while (p.sqrMagnitude < 1e-6f);
-				return p.normalized;
-			}
-		}
 	}
 }

@@ -34,7 +34,6 @@ namespace UnityEngine
 		public static void Destroy(Object o) { Engine.Destroy(o, 0f); }
 		public static void Destroy(Object o, float t) { Engine.Destroy(o, t); }
 		public static void DestroyObject(Object o) { Engine.Destroy(o, 0f); }
-		public static void DestroyObject(Object o, float t) { Engine.Destroy(o, t); }
 		public static void DestroyImmediate(Object o) { Engine.DestroyNow(o); }
 		public static void DestroyImmediate(Object o, bool allowDestroyingAssets) { Engine.DestroyNow(o); }
 		public static void DontDestroyOnLoad(Object o) { Engine.KeepOnLoad(o); }
@@ -69,7 +68,6 @@ namespace UnityEngine
 		public GameObject gameObject { get { return this; } }
 		public Transform transform { get { return (Transform)components[0]; } }
 		public bool active { get { return activeSelf; } set { Engine.SetActive(this, value); } }
-		public bool activeInHierarchy { get { return activeSelf; } }
 		public void SetActive(bool value) { active = value; }
 		public void SetActiveRecursively(bool value)
 		{
@@ -77,7 +75,6 @@ namespace UnityEngine
 			foreach (Transform child in transform)
 				child.gameObject.SetActiveRecursively(value);
 		}
-		public bool CompareTag(string t) { return tag == t; }
 
 		public Component AddComponent(Type type) { return Engine.AddComponent(this, type); }
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
@@ -89,8 +86,6 @@ namespace UnityEngine
 		{
 			return components.FirstOrDefault(c => !c.destroyed && c.GetType().Name == className);
 		}
-		public Component[] GetComponents(Type type) { return Engine.TypedArray(components.Where(c => type.IsInstanceOfType(c) && !c.destroyed), type); }
-		public T[] GetComponents<T>() { return (T[])(object)GetComponents(typeof(T)); }
 		public Component GetComponentInChildren(Type type) { return GetComponentsInChildren(type, false).FirstOrDefault(); }
 		public T GetComponentInChildren<T>() { return (T)(object)GetComponentInChildren(typeof(T)); }
 		public Component[] GetComponentsInChildren(Type type, bool includeInactive)
@@ -120,8 +115,6 @@ namespace UnityEngine
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
 		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
-		public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, object value) { BroadcastMessage(methodName, value, SendMessageOptions.RequireReceiver); }
 		public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
 		public void BroadcastMessage(string methodName, object value, SendMessageOptions options)
 		{
@@ -137,7 +130,6 @@ namespace UnityEngine
 		}
 
 		public static GameObject Find(string name) { return Engine.Find(name); }
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
 		public static GameObject FindGameObjectWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
 		public static GameObject[] FindGameObjectsWithTag(string tag) { return Engine.Objects.Where(g => g.activeSelf && g.tag == tag).ToArray(); }
 		public static GameObject CreatePrimitive(PrimitiveType type)
@@ -164,8 +156,7 @@ namespace UnityEngine
 		public GameObject gameObject { get { return owner; } }
 		public Transform transform { get { return owner.transform; } }
 		public override string name { get { return owner.name; } set { owner.name = value; } }
-		public string tag { get { return owner.tag; } set { owner.tag = value; } }
-		public bool CompareTag(string t) { return owner.tag == t; }
+		public string tag { get { return owner.tag; } }
 
 		public Rigidbody rigidbody { get { return owner.rigidbody; } }
 		public Collider collider { get { return owner.collider; } }
@@ -174,28 +165,16 @@ namespace UnityEngine
 		public Renderer renderer { get { return owner.renderer; } }
 		public Camera camera { get { return owner.camera; } }
 		public ConstantForce constantForce { get { return owner.constantForce; } }
-		public HingeJoint hingeJoint { get { return owner.hingeJoint; } }
 		public GUIText guiText { get { return owner.guiText; } }
 
 		public Component GetComponent(Type type) { return owner.GetComponent(type); }
 		public T GetComponent<T>() { return owner.GetComponent<T>(); }
-		public Component GetComponent(string className) { return owner.GetComponent(className); }
-		public Component[] GetComponents(Type type) { return owner.GetComponents(type); }
-		public T[] GetComponents<T>() { return owner.GetComponents<T>(); }
-		public Component GetComponentInChildren(Type type) { return owner.GetComponentInChildren(type); }
 		public T GetComponentInChildren<T>() { return owner.GetComponentInChildren<T>(); }
-		public Component[] GetComponentsInChildren(Type type) { return owner.GetComponentsInChildren(type, false); }
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive) { return owner.GetComponentsInChildren(type, includeInactive); }
 		public T[] GetComponentsInChildren<T>() { return owner.GetComponentsInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return owner.GetComponentsInChildren<T>(includeInactive); }
 
-		public void SendMessage(string methodName) { owner.SendMessage(methodName); }
 		public void SendMessage(string methodName, object value) { owner.SendMessage(methodName, value); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { owner.SendMessage(methodName, value, options); }
 		public void SendMessage(string methodName, SendMessageOptions options) { owner.SendMessage(methodName, options); }
-		public void BroadcastMessage(string methodName) { owner.BroadcastMessage(methodName); }
-		public void BroadcastMessage(string methodName, object value) { owner.BroadcastMessage(methodName, value); }
-		public void BroadcastMessage(string methodName, object value, SendMessageOptions options) { owner.BroadcastMessage(methodName, value, options); }
 
 		// Copy made by Instantiate; engine components with nested state override it.
 		internal virtual Component CloneFor(GameObject target)
@@ -228,22 +207,7 @@ namespace UnityEngine
 
 	public class MonoBehaviour : Behaviour
 	{
-		public bool useGUILayout = true;
-
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine, null); }
-		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-		public Coroutine StartCoroutine(string methodName, object value)
-		{
-			return Engine.StartCoroutine(this, (IEnumerator)Engine.Invoke(this, methodName, value), methodName);
-		}
-		public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, methodName); }
-		public void StopAllCoroutines() { Engine.StopCoroutines(this, null); }
-		public void Invoke(string methodName, float time) { Engine.Schedule(this, methodName, time, -1f); }
-		public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.Schedule(this, methodName, time, repeatRate); }
-		public void CancelInvoke() { Engine.CancelSchedule(this, null); }
-		public void CancelInvoke(string methodName) { Engine.CancelSchedule(this, methodName); }
-		public bool IsInvoking(string methodName) { return Engine.IsScheduled(this, methodName); }
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public sealed class AddComponentMenu : Attribute

@@ -73,7 +73,6 @@ namespace UnityEngine
 				return rb != null ? rb.gameObject : other.gameObject;
 			}
 		}
-		public Transform transform { get { return gameObject.transform; } }
 		public Vector3 relativeVelocity { get { return relative; } }
 		public ContactPoint[] contacts { get { return points; } }
 	}

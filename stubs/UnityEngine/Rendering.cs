@@ -8,15 +8,12 @@ namespace UnityEngine
 	public enum TextAlignment { Left = 0, Center = 1, Right = 2 }
 	public enum TextAnchor { UpperLeft = 0, UpperCenter = 1, UpperRight = 2, MiddleLeft = 3, MiddleCenter = 4, MiddleRight = 5, LowerLeft = 6, LowerCenter = 7, LowerRight = 8 }
 	public enum RenderTextureFormat { ARGB32 = 0, Depth = 1, ARGBHalf = 2, Default = 7 }
-	public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
 
 	public sealed class Shader : Object
 	{
 		static readonly Dictionary<string, Shader> shaders = new Dictionary<string, Shader>();
 
 		Shader(string name) { this.name = name; }
-
-		public bool isSupported { get { return true; } }
 
 		public static Shader Find(string name)
 		{
@@ -48,15 +45,10 @@ namespace UnityEngine
 		}
 
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
-		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
 
-		public bool HasProperty(string propertyName) { return properties.ContainsKey(propertyName); }
 		public void SetColor(string propertyName, Color value) { properties[propertyName] = value; }
 		public Color GetColor(string propertyName) { object v; return properties.TryGetValue(propertyName, out v) && v is Color ? (Color)v : Color.white; }
 		public void SetFloat(string propertyName, float value) { properties[propertyName] = value; }
-		public float GetFloat(string propertyName) { object v; return properties.TryGetValue(propertyName, out v) && v is float ? (float)v : 0f; }
-		public void SetTexture(string propertyName, Texture value) { properties[propertyName] = value; }
-		public Texture GetTexture(string propertyName) { object v; return properties.TryGetValue(propertyName, out v) ? v as Texture : null; }
 	}
 
 	public class Texture : Object
@@ -67,21 +59,12 @@ namespace UnityEngine
 
 	public class Texture2D : Texture
 	{
-		public Texture2D(int width, int height)
-		{
-			this.width = width;
-			this.height = height;
-		}
 	}
 
 	public class RenderTexture : Texture
 	{
-		bool created;
-
 		public int depth;
 		public RenderTextureFormat format;
-
-		public static RenderTexture active;
 
 		public RenderTexture(int width, int height, int depth) : this(width, height, depth, RenderTextureFormat.Default) { }
 		public RenderTexture(int width, int height, int depth, RenderTextureFormat format)
@@ -92,9 +75,8 @@ namespace UnityEngine
 			this.format = format;
 		}
 
-		public bool Create() { return created = true; }
-		public void Release() { created = false; }
-		public bool IsCreated() { return created; }
+		public bool Create() { return true; }
+		public void Release() { }
 	}
 
 	public sealed class Mesh : Object
@@ -122,13 +104,11 @@ namespace UnityEngine
 				return b;
 			}
 		}
-		public void RecalculateBounds() { }
 	}
 
 	public sealed class MeshFilter : Component
 	{
 		public Mesh mesh;
-		public Mesh sharedMesh { get { return mesh; } set { mesh = value; } }
 	}
 
 	public class Renderer : Component
@@ -137,19 +117,9 @@ namespace UnityEngine
 		Material[] instances;
 
 		public bool enabled = true;
-		public bool castShadows = true;
-		public bool receiveShadows = true;
 
-		public bool isVisible { get { return enabled && owner != null && owner.activeSelf; } }
-
-		public Material sharedMaterial
-		{
-			get { return shared.Length > 0 ? shared[0] : null; }
-			set { sharedMaterials = new[] { value }; }
-		}
 		public Material[] sharedMaterials
 		{
-			get { return (Material[])shared.Clone(); }
 			set
 			{
 				shared = value == null ? new Material[0] : (Material[])value.Clone();
@@ -239,8 +209,6 @@ namespace UnityEngine
 		}
 		public void SetVertexCount(int count) { System.Array.Resize(ref positions, count); }
 		public void SetPosition(int index, Vector3 position) { positions[index] = position; }
-		public Vector3 GetPosition(int index) { return positions[index]; }
-		public int positionCount { get { return positions.Length; } }
 
 		internal override Component CloneFor(GameObject target)
 		{
@@ -250,17 +218,12 @@ namespace UnityEngine
 		}
 	}
 
-	public sealed class Font : Object { }
-
 	public sealed class TextMesh : Component
 	{
 		public string text = "";
-		public Font font;
-		public Color color = Color.white;
 		public float characterSize = 1f;
 		public int fontSize;
 		public float lineSpacing = 1f;
-		public float offsetZ;
 		public TextAnchor anchor = TextAnchor.UpperLeft;
 		public TextAlignment alignment = TextAlignment.Left;
 
@@ -284,14 +247,6 @@ namespace UnityEngine
 	public sealed class GUIText : GUIElement
 	{
 		public string text = "";
-		public Material material;
-		public Color color = Color.white;
-		public Font font;
-		public int fontSize;
-		public float lineSpacing = 1f;
-		public Vector2 pixelOffset;
-		public TextAnchor anchor = TextAnchor.UpperLeft;
-		public TextAlignment alignment = TextAlignment.Left;
 	}
 
 	public sealed class Camera : Behaviour
@@ -302,11 +257,6 @@ namespace UnityEngine
 		public bool orthographic;
 		public float orthographicSize = 100f;
 		public float nearClipPlane = 0.3f;
-		public float farClipPlane = 1000f;
-		public float depth;
-		public int cullingMask = -1;
-		public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
-		public Color backgroundColor = new Color(0.192f, 0.302f, 0.475f, 0.02f);
 		public RenderTexture targetTexture;
 		public Rect rect = new Rect(0f, 0f, 1f, 1f);
 
@@ -328,7 +278,7 @@ namespace UnityEngine
 		}
 		public static Camera mainCamera { get { return main; } }
 		// Only set while a camera renders, which never happens here.
-		public static Camera current { get; internal set; }
+		public static Camera current { get; }
 
 		public float pixelWidth { get { return rect.width * (targetTexture != null ? targetTexture.width : Screen.width); } }
 		public float pixelHeight { get { return rect.height * (targetTexture != null ? targetTexture.height : Screen.height); } }
@@ -343,9 +293,7 @@ namespace UnityEngine
 		public float aspect
 		{
 			get { return aspectOverride > 0f ? aspectOverride : pixelHeight > 0f ? pixelWidth / pixelHeight : 1f; }
-			set { aspectOverride = value; }
 		}
-		public void ResetAspect() { aspectOverride = -1f; }
 
 		// Pinhole projection along the camera's forward axis; viewport z is the distance in front of the camera.
 		float HalfHeight(float distance) { return orthographic ? orthographicSize : distance * Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad); }
@@ -362,17 +310,11 @@ namespace UnityEngine
 			Vector3 p = new Vector3((position.x - 0.5f) * 2f * h * aspect, (position.y - 0.5f) * 2f * h, position.z);
 			return transform.position + transform.rotation * p;
 		}
-		public Vector3 ViewportToScreenPoint(Vector3 position)
-		{
-			Rect r = pixelRect;
-			return new Vector3(r.x + position.x * r.width, r.y + position.y * r.height, position.z);
-		}
 		public Vector3 ScreenToViewportPoint(Vector3 position)
 		{
 			Rect r = pixelRect;
 			return new Vector3((position.x - r.x) / r.width, (position.y - r.y) / r.height, position.z);
 		}
-		public Vector3 WorldToScreenPoint(Vector3 position) { return ViewportToScreenPoint(WorldToViewportPoint(position)); }
 		public Vector3 ScreenToWorldPoint(Vector3 position) { return ViewportToWorldPoint(ScreenToViewportPoint(position)); }
 		public Ray ViewportPointToRay(Vector3 position)
 		{
@@ -387,8 +329,6 @@ namespace UnityEngine
 		public int width;
 		public int height;
 		public int refreshRate;
-
-		public override string ToString() { return width + " x " + height + " @ " + refreshRate + "Hz"; }
 	}
 
 	public static class Screen
@@ -399,7 +339,6 @@ namespace UnityEngine
 		public static int height { get; private set; } = 720;
 		public static bool fullScreen;
 		public static bool showCursor = true;
-		public static bool lockCursor;
 		public static Resolution currentResolution { get; private set; } = new Resolution { width = 1280, height = 720, refreshRate = 60 };
 
 		public static Resolution[] resolutions
@@ -415,7 +354,6 @@ namespace UnityEngine
 			}
 		}
 
-		public static void SetResolution(int width, int height, bool fullscreen) { SetResolution(width, height, fullscreen, 0); }
 		public static void SetResolution(int width, int height, bool fullscreen, int preferredRefreshRate)
 		{
 			Screen.width = width;
@@ -433,7 +371,6 @@ namespace UnityEngine
 		public static int antiAliasing;
 		public static int vSyncCount = 1;
 
-		public static int GetQualityLevel() { return level; }
 		public static void SetQualityLevel(int index) { SetQualityLevel(index, true); }
 		public static void SetQualityLevel(int index, bool applyExpensiveChanges) { level = Mathf.Clamp(index, 0, names.Length - 1); }
 	}
@@ -445,35 +382,24 @@ namespace UnityEngine
 		public static void DrawIcon(Vector3 center, string name) { }
 		public static void DrawLine(Vector3 from, Vector3 to) { }
 		public static void DrawRay(Vector3 from, Vector3 direction) { }
-		public static void DrawRay(Ray r) { }
 		public static void DrawCube(Vector3 center, Vector3 size) { }
 		public static void DrawWireCube(Vector3 center, Vector3 size) { }
-		public static void DrawSphere(Vector3 center, float radius) { }
 		public static void DrawWireSphere(Vector3 center, float radius) { }
 	}
 
 	public static class Graphics
 	{
-		public static void Blit(Texture source, RenderTexture dest) { }
 		public static void Blit(Texture source, RenderTexture dest, Material mat) { }
-		public static void Blit(Texture source, RenderTexture dest, Material mat, int pass) { }
 		public static void BlitMultiTap(Texture source, RenderTexture dest, Material mat, params Vector2[] offsets) { }
 	}
 
 	public static class GUI
 	{
-		public static Color color = Color.white;
-		public static int depth;
-		public static bool enabled = true;
-
 		public static void DrawTexture(Rect position, Texture image) { }
-		public static void Label(Rect position, string text) { }
-		public static bool Button(Rect position, string text) { return false; }
 	}
 
 	public static class GUILayout
 	{
 		public static void Label(string text) { }
-		public static bool Button(string text) { return false; }
 	}
 }

@@ -15,7 +15,6 @@ namespace UnityEngine
 		public static float time { get; internal set; }
 		public static float fixedTime { get; internal set; }
 		public static float deltaTime { get { return inFixedStep ? fixedDeltaTime : frameDelta; } }
-		public static float smoothDeltaTime { get { return frameDelta; } }
 		public static float timeScale = 1f;
 		public static float fixedDeltaTime = 0.02f;
 		public static float realtimeSinceStartup { get { return unscaledTime; } }
@@ -40,15 +39,9 @@ namespace UnityEngine
 		}
 	}
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-
 	public struct Touch
 	{
-		public int fingerId;
 		public Vector2 position;
-		public Vector2 deltaPosition;
-		public TouchPhase phase;
-		public int tapCount;
 	}
 
 	public enum KeyCode { None = 0, Return = 13, Escape = 27, Space = 32, JoystickButton0 = 330, Joystick1Button0 = 350, Joystick2Button0 = 370, Joystick3Button0 = 390, Joystick4Button0 = 410 }
@@ -106,7 +99,6 @@ namespace UnityEngine
 		public static bool GetKeyUp(KeyCode key) { return !keys.Contains(key.ToString()) && lastKeys.Contains(key.ToString()); }
 		public static bool GetMouseButton(int button) { return false; }
 		public static bool anyKey { get { return keys.Count > 0; } }
-		public static bool anyKeyDown { get { return keys.Any(k => !lastKeys.Contains(k)); } }
 
 		// All input reads as released for the rest of the frame; keys still held give no new press after it.
 		public static void ResetInputAxes()
@@ -125,9 +117,6 @@ namespace UnityEngine
 	public class AsyncOperation : YieldInstruction
 	{
 		public bool isDone { get; internal set; }
-		public float progress { get { return isDone ? 1f : 0f; } }
-		public int priority;
-		public bool allowSceneActivation = true;
 	}
 
 	public static class Application
@@ -139,10 +128,8 @@ namespace UnityEngine
 		public static bool isPlaying { get { return true; } }
 		public static RuntimePlatform platform { get { return RuntimePlatform.WindowsPlayer; } }
 		public static int targetFrameRate = -1;
-		public static bool runInBackground;
 		public static ThreadPriority backgroundLoadingPriority = ThreadPriority.Normal;
 		public static string persistentDataPath { get { return Environment.CurrentDirectory; } }
-		public static string dataPath { get { return AppContext.BaseDirectory; } }
 
 		// The machine's language, as Unity reads it from the system (here the LANG environment variable).
 		public static SystemLanguage systemLanguage
@@ -170,9 +157,7 @@ namespace UnityEngine
 			Engine.RequestLoad(index, op);
 			return op;
 		}
-		public static AsyncOperation LoadLevelAsync(string name) { return LoadLevelAsync(Engine.SceneIndex(name)); }
 		public static void Quit() { Engine.QuitRequested = true; }
-		public static void OpenURL(string url) { }
 	}
 
 	public enum LogType { Error = 0, Assert = 1, Warning = 2, Log = 3, Exception = 4 }
@@ -188,26 +173,15 @@ namespace UnityEngine
 		}
 
 		public static void Log(object message) { Write(LogType.Log, message); }
-		public static void Log(object message, Object context) { Write(LogType.Log, message); }
 		public static void LogWarning(object message) { Write(LogType.Warning, message); }
 		public static void LogWarning(object message, Object context) { Write(LogType.Warning, message); }
 		public static void LogError(object message) { Write(LogType.Error, message); }
-		public static void LogError(object message, Object context) { Write(LogType.Error, message); }
 		public static void LogException(Exception exception) { Write(LogType.Exception, exception); }
-		public static void DrawLine(Vector3 start, Vector3 end) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
-		public static void DrawRay(Vector3 start, Vector3 dir) { }
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
-		public static void Break() { }
 	}
 
 	public static class Resources
 	{
 		public static Object Load(string path) { return Engine.LoadResource(path); }
-		public static Object Load(string path, Type type) { return Engine.LoadResource(path); }
-		public static void UnloadUnusedAssets() { }
 	}
 
 	public class YieldInstruction { }
