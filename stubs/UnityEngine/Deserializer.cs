@@ -71,12 +71,8 @@ namespace UnityEngine
 		}
 
 		// Instantiate: scripts get their serialized fields; engine components get their Object references remapped.
-		internal static void CopyFields(Component copy, Dictionary<Object, Object> map)
+		internal static void CopyFields(Component source, Component copy, Dictionary<Object, Object> map)
 		{
-			Component source = null;
-			foreach (var p in map)
-				if (ReferenceEquals(p.Value, copy))
-					source = (Component)p.Key;
 			if (copy is MonoBehaviour)
 			{
 				foreach (FieldInfo f in SerializedFields(copy.GetType()))

@@ -425,14 +425,14 @@ namespace UnityEngine
 		{
 			GameObject source = original as GameObject ?? ((Component)original).gameObject;
 			var map = new Dictionary<Object, Object>();
-			var created = new List<Component>();
+			var originals = new List<Component>();
 			loading++;
 			GameObject copy;
 			try
 			{
-				copy = CloneObject(source, null, map, created);
-				foreach (Component c in created)
-					Deserializer.CopyFields(c, map);
+				copy = CloneObject(source, null, map, originals);
+				foreach (Component c in originals)
+					Deserializer.CopyFields(c, (Component)map[c], map);
 			}
 			finally
 			{
@@ -446,7 +446,7 @@ namespace UnityEngine
 			return map[original];
 		}
 
-		static GameObject CloneObject(GameObject source, Transform parent, Dictionary<Object, Object> map, List<Component> created)
+		static GameObject CloneObject(GameObject source, Transform parent, Dictionary<Object, Object> map, List<Component> originals)
 		{
 			GameObject copy = new GameObject(source.name);
 			copy.tag = source.tag;
@@ -461,14 +461,14 @@ namespace UnityEngine
 				cc.destroyed = false;
 				copy.components.Add(cc);
 				map[c] = cc;
-				created.Add(cc);
+				originals.Add(c);
 				pendingAwake.Add(cc);
 			}
 			copy.transform.parentTransform = parent;
 			if (parent != null)
 				parent.children.Add(copy.transform);
 			foreach (Transform child in source.transform.children)
-				CloneObject(child.gameObject, copy.transform, map, created);
+				CloneObject(child.gameObject, copy.transform, map, originals);
 			return copy;
 		}
 
@@ -501,7 +501,7 @@ namespace UnityEngine
 				&& (value == null || x.GetParameters()[0].ParameterType.IsInstanceOfType(value))) ?? methods[0];
 			object result = Run(() => m.Invoke(c, m.GetParameters().Length == 0 ? null : new[] { value }));
 			if (result is IEnumerator && (name == "Start" || name.StartsWith("On")))
-				StartCoroutine((MonoBehaviour)c, (IEnumerator)result, name);
+				StartCoroutine((MonoBehaviour)c, (IEnumerator)result);
 			return true;
 		}
 
@@ -545,9 +545,9 @@ namespace UnityEngine
 
 		// ---- coroutines ---------------------------------------------------------------------------------
 
-		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string name)
+		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
 		{
-			Coroutine co = new Coroutine { owner = owner, routine = routine, name = name };
+			Coroutine co = new Coroutine { owner = owner, routine = routine };
 			if (routine == null)
 			{
 				co.done = true;
@@ -571,7 +571,7 @@ namespace UnityEngine
 			if (co.waitFor is WaitForSeconds)
 				co.resumeAt = Time.time + ((WaitForSeconds)co.waitFor).seconds;
 			else if (co.waitFor is IEnumerator)
-				co.waitFor = StartCoroutine(co.owner, (IEnumerator)co.waitFor, null);
+				co.waitFor = StartCoroutine(co.owner, (IEnumerator)co.waitFor);
 		}
 
 		static void ResumeCoroutines(Type phase)

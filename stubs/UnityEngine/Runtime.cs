@@ -199,7 +199,6 @@ namespace UnityEngine
 	{
 		internal MonoBehaviour owner;
 		internal System.Collections.IEnumerator routine;
-		internal string name;
 		internal object waitFor;
 		internal float resumeAt;
 		internal bool done;
