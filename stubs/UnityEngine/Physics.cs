@@ -292,13 +292,27 @@ namespace UnityEngine
 		public Vector3 force;
 	}
 
-	// Joints hold data only: nothing is simulated.
+	// A joint keeps its anchor at the distance from the connected body it had when connected (set to it):
+	// a hinge turning freely; limits are kept as data. The two bodies do not collide.
 	[RequireComponent(typeof(Rigidbody))]
 	public class Joint : Component
 	{
-		public Rigidbody connectedBody;
+		Rigidbody connected;
+		internal float rest;
+
 		public Vector3 anchor;
 		public Vector3 axis = Vector3.right;
+
+		public Rigidbody connectedBody
+		{
+			get { return connected; }
+			set
+			{
+				connected = value;
+				if (value != null)
+					rest = Vector3.Distance(transform.TransformPoint(anchor), value.transform.position);
+			}
+		}
 	}
 
 	public class HingeJoint : Joint
@@ -407,6 +421,7 @@ namespace UnityEngine
 			}
 			foreach (Rigidbody rb in bodies)
 				Integrate(rb, dt);
+			Join(bodies);
 			foreach (Entry e in entries)
 			{
 				e.body = e.col.body;
@@ -423,7 +438,7 @@ namespace UnityEngine
 				for (int j = i + 1; j < entries.Count && entries[j].lo.x <= a.hi.x + Skin; j++)
 				{
 					Entry b = entries[j];
-					if (b.body == a.body)
+					if (b.body == a.body || Joined(a.body, b.body) || Joined(b.body, a.body))
 						continue;
 					bool trigger = a.col.isTrigger || b.col.isTrigger;
 					if (!trigger && !a.Moves && !b.Moves)
@@ -506,6 +521,56 @@ namespace UnityEngine
 					v[i] = 0f;
 			rb.vel = v;
 			rb.transform.position += v * dt;
+		}
+
+		// Each joint pulls its two bodies back to its distance (weighted by mass) and takes away their speed apart along it.
+		static void Join(List<Rigidbody> bodies)
+		{
+			var joints = new List<Joint>();
+			int iterations = 0;
+			foreach (Rigidbody rb in bodies)
+				foreach (Component c in rb.owner.components)
+				{
+					Joint j = c as Joint;
+					if (j != null && !j.destroyed && j.connectedBody != null && j.connectedBody.owner.activeSelf)
+					{
+						joints.Add(j);
+						iterations = Mathf.Max(iterations, rb.solverIterationCount);
+					}
+				}
+			for (int k = 0; k < iterations; k++)
+				foreach (Joint j in joints)
+				{
+					Rigidbody a = j.rigidbody, b = j.connectedBody;
+					float wa = a.isDynamic ? 1f / Mathf.Max(a.mass, 1e-7f) : 0f, wb = b.isDynamic ? 1f / Mathf.Max(b.mass, 1e-7f) : 0f;
+					Vector3 d = b.transform.position - j.transform.TransformPoint(j.anchor);
+					float distance = d.magnitude;
+					if (wa + wb <= 0f || distance < 1e-6f)
+						continue;
+					Vector3 n = d / distance, move = n * ((distance - j.rest) / (wa + wb)), speed = n * (Vector3.Dot(b.vel - a.vel, n) / (wa + wb));
+					a.transform.position += Along(a, move * wa);
+					b.transform.position -= Along(b, move * wb);
+					a.vel += Along(a, speed * wa);
+					b.vel -= Along(b, speed * wb);
+				}
+		}
+
+		static Vector3 Along(Rigidbody rb, Vector3 v)
+		{
+			for (int i = 0; i < 3; i++)
+				if (!rb.Free(i))
+					v[i] = 0f;
+			return v;
+		}
+
+		static bool Joined(Rigidbody a, Rigidbody b)
+		{
+			if (a == null || b == null)
+				return false;
+			foreach (Component c in a.owner.components)
+				if (c is Joint && ReferenceEquals(((Joint)c).connectedBody, b))
+					return true;
+			return false;
 		}
 
 		static bool Overlap(Entry a, Entry b)

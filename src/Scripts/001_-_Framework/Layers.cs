@@ -1,8 +1,8 @@
-// The physics layers of the game's scenes.
+// The physics layers of the game's scenes (the states' raw mask 528 is layers 4, water, and 9, terrain).
 public static class Layers
 {
-	public const int Terrain = 8;
-	public const int Spidy = 9;
+	public const int Terrain = 9;
+	public const int Spidy = 8;
 	public const int DeadSpidy = 10;
 	public const int NPC = 11;
 	public const int ZoneTrigger = 12;

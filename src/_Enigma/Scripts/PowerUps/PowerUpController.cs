@@ -1,15 +1,26 @@
 using UnityEngine;
 
-// Spidy's current power-up.
+// Spidy's current power-up: it runs while active and shows itself on the "ActivePowerUp" text.
 public class PowerUpController : MonoBehaviour
 {
+	public PowerUpBase currentPowerUp;
+
+	void Update()
+	{
+		if (currentPowerUp == null || !currentPowerUp.bActivated)
+			return;
+		GameObject text = Globals.game.GetActivePowerUp();
+		currentPowerUp.Update(text != null ? text.GetComponent<PowerUpInterface>() : null);
+	}
+
 	public PowerUpType GetCurrentPowerUpType()
 	{
-		throw new System.NotImplementedException();
+		return currentPowerUp != null && currentPowerUp.bActivated ? currentPowerUp.powerUpType : PowerUpType.None;
 	}
 
 	public void RestoreCurrentPowerUp()
 	{
-		throw new System.NotImplementedException();
+		if (currentPowerUp != null)
+			currentPowerUp.Restore();
 	}
 }

@@ -77,138 +77,321 @@ public class SpidyController : MonoBehaviour
 	public GameObject FXPerfectStageEffectPrefab;
 	public Vector3 perfectStageEffectPos;
 
+	private const float RunSpeed = 20f;
+	private const float JumpSpeed = 30f;
+
+	private Rigidbody body;
+	private SpidyAnimation spidyAnimation;
+	private EMoveDirection moveDirection = EMoveDirection.RIGHT;
+	private DeathTypes deathType = DeathTypes.FALL;
+	private bool respawning;
+	private bool caught;
+	private bool jumping;
+	private bool wasGrounded = true;
+	private float airVelocityY;
+	private int lifePointsOnRespawn;
+
+	void Awake()
+	{
+		body = rigidbody;
+		spidyAnimation = GetComponent<SpidyAnimation>();
+		webController = GetComponent<SpiderWebController>();
+		lifePointsOnRespawn = CurrentLifePoints;
+		canShotWeb = true;
+		canControl = true;
+		MessageDispatcher<MessageArgs>.AddListener("InstantKillEvent", OnInstantKill);
+		MessageDispatcher<MessageArgs>.AddListener("SpidyController.DenyControl", OnDenyControl);
+		MessageDispatcher<MessageArgs>.AddListener("SpidyController.AllowControl", OnAllowControl);
+	}
+
+	void Start()
+	{
+		pad = Globals.game.GetPad();
+		spawnPointsManager = Globals.game.spawnPointManager;
+		stateMachine.Configure(this, Singleton<Ground_BhvSpidy>.Instance);
+	}
+
+	void OnDestroy()
+	{
+		MessageDispatcher<MessageArgs>.RemoveListener("InstantKillEvent", OnInstantKill);
+		MessageDispatcher<MessageArgs>.RemoveListener("SpidyController.DenyControl", OnDenyControl);
+		MessageDispatcher<MessageArgs>.RemoveListener("SpidyController.AllowControl", OnAllowControl);
+	}
+
+	void Update()
+	{
+		timeSinceLastKill += Time.deltaTime;
+		if (timeWithoutControl > 0)
+			timeWithoutControl -= Time.deltaTime;
+		if (swRestoreRespawnMaterial) {
+			Material tmpMaterial = m_spidySubobjSkmr.material;
+			m_spidySubobjSkmr.material = materialOnRespawn;
+			materialOnRespawn = tmpMaterial;
+			swRestoreRespawnMaterial = false;
+		}
+
+		// A landing is told to the state that runs: with the vertical speed Spidy fell at.
+		isLandingFromJump = false;
+		bool grounded = IsGrounded();
+		if (grounded && !wasGrounded) {
+			isLandingFromJump = jumping;
+			landingVelocity = -airVelocityY;
+			jumping = false;
+			stateMachine.OnEvent(ESpidyEvent.DidLand, airVelocityY);
+		}
+		wasGrounded = grounded;
+		airVelocityY = body.velocity.y;
+
+		stateMachine.Update();
+
+		System.Type state = stateMachine.GetCurrentStateType();
+		if (state == typeof(Ground_BhvSpidy) && canControl && !caught && timeWithoutControl <= 0 && !unlinkedFromWebInThisFrame) {
+			Vector3 stick = pad.LeftGameAnalog();
+			if (stick.x > 0.05f)
+				moveDirection = EMoveDirection.RIGHT;
+			else if (stick.x < -0.05f)
+				moveDirection = EMoveDirection.LEFT;
+			float change = Mathf.Clamp(stick.x * RunSpeed - body.velocity.x, -maxVelocityChange, maxVelocityChange);
+			body.AddForce(new Vector3(change, 0, 0), ForceMode.VelocityChange);
+
+			if (grounded && pad.GetGameButtonDown(ButtonType.Jump)) {
+				jumping = true;
+				wasGrounded = false;
+				jumpType = JumpTypes.NONE;
+				body.AddForce(new Vector3(0, JumpSpeed - body.velocity.y, 0), ForceMode.VelocityChange);
+				stateMachine.ChangeState(Singleton<Jump_BhvSpidy>.Instance);
+				spidyAnimation.LaunchAJump();
+			}
+			else if (pad.GetGameButtonDown(ButtonType.Aim)) {
+				AimLaserSight();
+				stateMachine.ChangeState(Singleton<WebAim_BhvSpidy>.Instance);
+			}
+		}
+		unlinkedFromWebInThisFrame = false;
+	}
+
+	// The laser sight shows where a web shot now would go.
+	void AimLaserSight()
+	{
+		webLaunchrDir = pad.RightGameAnalog().magnitude > 0.4f ? pad.RightGameAnalog().normalized : CalculateWebShotDirection();
+		LaserSight laser = GetComponent<LaserSight>();
+		RaycastHit hit;
+		laser.startPosition = LaunchPosition();
+		laser.drawPointOfContact = Physics.Raycast(LaunchPosition(), webLaunchrDir, out hit, webController.SpiderWebMaxLaunchLength, Layers.GetThreadLayerMask());
+		laser.endPosition = laser.drawPointOfContact ? hit.point : LaunchPosition() + webLaunchrDir * webController.SpiderWebMaxLaunchLength;
+	}
+
+	void OnCollisionEnter(Collision collision)
+	{
+		MessageDispatcher<MessageArgs>.DispatchTo(DidCollide, gameObject, new MessageArgs(this, 0f));
+	}
+
+	// Sent by the web's dummy while Spidy hangs: he met something on the way.
+	void OnCollideInWeb(Collision collision)
+	{
+		stateMachine.OnEvent(ESpidyEvent.DidLand, collision);
+	}
+
+	void ReceiveDamageByContact(DamageInfo damageInfo)
+	{
+		if (!godMode)
+			CurrentLifePoints = damageInfo.instantKill ? 0 : CurrentLifePoints - damageInfo.damagePoints;
+		stateMachine.OnEvent(ESpidyEvent.ReceiveDamageFromContact, damageInfo);
+	}
+
+	void OnInstantKill(string message, MessageArgs args)
+	{
+		Kill();
+	}
+
+	void OnDenyControl(string message, MessageArgs args)
+	{
+		SetCanControl(false);
+	}
+
+	void OnAllowControl(string message, MessageArgs args)
+	{
+		SetCanControl(true);
+	}
+
+	void Kill()
+	{
+		if (respawning || godMode)
+			return;
+		CurrentLifePoints = 0;
+		LaunchSpidyDeadEffect();
+		stateMachine.ChangeState(new Stunned_BhvSpidy());
+	}
+
+	// Back at the current checkpoint with the world as it was when he passed it.
+	void Respawn()
+	{
+		SpawnPoint spawnPoint = spawnPointsManager.GetCurrent();
+		webController.DestroyAllWebs();
+		transform.position = spawnPoint.transform.position;
+		ResetVelocity();
+		spawnPoint.RestoreAllItemsCollected();
+		spawnPointsManager.RestoreAllTransforms();
+		spawnPointsManager.RestoreAllCameraScrollings();
+		spawnPointsManager.ResetAllRespawnSources();
+		spawnPointsManager.ResetAllRestorableTransformRespawn();
+		spawnPointsManager.ResetAllTriggers();
+		Globals.mapInfoData.numRespawns++;
+		CurrentLifePoints = lifePointsOnRespawn;
+		deathType = DeathTypes.FALL;
+		respawning = false;
+		timeSinceLastKill = 0;
+		spidyAnimation.LaunchRespawnAnim();
+	}
+
 	public bool IsOnAir()
 	{
-		throw new System.NotImplementedException();
+		return !IsGrounded();
 	}
 
 	public bool IsGrounded()
 	{
-		throw new System.NotImplementedException();
+		RaycastHit hit;
+		return Physics.Raycast(transform.position, Vector3.down, out hit, collider.bounds.extents.y + 0.2f, 1 << Layers.Terrain);
 	}
 
 	public bool IsJumping()
 	{
-		throw new System.NotImplementedException();
+		return jumping;
 	}
 
 	public bool IsMoving()
 	{
-		throw new System.NotImplementedException();
+		return Mathf.Abs(body.velocity.x) > 1f;
 	}
 
+	// No floor of the game's levels is slippery.
 	public bool IsInSlipperyFloor()
 	{
-		throw new System.NotImplementedException();
+		return false;
 	}
 
 	public EMoveDirection GetMovementDirection()
 	{
-		throw new System.NotImplementedException();
+		return moveDirection;
 	}
 
 	public Vector3 GetVelocity()
 	{
-		throw new System.NotImplementedException();
+		return body.velocity;
 	}
 
 	public float GetSpeed()
 	{
-		throw new System.NotImplementedException();
+		return body.velocity.magnitude;
 	}
 
 	public void ResetVelocity()
 	{
-		throw new System.NotImplementedException();
+		body.velocity = Vector3.zero;
 	}
 
 	public void AddVelocity(Vector3 velocity)
 	{
-		throw new System.NotImplementedException();
+		body.AddForce(velocity, ForceMode.VelocityChange);
 	}
 
 	public void SetCanControl(bool canControl)
 	{
-		throw new System.NotImplementedException();
+		this.canControl = canControl;
 	}
 
 	public void SetCaught(bool caught)
 	{
-		throw new System.NotImplementedException();
+		this.caught = caught;
 	}
 
+	// Up and ahead: a shot with the button searches its cone around this direction.
 	public Vector3 CalculateWebShotDirection()
 	{
-		throw new System.NotImplementedException();
+		return new Vector3(moveDirection == EMoveDirection.RIGHT ? 1 : -1, 1, 0).normalized;
 	}
 
+	// A priority object within reach takes the shot.
 	public void ManagePriorityShot()
 	{
-		throw new System.NotImplementedException();
+		if (priorityShotObj != null)
+			webLaunchrDir = (priorityShotObj.transform.position - LaunchPosition()).normalized;
 	}
 
 	public Vector3 LaunchPosition()
 	{
-		throw new System.NotImplementedException();
+		return transform.position;
 	}
 
 	public Vector3 GetDummyPivot()
 	{
-		throw new System.NotImplementedException();
+		return transform.position;
 	}
 
 	public void OnEnterWater()
 	{
-		throw new System.NotImplementedException();
+		spidyAnimation.LaunchAnimEnterWater();
 	}
 
 	public void OnExitWater()
 	{
-		throw new System.NotImplementedException();
+		spidyAnimation.LaunchAnimExitWater();
 	}
 
 	public void SetDeathType(DeathTypes deathType)
 	{
-		throw new System.NotImplementedException();
+		this.deathType = deathType;
 	}
 
 	public DeathTypes GetDeathType()
 	{
-		throw new System.NotImplementedException();
+		return deathType;
 	}
 
 	public void LaunchSpidyDeadEffect()
 	{
-		throw new System.NotImplementedException();
+		timeSinceLastKill = 0;
+		if (SpidyFacialAnimation.Instance != null)
+			SpidyFacialAnimation.Instance.OnShock();
 	}
 
 	public bool GetRespawning()
 	{
-		throw new System.NotImplementedException();
+		return respawning;
 	}
 
 	public void SetRespawning(bool respawning)
 	{
-		throw new System.NotImplementedException();
+		this.respawning = respawning;
 	}
 
+	// The end of a stun: alive, he goes on where he is; with no life left OnDeath follows.
 	public void OnSpidyRespawn()
 	{
-		throw new System.NotImplementedException();
+		if (CurrentLifePoints > 0)
+			respawning = false;
 	}
 
+	// A death trigger kills him; after the stun of a death, he respawns.
 	public void OnDeath()
 	{
-		throw new System.NotImplementedException();
+		if (respawning && stateMachine.GetCurrentStateType() != typeof(Stunned_BhvSpidy))
+			Respawn();
+		else
+			Kill();
 	}
 
 	public void LevelFinished(Vector3 pos)
 	{
-		throw new System.NotImplementedException();
+		perfectStageEffectPos = pos;
+		stateMachine.ChangeState(Singleton<LevelFinished_BhvSpidy>.Instance);
 	}
 
 	public void CheatNextCheckpoint()
 	{
-		throw new System.NotImplementedException();
+		spawnPointsManager.SetNext();
+		transform.position = spawnPointsManager.GetCurrent().transform.position;
+		ResetVelocity();
 	}
 }
