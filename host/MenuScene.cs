@@ -162,7 +162,7 @@ namespace Host
 		// LeaderboardsState: the ranking and view tabs (Selected and Default icons, and their texts), the column
 		// titles whose positions place the rows, ValueEntries (also the row copied 12x4 times), the environment
 		// icons, the triggers' button text and the row cursor.
-		static void Leaderboards(Transform screen)
+		internal static void Leaderboards(Transform screen)
 		{
 			foreach (string tab in new[] { "OPTOverallScores", "OPTMyScores", "OPTFriends", "OPTOverallGame", "OPTEnvironment", "OPTLevel" })
 				Blank(Scenes.Obj(tab, screen).transform, "Selected", "Default");
@@ -206,7 +206,7 @@ namespace Host
 		}
 
 		// HelpHowToPlayState: the pages Background00.. in order, the page number and the next/previous buttons.
-		static void HowToPlay(Transform screen)
+		internal static void HowToPlay(Transform screen)
 		{
 			Blank(screen, "Background00", "Background01", "Background02", "Background03", "ButtonNext(A)", "Button(X)");
 			Values(screen, "ScreenId");

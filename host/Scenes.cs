@@ -13,10 +13,10 @@ namespace Host
 			Engine.AddScene(0, "Boot", Boot);
 			Engine.AddScene(1, "MainMenu", MainMenu);
 			Engine.AddScene(5, "LoadingScreen", LoadingScreen);
-			Engine.AddScene(11, "Level11", Level);
-			Engine.AddScene(12, "Level12", Level);
+			Engine.AddScene(11, "Level11", LevelScene.Build);
+			Engine.AddScene(12, "Level12", LevelScene.Build);
 			for (int scene = (int)DataManager.MAP.LEVEL_FOREST_01; scene < (int)DataManager.MAP.MAX; scene++)
-				Engine.AddScene(scene, "Level" + scene, Level);
+				Engine.AddScene(scene, "Level" + scene, LevelScene.Build);
 		}
 
 		public static GameObject Obj(string name, Transform parent, params Type[] components)
@@ -41,13 +41,15 @@ namespace Host
 			return new AudioClip(name, 1f);
 		}
 
-		static void Camera(string name)
+		public static GameObject Camera(string name)
 		{
 			GameObject camera = Obj(name, null, typeof(Camera), typeof(AudioListener));
 			camera.tag = "MainCamera";
+			return camera;
 		}
 
-		// Build index 0: the persistent DataManager as the Steam build ships it, its message window and music.
+		// Build index 0: the persistent DataManager as the Steam build ships it, its message window and music, and the
+		// (blank) prefab that Game copies to preload the level's assets.
 		static void Boot()
 		{
 			Camera("Main Camera");
@@ -64,6 +66,8 @@ namespace Host
 			go.AddComponent<Trophies>();
 			go.AddComponent<LeaderBoardScript>();
 			go.AddComponent<DRM_Manager>();
+			data.PreCaching = Obj("PreCaching", go.transform);
+			data.PreCaching.SetActiveRecursively(false);
 			Music music = Obj("Music", go.transform, typeof(AudioSource)).AddComponent<Music>();
 			music.tracks = Array.ConvertAll(Enum.GetNames(typeof(MusicEnum)), Clip);
 			Transform window = Obj("GUI_MsgScreenSmall", Obj("MessageWindows", go.transform).transform).transform;
@@ -110,12 +114,6 @@ namespace Host
 		{
 			Camera("Main Camera");
 			Obj("LoadingScreen", null, typeof(LoadingScreen));
-		}
-
-		// The level scenes.
-		static void Level()
-		{
-			Camera("Main Camera");
 		}
 	}
 }

@@ -60,6 +60,8 @@ namespace UnityEngine
 		}
 
 		public static void AddScene(int index, string name, Action build) { scenes[index] = new KeyValuePair<string, Action>(name, build); }
+		// An asset the scripts load with Resources.Load, by its path under a Resources folder.
+		public static void AddResource(string path, Object asset) { resources[path] = asset; }
 		internal static Object LoadResource(string path) { Object o; return resources.TryGetValue(path, out o) ? o : null; }
 
 		// A key feeds a virtual button (value 0) or adds value to a virtual axis.

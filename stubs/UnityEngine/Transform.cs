@@ -76,12 +76,14 @@ namespace UnityEngine
 		public Transform GetChild(int index) { return children[index]; }
 		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 
-		// Finds a child by name or by a path "a/b"; inactive children are found too.
+		// Finds a child by name or by a path "a/b"; inactive children are found too. An empty name is the transform itself.
 		public Transform Find(string path)
 		{
 			Transform t = this;
 			foreach (string part in path.Split('/'))
 			{
+				if (part.Length == 0)
+					continue;
 				Transform next = null;
 				foreach (Transform c in t.children)
 				{

@@ -158,9 +158,8 @@ public class BootTests
 		dm.LoadLevel(DataManager.ENVIRONMENT.FOREST, 0);
 		Engine.Frames(5);
 		Assert.Equal("Level14", Application.loadedLevelName);
-		Assert.False(music.isPlaying);
-		dm.PlayMusic();
 		Assert.Equal("Forest", music.clip.name);
+		Assert.True(music.isPlaying);
 		dm.SetConfigMusicVol(0.5f);
 		Assert.Equal(0.5f * DataManager.MUSIC_MULTIPLIER, music.volume);
 	}

@@ -1,26 +1,33 @@
 namespace Behaviours.InGameScreenStates
 {
-	// The pause screen while it is closed: the game runs.
+	// The pause screen while it is closed: the game runs, and the pad's pause combination opens the screen.
 	public class InGameScreenClosedState : FSMState<InGameScreen>
 	{
 		public void Enter(InGameScreen entity)
 		{
-			throw new System.NotImplementedException();
+			entity.ShowMenuScreen(InGameScreen.State.Closed, true);
+			if (entity.IsOpened())
+				entity.GetPad().SetGameMode();
 		}
 
 		public void Execute(InGameScreen entity)
 		{
-			throw new System.NotImplementedException();
+			Pad pad = entity.GetPad();
+			if (pad.GetMode() == Pad.GAMEMODE && pad.GetPauseMenuActivation())
+			{
+				pad.SetUIMode();
+				Globals.game.PauseGame();
+				entity.SetOpened(true);
+				entity.ShowWindow();
+			}
 		}
 
 		public void Exit(InGameScreen entity)
 		{
-			throw new System.NotImplementedException();
 		}
 
 		public void OnEvent(InGameScreen entity, ESpidyEvent e, object param)
 		{
-			throw new System.NotImplementedException();
 		}
 	}
 }
