@@ -1,0 +1,25 @@
+using UnityEngine;
+
+// A level as a player reaches it: booted behind the licence gate, the level loaded, its challenge screen closed by OK.
+static class Level
+{
+	internal static SpidyController Play(int level = 0)
+	{
+		BootTests.NewRunFolder();
+		DataManager dm = BootTests.BootBehindTheGate();
+		Engine.Frames(20);
+		dm.LoadLevel(DataManager.ENVIRONMENT.FOREST, level);
+		Engine.Frames(60);
+		Press("Return");
+		return Globals.game.GetSpidyController();
+	}
+
+	// A key held for one frame, then a few frames.
+	internal static void Press(string key, int frames = 10)
+	{
+		Engine.Hold(key);
+		Engine.Frame();
+		Engine.Hold();
+		Engine.Frames(frames);
+	}
+}
