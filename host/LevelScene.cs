@@ -39,7 +39,7 @@ namespace Host
 		static GameObject Spidy(Transform assets, SpawnPointManager checkPoints)
 		{
 			GameObject go = Scenes.Obj("Player Spidy", null, typeof(Rigidbody), typeof(CapsuleCollider), typeof(AudioSource), typeof(Animation),
-				typeof(SpidyController), typeof(SpiderWebController), typeof(PowerUpController), typeof(LaserSight), typeof(SpidyAnimation));
+				typeof(SpidyController), typeof(SpiderWebController), typeof(PowerUpController), typeof(LaserSight), typeof(SpidyAnimation), typeof(SpidyDamage));
 			go.tag = "Player";
 			go.layer = Layers.Spidy;
 			go.rigidbody.constraints = RigidbodyConstraints.FreezePositionZ | RigidbodyConstraints.FreezeRotation;
@@ -76,6 +76,7 @@ namespace Host
 			SpidyController spidy = go.GetComponent<SpidyController>();
 			spidy.webController = web;
 			spidy.spawnPointsManager = checkPoints;
+			spidy.CurrentLifePoints = 100;
 			spidy.movement.maxFallSpeed = 80f;
 			spidy.movement.webClimbSpeedUp = 20f;
 			spidy.movement.webClimbSpeedDown = 25f;

@@ -36,10 +36,13 @@ namespace UnityEngine
 
 		public static void Reset()
 		{
+			unloading = true;
 			foreach (GameObject go in Objects.ToArray())
 				DestroyNow(go);
+			unloading = false;
 			Objects.Clear();
 			awakened.Clear();
+			changes++;
 			started.Clear();
 			pendingAwake.Clear();
 			pendingDestroy.Clear();
@@ -116,9 +119,12 @@ namespace UnityEngine
 				Debug.LogError("Level " + index + " couldn't be loaded because it has not been added to the build settings.");
 				return;
 			}
+			unloading = true;
 			foreach (GameObject go in Objects.ToArray())
 				if (!go.transform.root.gameObject.keepOnLoad)
 					DestroyNow(go);
+			unloading = false;
+			Objects.RemoveAll(g => g.destroyed);
 			Application.loadedLevel = index;
 			Application.loadedLevelName = scene.Key;
 			Time.levelLoaded = Time.time;
@@ -221,7 +227,7 @@ namespace UnityEngine
 
 		// ---- objects ------------------------------------------------------------------------------------
 
-		internal static void Register(GameObject go) { Objects.Add(go); }
+		internal static void Register(GameObject go) { Objects.Add(go); changes++; }
 
 		internal static Component AddComponent(GameObject go, Type type)
 		{
@@ -238,6 +244,7 @@ namespace UnityEngine
 			Component c = (Component)Activator.CreateInstance(type, true);
 			c.owner = go;
 			go.components.Add(c);
+			changes++;
 			if (c is MonoBehaviour)
 				Deserializer.FillDefaults(c);
 			if (loading > 0)
@@ -251,6 +258,7 @@ namespace UnityEngine
 		{
 			if (c.destroyed || !awakened.Add(c))
 				return;
+			changes++;
 			Call(c, "Awake", null);
 			if (!c.destroyed && (!(c is Behaviour) || ((Behaviour)c).enabled))
 				Call(c, "OnEnable", null);
@@ -275,6 +283,7 @@ namespace UnityEngine
 			if (go.activeSelf == value)
 				return;
 			go.activeSelf = value;
+			changes++;
 			if (loading > 0)
 				return;
 			foreach (Component c in go.components.ToArray())
@@ -309,6 +318,9 @@ namespace UnityEngine
 				DestroyNow(p.Key);
 		}
 
+		// While a whole scene goes, each object is not taken out of the lists one by one.
+		static bool unloading;
+
 		internal static void DestroyNow(Object o)
 		{
 			if ((object)o == null || o.destroyed)
@@ -339,9 +351,11 @@ namespace UnityEngine
 					Call(c, "OnDestroy", null);
 			foreach (Component c in go.components.ToArray())
 				RemoveComponent(c);
-			go.transform.parent = null;
+			if (!unloading)
+				go.transform.parent = null;
 			go.destroyed = true;
-			Objects.RemoveAll(x => ReferenceEquals(x, go));
+			if (!unloading)
+				Objects.RemoveAll(x => ReferenceEquals(x, go));
 		}
 
 		static void RemoveComponent(Component c)
@@ -350,6 +364,7 @@ namespace UnityEngine
 			if (!(c is Transform))
 				c.owner.components.RemoveAll(x => ReferenceEquals(x, c));
 			awakened.Remove(c);
+			changes++;
 			started.Remove(c);
 			pendingAwake.RemoveAll(x => ReferenceEquals(x, c));
 			coroutines.RemoveAll(r => r.owner == c);
@@ -412,7 +427,17 @@ namespace UnityEngine
 				Collect(child, type, includeInactive, found);
 		}
 
+		static readonly Dictionary<string, Type> typesByName = new Dictionary<string, Type>();
+
 		internal static Type TypeByName(string name)
+		{
+			Type found;
+			if (!typesByName.TryGetValue(name, out found))
+				typesByName[name] = found = FindType(name);
+			return found;
+		}
+
+		static Type FindType(string name)
 		{
 			foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
 				foreach (Type t in a.GetTypes())
@@ -476,11 +501,11 @@ namespace UnityEngine
 
 		// ---- messages -----------------------------------------------------------------------------------
 
-		static readonly Dictionary<KeyValuePair<Type, string>, MethodInfo[]> methodCache = new Dictionary<KeyValuePair<Type, string>, MethodInfo[]>();
+		static readonly Dictionary<(Type, string), MethodInfo[]> methodCache = new Dictionary<(Type, string), MethodInfo[]>();
 
 		static MethodInfo[] Methods(Type type, string name)
 		{
-			var key = new KeyValuePair<Type, string>(type, name);
+			var key = (type, name);
 			MethodInfo[] found;
 			if (methodCache.TryGetValue(key, out found))
 				return found;
@@ -531,11 +556,18 @@ namespace UnityEngine
 			return received;
 		}
 
+		// The awake behaviours of active objects, listed anew only when objects or components came, went or changed state.
+		static int changes, listedAt = -1;
+		static List<Component> behaviours;
 		static IEnumerable<Component> AllBehaviours(bool enabledOnly = false)
 		{
-			return Objects.ToArray().Where(g => g.activeSelf && !g.destroyed).SelectMany(g => g.components.ToArray())
-				.Where(c => c is MonoBehaviour && !c.destroyed && awakened.Contains(c) && (!enabledOnly || ((Behaviour)c).enabled))
-				.ToList();
+			if (listedAt != changes)
+			{
+				behaviours = Objects.Where(g => g.activeSelf && !g.destroyed).SelectMany(g => g.components)
+					.Where(c => c is MonoBehaviour && !c.destroyed && awakened.Contains(c)).ToList();
+				listedAt = changes;
+			}
+			return behaviours.Where(c => !enabledOnly || ((Behaviour)c).enabled).ToList();
 		}
 
 		static void StartPending()
