@@ -7,7 +7,7 @@ namespace Host
 	// written): the Game object and all its Awake and Start find, the HUD and in-game screens, Spidy, the checkpoints, a ground
 	// and a ceiling to hook a web to, the end-of-level item and the camera. Blank placeholders: names, components and the
 	// values the scripts read. Built at the origin, then placed: Spidy stands on the ground under the ceiling, at the first
-	// checkpoint; the second checkpoint and the end item lie further right.
+	// checkpoint; the second checkpoint and the end item lie further right, an iconic tip trigger to the left.
 	public static class LevelScene
 	{
 		public static void Build()
@@ -28,6 +28,7 @@ namespace Host
 			Box(stage, "Ground", new Vector3(100f, -5f, 0f), new Vector3(300f, 10f, 20f), false).gameObject.layer = Layers.Terrain;
 			Box(stage, "Ceiling", new Vector3(100f, 45f, 0f), new Vector3(300f, 10f, 20f), false).gameObject.layer = Layers.Terrain;
 			Box(stage, "EndLevelItem", new Vector3(200f, 3f, 0f), new Vector3(4f, 10f, 10f), true, typeof(EndLevelItem));
+			IconicTip(Box(stage, "IconicTip", new Vector3(-30f, 3f, 0f), new Vector3(4f, 10f, 10f), true, typeof(ActivateIconicTipOnTrigger)));
 			GameObject banner = Scenes.Obj("LevelCompleted", Scenes.Obj("LevelCompleted", null).transform, typeof(LevelCompletedLoad));
 			Anim(banner, 1f, WrapMode.Once, "LevelCompleted").playAutomatically = false;
 			Scenes.Camera("Main Camera").AddComponent<CameraScrolling>();
@@ -252,6 +253,14 @@ namespace Host
 			GameObject page = Scenes.Obj(name, assets);
 			Blank(Scenes.Obj("Background", page.transform).transform, "Menu_AlienSpidy", "Menu_AlienSpidy_Logo");
 			return page;
+		}
+
+		// A tip picture shown when Spidy walks in: the pad's and the keyboard's.
+		static void IconicTip(BoxCollider box)
+		{
+			ActivateIconicTipOnTrigger tip = box.GetComponent<ActivateIconicTipOnTrigger>();
+			tip.iconicTipMaterial = Mat("IconicTip");
+			tip.iconicTipMaterial_PC = Mat("IconicTip_PC");
 		}
 
 		static BoxCollider Box(Transform parent, string name, Vector3 localPosition, Vector3 size, bool trigger, params Type[] components)

@@ -1,8 +1,8 @@
 /* Stand-in for the studio's Steam plugin (ASimplePlugin, a Steamworks wrapper) that the game loads with DllImport.
  * There is no Steam service here: SteamInit always answers 1 (no connection), so the game's licence check refuses.
  * What lies behind that check works on this machine: the save game is a file, leaderboards are ranked rows of
- * what was written, unlocked achievements are recorded. The files live in $ASIMPLEPLUGIN_DIR, or else in the
- * folder the game runs from; the user is $USER. Overlays and callbacks do nothing. */
+ * what was written, unlocked achievements and the overlays shown are recorded. The files live in $ASIMPLEPLUGIN_DIR,
+ * or else in the folder the game runs from; the user is $USER. The overlays close at once; callbacks do nothing. */
 #include <stdio.h>
 #include <stdlib.h>
 #include <string.h>
@@ -35,8 +35,17 @@ int SteamClose(void) { return 0; }
 int SteamRunCallbacks(void) { return 0; }
 int SteamMustExitGame(void) { return 0; }
 int SteamIsOverlayActivated(void) { return 0; }
-void SteamShowAchievementsOverlay(void) { }
-void SteamShowRowPlayerOverlay(int row) { (void)row; }
+
+/* overlays.txt: one line an overlay shown, what it shows. */
+static void overlay(const char *what)
+{
+	char file[4096];
+	path(file, sizeof file, "overlays.txt");
+	FILE *f = fopen(file, "a");
+	if (f) { fprintf(f, "%s\n", what); fclose(f); }
+}
+
+void SteamShowAchievementsOverlay(void) { overlay("achievements"); }
 
 /* 0 English, 1 French, 2 Italian, 3 German, 4 Spanish: the machine's language. */
 int SteamGetLanguage(void)
@@ -231,4 +240,11 @@ int SteamAreRowDataFromPlayer(int row)
 {
 	Row *r = readRow(row);
 	return r && !strcmp(r->name, user());
+}
+
+/* The gamer card of a row read. */
+void SteamShowRowPlayerOverlay(int row)
+{
+	Row *r = readRow(row);
+	if (r) overlay(r->name);
 }

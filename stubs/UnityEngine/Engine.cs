@@ -111,6 +111,17 @@ namespace UnityEngine
 				AwakePending();
 		}
 
+		// A built object and its children taken out of the scene as a prefab asset: no message, physics or lookup reaches
+		// them, and Instantiate copies them into the scene as they are.
+		public static void Asset(GameObject go)
+		{
+			foreach (Transform t in go.GetComponentsInChildren<Transform>(true))
+			{
+				Objects.RemoveAll(x => ReferenceEquals(x, t.gameObject));
+				pendingAwake.RemoveAll(c => ReferenceEquals(c.owner, t.gameObject));
+			}
+		}
+
 		public static void LoadLevel(int index)
 		{
 			KeyValuePair<string, Action> scene;

@@ -98,7 +98,8 @@ public class SpidyTests
 	public void AnAimedShotIntoNothingFliesFreeAndFades()
 	{
 		SpidyController spidy = Level.Play();
-		Hold("Left", 110);
+		spidy.transform.position = new Vector3(-44f, 3f, 0f);
+		Hold("Left", 2);
 		Engine.Frames(20);
 		LaserSight laser = spidy.GetComponent<LaserSight>();
 		Engine.Hold("C");

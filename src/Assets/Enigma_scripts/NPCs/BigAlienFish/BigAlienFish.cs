@@ -261,8 +261,6 @@ public class BigAlienFish : NPCBase
 	{
 		if( m_currentState == State.Shoot)
 		{
-			Vector3 distance = m_Target.transform.position - transform.position;
-
 			if( m_swTargetInZone || m_swInZone)
 			{
 				UpdatePursuit();				
@@ -301,7 +299,7 @@ public class BigAlienFish : NPCBase
 		}
 		else
 		{
-			targetPos = m_Target.transform.position;
+			targetPos = m_Target != null ? m_Target.transform.position : transform.position;
 		}
 
 		if (m_Target != null)

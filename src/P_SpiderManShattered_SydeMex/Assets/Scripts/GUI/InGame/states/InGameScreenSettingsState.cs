@@ -94,7 +94,7 @@ namespace Behaviours.InGameScreenStates
 					
 		public void Execute(InGameScreen entity)
 		{
-			timeFromLastvib += Time.deltaTime;
+			timeFromLastvib += Time.deltaTime * Globals.game.GetPauseInvScale();
 
             if (entity.dManager != null && entity.dManager.GetWindowManager().IsWindowEnabled() == true)
             {
