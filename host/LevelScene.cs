@@ -7,7 +7,8 @@ namespace Host
 	// written): the Game object and all its Awake and Start find, the HUD and in-game screens, Spidy, the checkpoints, a ground
 	// and a ceiling to hook a web to, the end-of-level item and the camera. Blank placeholders: names, components and the
 	// values the scripts read. Built at the origin, then placed: Spidy stands on the ground under the ceiling, at the first
-	// checkpoint; the second checkpoint and the end item lie further right, an iconic tip trigger to the left.
+	// checkpoint; the second checkpoint and the end item lie further right, three score items in each checkpoint's section,
+	// an iconic tip trigger to the left.
 	public static class LevelScene
 	{
 		public static void Build()
@@ -29,6 +30,9 @@ namespace Host
 			Box(stage, "Ceiling", new Vector3(100f, 45f, 0f), new Vector3(300f, 10f, 20f), false).gameObject.layer = Layers.Terrain;
 			Box(stage, "EndLevelItem", new Vector3(200f, 3f, 0f), new Vector3(4f, 10f, 10f), true, typeof(EndLevelItem));
 			IconicTip(Box(stage, "IconicTip", new Vector3(-30f, 3f, 0f), new Vector3(4f, 10f, 10f), true, typeof(ActivateIconicTipOnTrigger)));
+			foreach (float x in new[] { 40f, 140f })
+				for (int i = 0; i < 3; i++)
+					Item(stage, new Vector3(x + 5f * i, 3f, 0f));
 			GameObject banner = Scenes.Obj("LevelCompleted", Scenes.Obj("LevelCompleted", null).transform, typeof(LevelCompletedLoad));
 			Anim(banner, 1f, WrapMode.Once, "LevelCompleted").playAutomatically = false;
 			Scenes.Camera("Main Camera").AddComponent<CameraScrolling>();
@@ -142,6 +146,16 @@ namespace Host
 			sp.localPosition = new Vector3(x, 3f, 0f);
 		}
 
+		// A score item in Spidy's way, with the points and energy it gives.
+		static void Item(Transform parent, Vector3 position)
+		{
+			GameObject go = Scenes.Obj("ItemCollectable", parent, typeof(SphereCollider), typeof(ItemCollectable));
+			go.transform.position = position;
+			ItemCollectable item = go.GetComponent<ItemCollectable>();
+			item.numPoints = 1000;
+			item.numEnergyPoints = 5;
+		}
+
 		// The HUD and the in-game screens, under one parent as StatisticsScreen expects ("ActivePowerUp" and "TotalScore" beside it).
 		static void Hud(Transform hud, Transform assets)
 		{
@@ -150,7 +164,7 @@ namespace Host
 			foreach (string name in new[] { "ChallengeScreen", "ChallengeScreenTraining", "ChallengeScreenFinalLevel" })
 				ChallengeWindow(Scenes.Obj(name, hud, typeof(ChallengeScreen)));
 			Blank(Scenes.Obj("TotalScore", hud, typeof(ScoreInterface)).transform, "01_BadState", "02_RegularState", "03_GoodState", "04_PerfectState");
-			Scenes.Obj("ActivePowerUp", hud);
+			Scenes.Obj("ActivePowerUp", hud, typeof(PowerUpInterface));
 			GameObject energy = Scenes.Obj("EnergyBar", hud, typeof(EnergyBar));
 			Blank(energy.transform, "Energy00", "Energy01", "Energy02", "Bar00", "Bar01", "Bar02", "Bar03");
 			energy.GetComponent<EnergyBar>().energyLostWhenSpidyDie = 20;

@@ -46,6 +46,11 @@ public class HarmfulItem : MonoBehaviour
 			ApplyAnimation(hideItemAnimation);
 			isHarmfulActivated = false;
 			isRestored = false;
+			if(showItemAnimation == null && hideItemAnimation == null)
+				foreach(MeshRenderer mesh in gameObject.GetComponentsInChildren<MeshRenderer>())
+					mesh.enabled = true;
+			collider.isTrigger = true;
+			inflictDamageComponent.enabled = false;
 		}
 				
 		if(isHarmfulActivated)

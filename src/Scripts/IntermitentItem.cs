@@ -25,6 +25,10 @@ public class IntermitentItem : MonoBehaviour
 	{
 		accumElapsedTime = -delayTime;
 		isHidding = false;
+		if(showItemAnimation == null && hideItemAnimation == null)
+			foreach(MeshRenderer mesh in gameObject.GetComponentsInChildren<MeshRenderer>())
+				mesh.enabled = true;
+		collider.enabled = true;
 		ApplyAnimation(showItemAnimation); 
 	}
 	

@@ -82,9 +82,11 @@ public class ItemCollectable : MonoBehaviour
 		{
 			currentTime += Time.deltaTime;
 			
-			if(SecondCollider)
+			if(currentTime >= catchDelayTime)
 			{
-				SecondCollider.enabled = true;
+				catchDelayTime = 0;
+				if(SecondCollider)
+					SecondCollider.enabled = true;
 			}
 		}
 	}

@@ -24,8 +24,10 @@ public class SpidyTests
 		GameObject go = null;
 		Engine.Build(() =>
 		{
-			go = new GameObject(name, components);
+			go = new GameObject(name);
 			go.AddComponent<BoxCollider>().size = size;
+			foreach (Type type in components)
+				go.AddComponent(type);
 			go.transform.position = position;
 			go.layer = layer;
 		});
@@ -115,5 +117,158 @@ public class SpidyTests
 		Assert.NotNull(GameObject.Find("Thread(Clone)"));
 		Engine.Frames(120);
 		Assert.Null(GameObject.Find("Thread(Clone)"));
+	}
+
+	[Fact]
+	public void ACutterSplitsTheThreadUnlessTheWebIsUnbreakable()
+	{
+		SpidyController spidy = Hanging();
+		PowerUpUnbreakableSpiderWeb unbreakable = new PowerUpUnbreakableSpiderWeb();
+		unbreakable.duration = 0.2f;
+		Assert.True(unbreakable.Activate(spidy));
+		spidy.GetComponent<PowerUpController>().currentPowerUp = unbreakable;
+		Vector3 middle = spidy.webController.GetLastWeb().GetNode(3).transform.position;
+		GameObject cutter = Box("Cutter", middle, new Vector3(20f, 1f, 10f), 0, typeof(ThreadCutter));
+		Engine.Frames(5);
+		Assert.Equal(SpiderWebController.SpidyWebState.SpidyWebDraged, spidy.webController.State);
+		UnityEngine.Object.Destroy(cutter);
+		Engine.Frames(10);
+		Assert.Equal(PowerUpType.None, spidy.GetComponent<PowerUpController>().GetCurrentPowerUpType());
+		Assert.False(spidy.webController.disableSplitThread);
+
+		middle = spidy.webController.GetLastWeb().GetNode(3).transform.position;
+		Box("Cutter", middle, new Vector3(20f, 1f, 10f), 0, typeof(ThreadCutter));
+		Engine.Frames(5);
+		Assert.Equal(SpiderWebController.SpidyWebState.SpidyWebFree, spidy.webController.State);
+		Assert.Equal(typeof(Ground_BhvSpidy), State(spidy));
+	}
+
+	[Fact]
+	public void ARockHitByAThreadFallsAfterItsDelay()
+	{
+		SpidyController spidy = Level.Play();
+		GameObject rock = Box("Rock", new Vector3(20f, 23f, 0f), new Vector3(10f, 4f, 10f), Layers.Terrain, typeof(Rigidbody), typeof(KinematicOnThreadHit));
+		rock.rigidbody.isKinematic = true;
+		rock.rigidbody.constraints = RigidbodyConstraints.FreezePositionZ;
+		rock.GetComponent<KinematicOnThreadHit>().activationTime = 0.5f;
+		Level.Press("X", 25);
+		Assert.Equal(rock, spidy.webController.GetLastWeb().HitInfo.collider.gameObject);
+		Assert.True(rock.transform.position.y > 22.9f);
+		Engine.Frames(40);
+		Assert.True(rock.transform.position.y < 22f);
+	}
+
+	[Fact]
+	public void DamageCostsLifeAndDeathRespawnsSpidyAtTheCheckpointWithTheScoreTakenBack()
+	{
+		SpidyController spidy = Level.Play();
+		GameObject thorn = Box("Thorn", new Vector3(12f, 3f, 0f), new Vector3(2f, 6f, 10f), 0, typeof(InflilctDamageOnContact));
+		InflilctDamageOnContact damage = thorn.GetComponent<InflilctDamageOnContact>();
+		damage.instantKill = false;
+		damage.damagePoints = 20;
+		Hold("Right", 40);
+		Assert.Equal(60, spidy.CurrentLifePoints);
+		Assert.Equal(typeof(Ground_BhvSpidy), State(spidy));
+		UnityEngine.Object.Destroy(thorn);
+
+		Globals.game.gameScoreInfo.AddScore(3000);
+		MessageDispatcher<MessageArgs>.DispatchTo("InstantKillEvent", spidy.gameObject, new MessageArgs(spidy, 0f));
+		Assert.Equal(typeof(Stunned_BhvSpidy), State(spidy));
+		Assert.Equal(Layers.DeadSpidy, spidy.gameObject.layer);
+		Engine.Frames(40);
+		Assert.Equal(typeof(Ground_BhvSpidy), State(spidy));
+		Assert.True(Mathf.Abs(spidy.transform.position.x) < 1f);
+		Assert.Equal(100, spidy.CurrentLifePoints);
+		Assert.Equal(0, Globals.game.gameScoreInfo.totalScore);
+		Assert.Equal(1, Globals.mapInfoData.numRespawns);
+		Assert.True(spidy.animation.IsPlaying("Respawn"));
+
+		Box("Pit", new Vector3(8f, 3f, 0f), new Vector3(2f, 6f, 10f), 0, typeof(DeathTrigger)).collider.isTrigger = true;
+		Hold("Right", 30);
+		Assert.Equal(typeof(Stunned_BhvSpidy), State(spidy));
+		Engine.Frames(40);
+		Assert.Equal(2, Globals.mapInfoData.numRespawns);
+	}
+
+	[Fact]
+	public void APriorityObjectTakesTheShotAndAPushableObjectIsPushed()
+	{
+		SpidyController spidy = Level.Play();
+		GameObject priority = Box("Hook", new Vector3(-20f, 25f, 0f), new Vector3(4f, 4f, 4f), Layers.Terrain, typeof(PriorityObjectTrigger));
+		Engine.Frames(2);
+		Assert.Equal(priority.transform.Find("PriorityObject").gameObject, spidy.priorityShotObj);
+		Level.Press("X", 60);
+		Assert.Equal(priority, spidy.webController.GetLastWeb().HitInfo.collider.gameObject);
+		Level.Press("Return", 60);
+		UnityEngine.Object.Destroy(priority);
+
+		spidy.transform.position = new Vector3(0f, 3f, 0f);
+		GameObject crate = Box("Crate", new Vector3(6f, 2f, 0f), new Vector3(4f, 4f, 4f), Layers.Terrain, typeof(Rigidbody), typeof(PushableObject));
+		Engine.Frames(60);
+		float x = crate.transform.position.x;
+		Hold("Right", 20);
+		Assert.Equal(crate.transform.Find("PushableObjectTrigger").gameObject, spidy.pushingObj);
+		Assert.True(spidy.animation.IsPlaying("Push_ObjectD"));
+		Assert.True(crate.transform.position.x > x + 1f);
+	}
+
+	[Fact]
+	public void EachStateAnswersItsEvents()
+	{
+		SpidyController spidy = Level.Play();
+		spidy.stateMachine.OnEvent(ESpidyEvent.DidLand, -spidy.movement.maxFallSpeed + 3f);
+		Assert.Equal(typeof(Ground_BhvSpidy), State(spidy));
+		spidy.stateMachine.OnEvent(ESpidyEvent.DidLand, -spidy.movement.maxFallSpeed + 1f);
+		Assert.Equal(typeof(Stunned_BhvSpidy), State(spidy));
+		Engine.Frames(30);
+		Assert.Equal(0, Globals.mapInfoData.numRespawns);
+
+		spidy.stateMachine.ChangeState(Singleton<Jump_BhvSpidy>.Instance);
+		spidy.isLandingFromJump = true;
+		spidy.landingVelocity = 81f;
+		spidy.stateMachine.OnEvent(ESpidyEvent.DidLand, null);
+		Assert.Equal(typeof(Stunned_BhvSpidy), State(spidy));
+		Engine.Frames(30);
+		spidy.stateMachine.ChangeState(Singleton<Jump_BhvSpidy>.Instance);
+		spidy.landingVelocity = 80f;
+		spidy.stateMachine.OnEvent(ESpidyEvent.DidLand, null);
+		Assert.Equal(typeof(Ground_BhvSpidy), State(spidy));
+
+		spidy.godMode = true;
+		spidy.SendMessage("ReceiveDamageByContact", new DamageInfo(true, 0, null, Vector3.up));
+		MessageDispatcher<MessageArgs>.DispatchTo("InstantKillEvent", spidy.gameObject, new MessageArgs(spidy, 0f));
+		Assert.Equal(100, spidy.CurrentLifePoints);
+		Assert.Equal(typeof(Ground_BhvSpidy), State(spidy));
+		spidy.godMode = false;
+		spidy.SendMessage("ReceiveDamageByContact", new DamageInfo(false, 50, null, Vector3.up));
+		Assert.Equal(typeof(Ground_BhvSpidy), State(spidy));
+		spidy.SendMessage("ReceiveDamageByContact", new DamageInfo(false, 50, null, Vector3.up));
+		Assert.Equal(typeof(Stunned_BhvSpidy), State(spidy));
+	}
+
+	[Fact]
+	public void TheWebStaysWithinItsLengthLimits()
+	{
+		SpidyController spidy = Hanging();
+		SpiderWebController web = spidy.webController;
+		Hold("Up", 150);
+		Assert.InRange(web.GetLastWeb().GetLength(), web.SpiderWebMinLength, web.SpiderWebMinLength + 1f);
+		web.Down(100f);
+		Assert.Equal(web.SpiderWebMaxLength, web.GetLastWeb().GetLength(), 1);
+	}
+
+	[Fact]
+	public void HangingSpidyLandsOnTerrainAndDamageCutsHisThread()
+	{
+		SpidyController spidy = Hanging();
+		Hold("Down", 40);
+		Assert.Equal(typeof(Ground_BhvSpidy), State(spidy));
+		Assert.Equal(SpiderWebController.SpidyWebState.SpidyWebFree, spidy.webController.State);
+
+		Level.Press("X", 60);
+		Assert.Equal(typeof(HangOnWeb_BhvSpidy), State(spidy));
+		spidy.SendMessage("ReceiveDamageByContact", new DamageInfo(false, 10, null, Vector3.up));
+		Assert.Equal(SpiderWebController.SpidyWebState.SpidyWebFree, spidy.webController.State);
+		Assert.Equal(90, spidy.CurrentLifePoints);
 	}
 }

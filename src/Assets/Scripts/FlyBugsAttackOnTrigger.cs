@@ -98,7 +98,6 @@ public class FlyBugsAttackOnTrigger : MonoBehaviour {
 	
 	void OnTriggerExit(Collider other)
 	{
-		triggerStarted = false;
 		bool swDeactivate = false;
 		if (other.name == "Player Spidy" && Spidy) 
 		{
@@ -116,6 +115,7 @@ public class FlyBugsAttackOnTrigger : MonoBehaviour {
 
 		if (swDeactivate) 
 		{
+			triggerStarted = false;
 			foreach (TOACTIVATE item in ItemsToActivate)
 			{
 				if (item.prop != null){

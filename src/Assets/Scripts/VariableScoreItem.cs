@@ -145,16 +145,13 @@ public class VariableScoreItem : MonoBehaviour {
 	{
 		// Check if the limit is reached and the score step must be reverted 
 		bool changed = false;
-		if (currentScoreStep > 0 && collectableItem.numPoints >= scoreTo) {
+		if (currentScoreStep > 0 && collectableItem.numPoints >= Mathf.Max(scoreFrom, scoreTo)) {
 			changed = true;
 		}
-		if (currentScoreStep < 0 && collectableItem.numPoints <= scoreTo) {
+		if (currentScoreStep < 0 && collectableItem.numPoints <= Mathf.Min(scoreFrom, scoreTo)) {
 			changed = true;
 		}
 		if (changed) {
-			int t = scoreFrom;
-			scoreFrom = scoreTo;
-			scoreTo = t;				
 			currentScoreStep = currentScoreStep * -1;
 		}
 	}

@@ -205,6 +205,7 @@ public class ChallengeScreen : MonoBehaviour
         {
             Globals.game.ScaleAllChildObjectsAnimationsToPauseMode(this.gameObject);
             swInit = true;
+            return;
         }
 
         //If the score dialog is enabled, don't try to close the challenge screen...

@@ -779,6 +779,7 @@ public class GameScoreInfo		// Este struct manage del score del juego
 		totalScore -= scoreLostOnDie;
 					
 		totalScore = Mathf.Clamp(totalScore, 0, System.Int32.MaxValue);
+		scoreInterface.SetNewScore(totalScore);
 	}
 	
 

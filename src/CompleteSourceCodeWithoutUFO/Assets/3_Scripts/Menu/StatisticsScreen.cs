@@ -392,6 +392,7 @@ public class StatisticsScreen : MonoBehaviour
 
 	private void OnRestart()
 	{
+		this.Minimize();
 		Globals.game.ResumeGame();
 		Globals.game.RestartLevel();
 	}

@@ -13,6 +13,7 @@ public class LevelFinished_BhvSpidy : Singleton<LevelFinished_BhvSpidy>, FSMStat
 		Globals.game.GetPad().SetVibration(1,1);
 
 		spc = spidy;
+		levelFinished = false;
 		spidy.SetCanControl(false);
 		spidy.isLevelFinished = true;
 		Globals.game.bIsLevelCompleted = true;

@@ -229,6 +229,7 @@ public class SpidyController : MonoBehaviour
 		SpawnPoint spawnPoint = spawnPointsManager.GetCurrent();
 		webController.DestroyAllWebs();
 		transform.position = spawnPoint.transform.position;
+		isUnderWater = 0;
 		ResetVelocity();
 		spawnPoint.RestoreAllItemsCollected();
 		spawnPointsManager.RestoreAllTransforms();
@@ -236,7 +237,6 @@ public class SpidyController : MonoBehaviour
 		spawnPointsManager.ResetAllRespawnSources();
 		spawnPointsManager.ResetAllRestorableTransformRespawn();
 		spawnPointsManager.ResetAllTriggers();
-		Globals.mapInfoData.numRespawns++;
 		CurrentLifePoints = lifePointsOnRespawn;
 		deathType = DeathTypes.FALL;
 		respawning = false;

@@ -360,7 +360,7 @@ public class EnergyBar : MonoBehaviour {
 			barArray[i].gameObject.SetActiveRecursively(true);
 		}
 		
-		for(int i = count; i < barArrayLength; i++ )
+		for(int i = Mathf.Max(count - 1, 0); i < barArrayLength; i++ )
 		{
 			
 			barArray[i].gameObject.SetActiveRecursively(false);

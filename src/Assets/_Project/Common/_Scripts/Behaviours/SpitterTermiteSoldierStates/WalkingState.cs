@@ -28,14 +28,14 @@ namespace Behaviours.SpitterTermiteSoldierStates
             prevTargetNode = 0;
             targetPosition = entity.GetComponent<iTweenPath>().nodes[targetNode];
 			
-			if(initPosition.x > targetPosition.x)
+			if((initPosition.x > targetPosition.x) == swRight)
 			{
 				entity.transform.Rotate( new Vector3(0.0f, 180.0f, 0.0f));
+				swRight = !swRight;
 			}
                         
 			entity.animationCatalog.CrossFade("Walking");
 			entity.PlaySound("Sound_NPC_SpitterTermite_Walking", false);
-			swRight = true;
 		}
 
 		public void Execute (SpitterTermiteSoldier entity)
@@ -79,8 +79,8 @@ namespace Behaviours.SpitterTermiteSoldierStates
 						if(!entity.reStart)
 						{
 		            		entity.transform.Rotate( new Vector3(0.0f, 180.0f, 0.0f));
+		            		swRight = !swRight;
 						}
-		            	swRight = !swRight;
 					}
 				}
 				else
@@ -124,11 +124,6 @@ namespace Behaviours.SpitterTermiteSoldierStates
 
 		public void Exit (SpitterTermiteSoldier entity)
 		{
-			if(!swRight)
-			{
-				entity.transform.Rotate(new Vector3(0.0f, 180.0f, 0.0f));
-				swRight = true;
-			}
 		}
 			
 		public void OnEvent( SpitterTermiteSoldier entity, ESpidyEvent e, object param )

@@ -30,12 +30,12 @@ namespace Behaviours.SuperJawsTermiteSoldierStates
             prevTargetNode = 0;
             targetPosition = entity.GetComponent<iTweenPath>().nodes[targetNode];
 			
-			if(initPosition.x > targetPosition.x)
+			if((initPosition.x > targetPosition.x) == swRight)
 			{
 				entity.transform.Rotate( new Vector3(0.0f, 180.0f, 0.0f) );
+				swRight = !swRight;
 			}
 			
-			swRight = true;
 		}
 
 		public void Execute (SuperJawsTermiteSoldier entity)
@@ -79,8 +79,8 @@ namespace Behaviours.SuperJawsTermiteSoldierStates
 						if(!entity.reStart)
 						{
 		            		entity.transform.Rotate( new Vector3(0.0f, 180.0f, 0.0f));
+		            		swRight = !swRight;
 						}
-		            	swRight = !swRight;
 					}
 				}
 				else
@@ -112,11 +112,6 @@ namespace Behaviours.SuperJawsTermiteSoldierStates
 
 		public void Exit (SuperJawsTermiteSoldier entity)
 		{
-			if(!swRight)
-			{
-				entity.transform.Rotate(new Vector3(0.0f, 180.0f, 0.0f));
-				swRight = true;
-			}
 		}
 			
 		public void OnEvent( SuperJawsTermiteSoldier entity, ESpidyEvent e, object param )

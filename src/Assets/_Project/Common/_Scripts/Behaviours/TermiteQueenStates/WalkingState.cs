@@ -30,9 +30,10 @@ namespace Behaviours.TermiteQueenStates
                 prevTargetNode = 0;
                 targetPosition = entity.GetComponent<iTweenPath>().nodes[targetNode];
 
-                if (initPosition.x > targetPosition.x)
+                if ((initPosition.x > targetPosition.x) == swRight)
                 {
                     entity.transform.Rotate(new Vector3(0.0f, 180.0f, 0.0f));
+                    swRight = !swRight;
                 }
                 
                             
@@ -42,7 +43,6 @@ namespace Behaviours.TermiteQueenStates
 				}
 				entity.animationCatalog.CrossFade("Run");
 				entity.PlaySound("Sound_NPC_TermiteQueen_Walk", false);
-                swRight = true;
             }
 		}
 
@@ -114,8 +114,8 @@ namespace Behaviours.TermiteQueenStates
                             if (!entity.reStart)
                             {
                                 entity.transform.Rotate(new Vector3(0.0f, 180.0f, 0.0f));
+                                swRight = !swRight;
                             }
-                            swRight = !swRight;
                         }
                     }
                     else
@@ -148,11 +148,6 @@ namespace Behaviours.TermiteQueenStates
 
 		public void Exit (TermiteQueen entity)
 		{
-			if(!swRight)
-			{
-				entity.transform.Rotate(new Vector3(0.0f, 180.0f, 0.0f));
-				swRight = true;
-			}
 		}
 			
 		public void OnEvent( TermiteQueen entity, ESpidyEvent e, object param )
