@@ -112,14 +112,16 @@ namespace UnityEngine
 		}
 
 		// A built object and its children taken out of the scene as a prefab asset: no message, physics or lookup reaches
-		// them, and Instantiate copies them into the scene as they are.
+		// them, and Instantiate copies them into the scene active.
 		public static void Asset(GameObject go)
 		{
 			foreach (Transform t in go.GetComponentsInChildren<Transform>(true))
 			{
 				Objects.RemoveAll(x => ReferenceEquals(x, t.gameObject));
 				pendingAwake.RemoveAll(c => ReferenceEquals(c.owner, t.gameObject));
+				t.gameObject.activeSelf = true;
 			}
+			changes++;
 		}
 
 		public static void LoadLevel(int index)

@@ -38,8 +38,7 @@ public class ItemTests
 		go.active = false;
 		foreach (Type type in types)
 			go.AddComponent(type);
-		Engine.Objects.Remove(go);
-		go.activeSelf = true;
+		Engine.Asset(go);
 		return go;
 	}
 
