@@ -13,8 +13,6 @@ namespace BlowFishCS
 {
 	public class BlowFish
 	{
-		static readonly Encoding strictUtf8 = new UTF8Encoding(false, true);
-
 		readonly KeyParameter key;
 
 		public BlowFish(string key)
@@ -33,19 +31,30 @@ namespace BlowFishCS
 			return Convert.ToBase64String(all);
 		}
 
-		// null when the text is not such a cipher text (bad base64, length, padding or UTF-8).
+		// A text that is not such a cipher text comes back as text too, as a cipher gives it: garbled where the cipher text
+		// was changed, whole where it cannot be read at all; the game's own checks judge it.
 		public string Decrypt_CBC(string cipherText)
 		{
+			byte[] all;
 			try
 			{
-				byte[] all = Convert.FromBase64String(cipherText);
-				if (all.Length < 16 || all.Length % 8 != 0)
-					return null;
-				return strictUtf8.GetString(Run(false, all[..8], all, 8));
+				all = Convert.FromBase64String(cipherText);
 			}
-			catch (Exception e) when (e is FormatException || e is InvalidCipherTextException || e is DecoderFallbackException)
+			catch (FormatException)
 			{
-				return null;
+				return cipherText;
+			}
+			if (all.Length < 16 || all.Length % 8 != 0)
+				return cipherText;
+			try
+			{
+				return Encoding.UTF8.GetString(Run(false, all[..8], all, 8));
+			}
+			catch (InvalidCipherTextException)
+			{
+				BufferedBlockCipher raw = new BufferedBlockCipher(new CbcBlockCipher(new BlowfishEngine()));
+				raw.Init(false, new ParametersWithIV(key, all[..8]));
+				return Encoding.UTF8.GetString(raw.DoFinal(all, 8, all.Length - 8));
 			}
 		}
 

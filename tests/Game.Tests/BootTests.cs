@@ -97,6 +97,18 @@ public class BootTests
 		Assert.Equal(SaveDataManager.ReturnCode.Corrupted, dm.saveDataManager.lastMessageDialogType);
 		Assert.Equal(0, dm.GetStarsNumber(DataManager.ENVIRONMENT.FOREST, 6));
 		Assert.False(dm.GetWindowManager().IsWindowEnabled());
+
+		// A save edited by hand in the middle: the cipher garbles a part of it, and the game's own checks judge it.
+		NewRunFolder();
+		dm = BootBehindTheGate();
+		Engine.Frame();
+		dm.saveDataManager.SaveGameData(true);
+		char[] text = File.ReadAllText("savegame.txt").ToCharArray();
+		text[text.Length / 2] = text[text.Length / 2] == 'A' ? 'B' : 'A';
+		File.WriteAllText("savegame.txt", new string(text));
+		dm = BootBehindTheGate();
+		Engine.Frame();
+		Assert.Equal(SaveDataManager.ReturnCode.Corrupted, dm.saveDataManager.lastMessageDialogType);
 	}
 
 	[Fact]
