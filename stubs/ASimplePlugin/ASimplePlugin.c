@@ -129,12 +129,9 @@ static void store(void)
 }
 
 void SteamLBInit(void) { load(); }
-void SteamLBFindLB(int board) { (void)board; }
-void SteamLBRelaunchSearch(void) { }
 int SteamLBAreFoundAll(void) { return 1; }
 int SteamLBIsSearchStopped(void) { return 0; }
 int SteamLBGetFirstNotFound(void) { return -1; }
-int SteamLBWaitUntilAllFound(void) { return 0; }
 int SteamLBIsWaitingForReadedData(void) { return 0; }
 
 void SteamLBUpdate(int board, int score, int stars)
@@ -229,11 +226,6 @@ char SteamLBGet_Readed_Row_GamerTagNameChar(int row, int index)
 {
 	Row *r = readRow(row);
 	return r && index >= 0 && index < (int)strlen(r->name) ? r->name[index] : 0;
-}
-
-char SteamLBGet_User_GamerTagChar(int index)
-{
-	return index >= 0 && index < (int)strlen(user()) ? user()[index] : 0;
 }
 
 int SteamAreRowDataFromPlayer(int row)

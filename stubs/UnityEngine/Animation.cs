@@ -6,7 +6,6 @@ using System.Linq;
 namespace UnityEngine
 {
 	public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
-	public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
 	public enum AnimationCullingType { AlwaysAnimate = 0, BasedOnRenderers = 1, BasedOnClipBounds = 2, BasedOnUserBounds = 3 }
 
 	// A method called by name on the animated object when the clip's time passes `time`.
@@ -32,14 +31,12 @@ namespace UnityEngine
 	public sealed class AnimationState
 	{
 		internal Animation owner;
-		readonly List<Transform> mixing = new List<Transform>();
 
 		public string name;
 		public AnimationClip clip;
 		public bool enabled;
 		public float time;
 		public float speed = 1f;
-		public float weight;
 		public int layer;
 		public WrapMode wrapMode;
 
@@ -53,7 +50,8 @@ namespace UnityEngine
 
 		public float length { get { return clip.length; } }
 		public void AddMixingTransform(Transform mix) { AddMixingTransform(mix, true); }
-		public void AddMixingTransform(Transform mix, bool recursive) { mixing.Add(mix); }
+		// All of a model moves as one here: a mixing transform changes nothing.
+		public void AddMixingTransform(Transform mix, bool recursive) { }
 
 		internal WrapMode Mode { get { return wrapMode != WrapMode.Default ? wrapMode : owner.wrapMode; } }
 
@@ -64,16 +62,14 @@ namespace UnityEngine
 			return copy;
 		}
 
-		internal void Start(float targetWeight)
+		internal void Start()
 		{
 			enabled = true;
-			weight = targetWeight;
 		}
 
 		internal void Stop()
 		{
 			enabled = false;
-			weight = 0f;
 			time = 0f;
 		}
 
@@ -158,37 +154,34 @@ namespace UnityEngine
 		public bool isPlaying { get { return states.Any(s => s.enabled); } }
 		public bool IsPlaying(string name) { AnimationState s = this[name]; return s != null && s.enabled; }
 
-		public bool Play() { return Play(PlayMode.StopSameLayer); }
-		public bool Play(PlayMode mode)
+		public bool Play()
 		{
 			autoPlayDone = true;
-			return defaultClip != null && Play(defaultClip.name, mode);
+			return defaultClip != null && Play(defaultClip.name);
 		}
-		public bool Play(string name) { return Play(name, PlayMode.StopSameLayer); }
-		// Unity does not rewind a state that is already playing.
-		public bool Play(string name, PlayMode mode)
+		// Unity does not rewind a state that is already playing; the other states of its layer stop.
+		public bool Play(string name)
 		{
 			autoPlayDone = true;
 			AnimationState state = Find(name);
 			if (state == null)
 				return false;
 			foreach (AnimationState s in states)
-				if (s != state && s.enabled && (mode == PlayMode.StopAll || s.layer == state.layer))
+				if (s != state && s.enabled && s.layer == state.layer)
 					s.Stop();
-			state.Start(1f);
+			state.Start();
 			return true;
 		}
 
 		// A cross-fade here is a play that takes effect at once.
-		public void CrossFade(string name) { Play(name, PlayMode.StopSameLayer); }
-		public void CrossFade(string name, float fadeLength) { Play(name, PlayMode.StopSameLayer); }
+		public void CrossFade(string name) { Play(name); }
+		public void CrossFade(string name, float fadeLength) { Play(name); }
 
-		public void Blend(string name) { Blend(name, 1f, 0.3f); }
-		public void Blend(string name, float targetWeight, float fadeLength)
+		public void Blend(string name)
 		{
 			AnimationState state = Find(name);
 			if (state != null)
-				state.Start(targetWeight);
+				state.Start();
 		}
 
 		public void Stop()

@@ -18,7 +18,6 @@ namespace UnityEngine
 	public sealed class AudioListener : Behaviour
 	{
 		public static float volume = 1f;
-		public static bool pause;
 	}
 
 	public sealed class AudioSource : Behaviour
@@ -29,10 +28,8 @@ namespace UnityEngine
 
 		public AudioClip clip;
 		public float volume = 1f;
-		public float pitch = 1f;
 		public bool loop;
 		public bool playOnAwake = true;
-		public bool ignoreListenerPause;
 
 		public bool isPlaying { get { return playing || oneShots.Count > 0; } }
 
@@ -91,9 +88,7 @@ namespace UnityEngine
 				if (playOnAwake)
 					Play();
 			}
-			if (AudioListener.pause && !ignoreListenerPause)
-				return;
-			float step = Engine.FrameTime * Mathf.Abs(pitch);
+			float step = Engine.FrameTime;
 			for (int i = oneShots.Count - 1; i >= 0; i--)
 			{
 				oneShots[i] -= step;

@@ -142,8 +142,6 @@ namespace UnityEngine
 			Application.loadedLevelName = scene.Key;
 			Time.levelLoaded = Time.time;
 			Build(scene.Value);
-			foreach (Component c in AllBehaviours())
-				Call(c, "OnLevelWasLoaded", index);
 		}
 
 		internal static void RequestLoad(int index, AsyncOperation operation)
@@ -176,17 +174,15 @@ namespace UnityEngine
 			{
 				fixedAccumulator -= Time.fixedDeltaTime;
 				Time.inFixedStep = true;
-				Time.fixedTime += Time.fixedDeltaTime;
 				foreach (Component c in AllBehaviours(true))
 					Call(c, "FixedUpdate", null);
 				Physics.Step(Time.fixedDeltaTime);
-				ResumeCoroutines(typeof(WaitForFixedUpdate));
 				Time.inFixedStep = false;
 			}
 			StartPending();
 			foreach (Component c in AllBehaviours(true))
 				Call(c, "Update", null);
-			ResumeCoroutines(null);
+			ResumeCoroutines();
 			foreach (GameObject go in Objects.ToArray())
 				if (go.activeSelf && !go.destroyed)
 					foreach (Component c in go.components.ToArray())
@@ -197,7 +193,6 @@ namespace UnityEngine
 			foreach (Component c in AllBehaviours(true))
 				Call(c, "OnGUI", null);
 			Render();
-			ResumeCoroutines(typeof(WaitForEndOfFrame));
 			DestroyDue();
 			if (pendingLevel >= 0)
 			{
@@ -209,7 +204,6 @@ namespace UnityEngine
 				if (op != null)
 					op.isDone = true;
 			}
-			Time.frameCount++;
 		}
 
 		// Each enabled camera's scripts get OnPreRender, OnRenderImage and OnPostRender; nothing is drawn.
@@ -621,7 +615,7 @@ namespace UnityEngine
 				co.waitFor = StartCoroutine(co.owner, (IEnumerator)co.waitFor);
 		}
 
-		static void ResumeCoroutines(Type phase)
+		static void ResumeCoroutines()
 		{
 			foreach (Coroutine co in coroutines.ToArray())
 			{
@@ -629,11 +623,7 @@ namespace UnityEngine
 					continue;
 				object w = co.waitFor;
 				bool ready;
-				if (phase != null)
-					ready = w != null && w.GetType() == phase;
-				else if (w is WaitForFixedUpdate || w is WaitForEndOfFrame)
-					ready = false;
-				else if (w is WaitForSeconds)
+				if (w is WaitForSeconds)
 					ready = Time.time >= co.resumeAt;
 				else if (w is Coroutine)
 					ready = ((Coroutine)w).done;

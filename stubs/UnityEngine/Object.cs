@@ -118,15 +118,10 @@ namespace UnityEngine
 		public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
 		public void BroadcastMessage(string methodName, object value, SendMessageOptions options)
 		{
-			bool received = Engine.Send(this, methodName, value, false);
+			Engine.Send(this, methodName, value, false);
 			foreach (Transform child in transform)
-			{
 				if (child.gameObject.activeSelf)
-				{
 					child.gameObject.BroadcastMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
-					received = true;
-				}
-			}
 		}
 
 		public static GameObject Find(string name) { return Engine.Find(name); }
@@ -137,14 +132,7 @@ namespace UnityEngine
 			GameObject go = new GameObject(type.ToString());
 			go.AddComponent<MeshFilter>();
 			go.AddComponent<MeshRenderer>();
-			switch (type)
-			{
-				case PrimitiveType.Sphere: go.AddComponent<SphereCollider>(); break;
-				case PrimitiveType.Capsule: go.AddComponent<CapsuleCollider>(); break;
-				case PrimitiveType.Plane:
-				case PrimitiveType.Cube: go.AddComponent<BoxCollider>(); break;
-				default: go.AddComponent<CapsuleCollider>(); break;
-			}
+			go.AddComponent<BoxCollider>();
 			return go;
 		}
 	}
@@ -232,6 +220,6 @@ namespace UnityEngine
 	public sealed class SerializeField : Attribute { }
 
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-	public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSave = 4, NotEditable = 8, HideAndDontSave = 13 }
-	public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane }
+	public enum HideFlags { HideAndDontSave = 13 }
+	public enum PrimitiveType { Cube = 3 }
 }

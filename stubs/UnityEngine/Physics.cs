@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's physics: plain bounds overlap, rigidbody integration, ray and sphere casts (not PhysX).
+// Stand-in for UnityEngine's physics: plain bounds overlap, rigidbody integration, joints, ray casts (not PhysX).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -232,7 +232,6 @@ namespace UnityEngine
 		Vector3 v;
 		internal Vector3 accel;
 		internal bool sleeping;
-		internal float maxAngularVelocity = 7f;
 
 		public float mass = 1f;
 		public float drag;
@@ -271,7 +270,7 @@ namespace UnityEngine
 		}
 		// No rotation is simulated: only the linear part of the force.
 		public void AddForceAtPosition(Vector3 force, Vector3 position) { AddForce(force, ForceMode.Force); }
-		public void SetMaxAngularVelocity(float a) { maxAngularVelocity = a; }
+		public void SetMaxAngularVelocity(float a) { }
 
 		public void Sleep()
 		{

@@ -7,7 +7,7 @@ namespace UnityEngine
 {
 	public enum TextAlignment { Left = 0, Center = 1, Right = 2 }
 	public enum TextAnchor { UpperLeft = 0, UpperCenter = 1, UpperRight = 2, MiddleLeft = 3, MiddleCenter = 4, MiddleRight = 5, LowerLeft = 6, LowerCenter = 7, LowerRight = 8 }
-	public enum RenderTextureFormat { ARGB32 = 0, Depth = 1, ARGBHalf = 2, Default = 7 }
+	public enum RenderTextureFormat { ARGB32 = 0 }
 
 	public sealed class Shader : Object
 	{
@@ -63,17 +63,12 @@ namespace UnityEngine
 
 	public class RenderTexture : Texture
 	{
-		public int depth;
-		public RenderTextureFormat format;
-
-		public RenderTexture(int width, int height, int depth) : this(width, height, depth, RenderTextureFormat.Default) { }
-		public RenderTexture(int width, int height, int depth, RenderTextureFormat format)
+		public RenderTexture(int width, int height, int depth)
 		{
 			this.width = width;
 			this.height = height;
-			this.depth = depth;
-			this.format = format;
 		}
+		public RenderTexture(int width, int height, int depth, RenderTextureFormat format) : this(width, height, depth) { }
 
 		public bool Create() { return true; }
 		public void Release() { }
@@ -251,7 +246,6 @@ namespace UnityEngine
 
 	public sealed class Camera : Behaviour
 	{
-		float aspectOverride = -1f;
 
 		public float fieldOfView = 60f;
 		public bool orthographic;
@@ -292,7 +286,7 @@ namespace UnityEngine
 		}
 		public float aspect
 		{
-			get { return aspectOverride > 0f ? aspectOverride : pixelHeight > 0f ? pixelWidth / pixelHeight : 1f; }
+			get { return pixelHeight > 0f ? pixelWidth / pixelHeight : 1f; }
 		}
 
 		// Pinhole projection along the camera's forward axis; viewport z is the distance in front of the camera.
@@ -365,14 +359,11 @@ namespace UnityEngine
 
 	public static class QualitySettings
 	{
-		static int level = 3;
-
-		public static readonly string[] names = { "Fastest", "Fast", "Simple", "Good", "Beautiful", "Fantastic" };
 		public static int antiAliasing;
 		public static int vSyncCount = 1;
 
-		public static void SetQualityLevel(int index) { SetQualityLevel(index, true); }
-		public static void SetQualityLevel(int index, bool applyExpensiveChanges) { level = Mathf.Clamp(index, 0, names.Length - 1); }
+		// No renderer here: the quality level changes nothing.
+		public static void SetQualityLevel(int index) { }
 	}
 
 	public static class Gizmos

@@ -13,13 +13,11 @@ namespace UnityEngine
 		static float frameDelta;
 
 		public static float time { get; internal set; }
-		public static float fixedTime { get; internal set; }
 		public static float deltaTime { get { return inFixedStep ? fixedDeltaTime : frameDelta; } }
 		public static float timeScale = 1f;
 		public static float fixedDeltaTime = 0.02f;
 		public static float realtimeSinceStartup { get { return unscaledTime; } }
 		public static float timeSinceLevelLoad { get { return time - levelLoaded; } }
-		public static int frameCount { get; internal set; }
 
 		internal static void BeginFrame(float unscaled)
 		{
@@ -31,10 +29,9 @@ namespace UnityEngine
 		internal static void Reset()
 		{
 			unscaledTime = levelLoaded = frameDelta = 0f;
-			time = fixedTime = 0f;
+			time = 0f;
 			timeScale = 1f;
 			fixedDeltaTime = 0.02f;
-			frameCount = 0;
 			inFixedStep = false;
 		}
 	}
@@ -191,9 +188,6 @@ namespace UnityEngine
 		internal readonly float seconds;
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
-
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
-	public sealed class WaitForEndOfFrame : YieldInstruction { }
 
 	public sealed class Coroutine : YieldInstruction
 	{
