@@ -271,4 +271,21 @@ public class SpidyTests
 		Assert.Equal(SpiderWebController.SpidyWebState.SpidyWebFree, spidy.webController.State);
 		Assert.Equal(90, spidy.CurrentLifePoints);
 	}
+
+	[Fact]
+	public void TheRightStickAndTheMouseTriggerShootWebsToo()
+	{
+		SpidyController spidy = Level.Play();
+		float x = spidy.transform.position.x;
+		Hold("I", 2);
+		Engine.Frames(60);
+		Assert.Equal(typeof(HangOnWeb_BhvSpidy), State(spidy));
+		Assert.Equal(x, spidy.webController.GetLinkPoint().x, 0);
+		Level.Press("Return", 60);
+
+		// The mouse at its rest, on the camera's own point: the web goes to the camera's x above.
+		Level.Press("A", 60);
+		Assert.Equal(typeof(HangOnWeb_BhvSpidy), State(spidy));
+		Assert.Equal(Camera.main.transform.position.x, spidy.webController.GetLinkPoint().x, 0);
+	}
 }
