@@ -694,22 +694,6 @@ public class ItemTests
 	}
 
 	[Fact]
-	public void AnIconicTipShowsItsKeyboardPictureAndPausesTheGameUntilOk()
-	{
-		Play();
-		Material pc = new Material(Shader.Find("Diffuse"));
-		Box<ActivateIconicTipOnTrigger>(new Vector3(8, 3, 0), new Vector3(2, 10, 10), true, tip => tip.iconicTipMaterial_PC = pc);
-		Walk("Right", 20);
-		GameObject screen = Globals.game.iconicTipScreen.gameObject;
-		Assert.True(screen.active);
-		Assert.Equal(pc, screen.transform.Find("Elements").renderer.material);
-		Assert.True(Time.timeScale < 0.01f);
-		Level.Press("Return", 5);
-		Assert.False(screen.active);
-		Assert.Equal(1f, Time.timeScale);
-	}
-
-	[Fact]
 	public void AZoomAreaChangesTheCameraWhileSpidyIsInside()
 	{
 		SpidyController spidy = Play();

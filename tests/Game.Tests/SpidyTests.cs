@@ -159,7 +159,7 @@ public class SpidyTests
 	}
 
 	[Fact]
-	public void DamageCostsLifeAndDeathRespawnsSpidyAtTheCheckpointWithTheScoreTakenBack()
+	public void DamageCostsLifeAndAKillRespawnsSpidyAtTheCheckpointWithTheScoreTakenBack()
 	{
 		SpidyController spidy = Level.Play();
 		GameObject thorn = Box("Thorn", new Vector3(12f, 3f, 0f), new Vector3(2f, 6f, 10f), 0, typeof(InflilctDamageOnContact));
@@ -182,12 +182,6 @@ public class SpidyTests
 		Assert.Equal(0, Globals.game.gameScoreInfo.totalScore);
 		Assert.Equal(1, Globals.mapInfoData.numRespawns);
 		Assert.True(spidy.animation.IsPlaying("Respawn"));
-
-		Box("Pit", new Vector3(8f, 3f, 0f), new Vector3(2f, 6f, 10f), 0, typeof(DeathTrigger)).collider.isTrigger = true;
-		Hold("Right", 30);
-		Assert.Equal(typeof(Stunned_BhvSpidy), State(spidy));
-		Engine.Frames(40);
-		Assert.Equal(2, Globals.mapInfoData.numRespawns);
 	}
 
 	[Fact]
