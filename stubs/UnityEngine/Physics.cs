@@ -420,7 +420,7 @@ namespace UnityEngine
 			}
 			foreach (Rigidbody rb in bodies)
 				Integrate(rb, dt);
-			Join(bodies);
+			HashSet<long> joined = Join(bodies);
 			foreach (Entry e in entries)
 			{
 				e.body = e.col.body;
@@ -437,7 +437,7 @@ namespace UnityEngine
 				for (int j = i + 1; j < entries.Count && entries[j].lo.x <= a.hi.x + Skin; j++)
 				{
 					Entry b = entries[j];
-					if (b.body == a.body || Joined(a.body, b.body) || Joined(b.body, a.body))
+					if (b.body == a.body || (a.body != null && b.body != null && joined.Contains(Key(a.body, b.body))))
 						continue;
 					bool trigger = a.col.isTrigger || b.col.isTrigger;
 					if (!trigger && !a.Moves && !b.Moves)
@@ -490,7 +490,7 @@ namespace UnityEngine
 
 		static bool Alive(GameObject go) { return go != null && !go.destroyed && go.activeSelf; }
 
-		static long Key(Collider a, Collider b)
+		static long Key(Object a, Object b)
 		{
 			int x = a.GetInstanceID(), y = b.GetInstanceID();
 			return x < y ? ((long)x << 32) | (uint)y : ((long)y << 32) | (uint)x;
@@ -523,15 +523,20 @@ namespace UnityEngine
 		}
 
 		// Each joint pulls its two bodies back to its distance (weighted by mass) and takes away their speed apart along it.
-		static void Join(List<Rigidbody> bodies)
+		// Returns the pairs of bodies joined, which do not collide.
+		static HashSet<long> Join(List<Rigidbody> bodies)
 		{
 			var joints = new List<Joint>();
+			var joined = new HashSet<long>();
 			int iterations = 0;
 			foreach (Rigidbody rb in bodies)
 				foreach (Component c in rb.owner.components)
 				{
 					Joint j = c as Joint;
-					if (j != null && !j.destroyed && j.connectedBody != null && j.connectedBody.owner.activeSelf)
+					if (j == null || j.connectedBody == null)
+						continue;
+					joined.Add(Key(rb, j.connectedBody));
+					if (!j.destroyed && j.connectedBody.owner.activeSelf)
 					{
 						joints.Add(j);
 						iterations = Mathf.Max(iterations, rb.solverIterationCount);
@@ -552,6 +557,7 @@ namespace UnityEngine
 					a.vel += Along(a, speed * wa);
 					b.vel -= Along(b, speed * wb);
 				}
+			return joined;
 		}
 
 		static Vector3 Along(Rigidbody rb, Vector3 v)
@@ -560,16 +566,6 @@ namespace UnityEngine
 				if (!rb.Free(i))
 					v[i] = 0f;
 			return v;
-		}
-
-		static bool Joined(Rigidbody a, Rigidbody b)
-		{
-			if (a == null || b == null)
-				return false;
-			foreach (Component c in a.owner.components)
-				if (c is Joint && ReferenceEquals(((Joint)c).connectedBody, b))
-					return true;
-			return false;
 		}
 
 		static bool Overlap(Entry a, Entry b)
