@@ -140,7 +140,7 @@ namespace Host
 			Box(sp, "SpawnPointItemGroup", new Vector3(length / 2f, 17f, 0f), new Vector3(length, 40f, 10f), true, typeof(SpawnPointItemGroup));
 			Transform counter = Box(sp, "CheckPointCompletionCounter", new Vector3(length - 25f, 0f, 0f), new Vector3(4f, 40f, 10f), true,
 				typeof(SpawnPointCompletionCounter)).transform;
-			Blank(counter, "01_BadState", "02_RegularState", "03_GoodState", "04_PerfectState");
+			Scenes.Blank(counter, "01_BadState", "02_RegularState", "03_GoodState", "04_PerfectState");
 			Box(sp, "CheckPointCompletionCounterTrigger", new Vector3(length - 25f, 0f, 0f), new Vector3(4f, 40f, 10f), true,
 				typeof(SpawnPointCompletionCounterTrigger));
 			sp.localPosition = new Vector3(x, 3f, 0f);
@@ -163,10 +163,10 @@ namespace Host
 				StatisticsWindow(Scenes.Obj(name, hud, typeof(AudioSource), typeof(StatisticsScreen)));
 			foreach (string name in new[] { "ChallengeScreen", "ChallengeScreenTraining", "ChallengeScreenFinalLevel" })
 				ChallengeWindow(Scenes.Obj(name, hud, typeof(ChallengeScreen)));
-			Blank(Scenes.Obj("TotalScore", hud, typeof(ScoreInterface)).transform, "01_BadState", "02_RegularState", "03_GoodState", "04_PerfectState");
+			Scenes.Blank(Scenes.Obj("TotalScore", hud, typeof(ScoreInterface)).transform, "01_BadState", "02_RegularState", "03_GoodState", "04_PerfectState");
 			Scenes.Obj("ActivePowerUp", hud, typeof(PowerUpInterface));
 			GameObject energy = Scenes.Obj("EnergyBar", hud, typeof(EnergyBar));
-			Blank(energy.transform, "Energy00", "Energy01", "Energy02", "Bar00", "Bar01", "Bar02", "Bar03");
+			Scenes.Blank(energy.transform, "Energy00", "Energy01", "Energy02", "Bar00", "Bar01", "Bar02", "Bar03");
 			energy.GetComponent<EnergyBar>().energyLostWhenSpidyDie = 20;
 			Digits(Scenes.Obj("NumberFactory", hud, typeof(NumberFactory)).transform);
 			PauseScreen(Scenes.Obj("InGameScreen", hud, typeof(AudioSource)), assets);
@@ -196,10 +196,10 @@ namespace Host
 			for (int i = 1; i <= 3; i++)
 				Anim(spidy, 2f, WrapMode.Once, "_LevelFailed_0" + i + "_St", "_LevelCompleted_0" + i + "_St", "_LevelPerfect_0" + i + "_St");
 			Scenes.Text(Scenes.Obj("Button(A)", elements).transform, "Text", "BUTTONBAR_CONTINUE");
-			Blank(elements, "Button(B)", "Button(Y)", "ButtonsStart", "LevelNameIcoForest", "LevelNameIcoPonds", "LevelNameIcoCaves",
+			Scenes.Blank(elements, "Button(B)", "Button(Y)", "ButtonsStart", "LevelNameIcoForest", "LevelNameIcoPonds", "LevelNameIcoCaves",
 				"ProgressIcoForest", "ProgressIcoPonds", "ProgressIcoCaves", "FinalLevelUnlockedTXT", "SpecialLevelUnlockedTXT", "NextTXT",
 				"LevelFinished", "ChallengeUnaccomplished", "Score");
-			Values(elements, "Progress/ProgressLevelVALUE", "Progress/ProgressVALUE", "LevelNameTXT/LevelNameVALUE", "ScoreDifference/ScoreDifferenceVALUE",
+			Scenes.Values(elements, "Progress/ProgressLevelVALUE", "Progress/ProgressVALUE", "LevelNameTXT/LevelNameVALUE", "ScoreDifference/ScoreDifferenceVALUE",
 				"PickupsScore/PickupsScoreVALUE", "Pickups/PickupsVALUE", "NextChallengeScore/NextChallengeScoreVALUE", "Time/TimeVALUE",
 				"TimeScore/TimeScoreVALUE", "RespawnsScore/RespawnsScoreVALUE", "Respawns/RespawnsVALUE", "FriendsHighScore/FriendsHighScoreVALUE",
 				"HighScore/HighScoreVALUE", "ChallengeAccomplished/ChallengeAccomplishedTXT/TextObject");
@@ -212,10 +212,10 @@ namespace Host
 		{
 			Anim(go, 1f, WrapMode.Once, "ChallengeScreen");
 			Transform elements = Scenes.Obj("Elements", go.transform).transform;
-			Blank(elements, "LevelNameIcoForest", "LevelNameIcoPonds", "LevelNameIcoCaves", "ToUnlockTXT", "ChallengeScore",
+			Scenes.Blank(elements, "LevelNameIcoForest", "LevelNameIcoPonds", "LevelNameIcoCaves", "ToUnlockTXT", "ChallengeScore",
 				"FinalLevelForestTXT", "FinalLevelPondTXT", "FinalLevelCavesTXT",
 				"BasicActionsTXT", "ScoreItemsTXT", "Power-UpsTXT", "EnemiesTXT", "ScoringSystemTXT");
-			Values(elements, "LevelNameTXT/LevelNameVALUE", "LevelTitleTXT/LevelTitleVALUE");
+			Scenes.Values(elements, "LevelNameTXT/LevelNameVALUE", "LevelTitleTXT/LevelTitleVALUE");
 			Stars(elements, "StarsCenterPosition", "Star");
 		}
 
@@ -239,10 +239,10 @@ namespace Host
 			Scenes.Text(settings, "OPTVibration", "SETTINGS_VIBRATION");
 			Scenes.Text(settings, "OPTVolFX", "SETTINGS_SFXVOLUME");
 			Scenes.Text(settings, "OPTMusic", "SETTINGS_MUSICVOLUME");
-			Values(settings, "VALVibration", "VALVolFX", "VALMusic");
-			Blank(elements, "Leaderboards", "HelpHowToPlay", "HelpControls", "Debug");
-			Values(elements, "fpsText");
-			Blank(go.transform, "WebUp", "WebDown");
+			Scenes.Values(settings, "VALVibration", "VALVolFX", "VALMusic");
+			Scenes.Blank(elements, "Leaderboards", "HelpHowToPlay", "HelpControls", "Debug");
+			Scenes.Values(elements, "fpsText");
+			Scenes.Blank(go.transform, "WebUp", "WebDown");
 
 			InGameScreen screen = go.AddComponent<InGameScreen>();
 			screen.defaultMaterial = Mat("TextDefault");
@@ -265,7 +265,7 @@ namespace Host
 		static GameObject HelpPage(Transform assets, string name)
 		{
 			GameObject page = Scenes.Obj(name, assets);
-			Blank(Scenes.Obj("Background", page.transform).transform, "Menu_AlienSpidy", "Menu_AlienSpidy_Logo");
+			Scenes.Blank(Scenes.Obj("Background", page.transform).transform, "Menu_AlienSpidy", "Menu_AlienSpidy_Logo");
 			return page;
 		}
 
@@ -311,25 +311,6 @@ namespace Host
 			Material material = new Material(Shader.Find("Diffuse"));
 			material.name = name;
 			return material;
-		}
-
-		static void Blank(Transform parent, params string[] names)
-		{
-			foreach (string name in names)
-				Scenes.Obj(name, parent);
-		}
-
-		// Texts the scripts write, at a path "a/b" (the parents blank).
-		static void Values(Transform parent, params string[] paths)
-		{
-			foreach (string path in paths)
-			{
-				Transform t = parent;
-				string[] names = path.Split('/');
-				for (int i = 0; i < names.Length - 1; i++)
-					t = t.Find(names[i]) ?? Scenes.Obj(names[i], t).transform;
-				Scenes.Text(t, names[names.Length - 1], "");
-			}
 		}
 
 		// A row of icons Star01..Star05 (and the other prefixes given).

@@ -27,7 +27,7 @@ namespace Host
 			SelectLevel(AddScreen(root, "SELECT_LEVEL_FOREST"));
 			SelectLevel(AddScreen(root, "SELECT_LEVEL_POND"));
 			SelectLevel(AddScreen(root, "SELECT_LEVEL_CAVES"));
-			Blank(AddScreen(root, "COMMON_CONTROLSBAR"), "Button(Y)");
+			Scenes.Blank(AddScreen(root, "COMMON_CONTROLSBAR"), "Button(Y)");
 			ControlsDemo(AddScreen(root, "CONTROLS_DEMO"));
 			DemoFinalScreen(AddScreen(root, "DEMO_FINAL_SCREEN"));
 
@@ -57,19 +57,6 @@ namespace Host
 		static Transform AddScreen(Transform root, string name)
 		{
 			return Scenes.Obj(name, root).transform;
-		}
-
-		static void Blank(Transform parent, params string[] names)
-		{
-			foreach (string name in names)
-				Scenes.Obj(name, parent);
-		}
-
-		// Value texts: the state writes them.
-		static void Values(Transform parent, params string[] names)
-		{
-			foreach (string name in names)
-				Scenes.Text(parent, name, "");
 		}
 
 		// An icon row Star1..Star5.
@@ -108,7 +95,7 @@ namespace Host
 				{ "OPTUnlockFullGame", "MAINMENU_UNLOCKFULLGAME" }, { "OPTExit", "MAINMENU_EXIT" } };
 			for (int i = 0; i < options.GetLength(0); i++)
 				At(Scenes.Text(screen, options[i, 0], options[i, 1]), 0f, -5f * i);
-			Blank(screen, "OBJSelect", "TextUnlockedGameFlow", "DLC1TitleText", "DLC2TitleText", "TRIALTitleText", "FULLTitleText");
+			Scenes.Blank(screen, "OBJSelect", "TextUnlockedGameFlow", "DLC1TitleText", "DLC2TitleText", "TRIALTitleText", "FULLTitleText");
 		}
 
 		// EnvironmentState: one option per environment (Default, Disabled, Selected icons and its star percentage),
@@ -121,10 +108,10 @@ namespace Host
 			{
 				Transform option = Scenes.Obj(options[i], screen).transform;
 				At(option, -20f + 20f * i, 0f);
-				Blank(option, "Default", "Disabled", "Selected");
-				Values(option, "ValuePercent");
+				Scenes.Blank(option, "Default", "Disabled", "Selected");
+				Scenes.Values(option, "ValuePercent");
 			}
-			Values(screen, "ValueSelectedEnvHighScore", "ValueSelectedEnvGlobalHighScore", "ValueSelectedEnvName",
+			Scenes.Values(screen, "ValueSelectedEnvHighScore", "ValueSelectedEnvGlobalHighScore", "ValueSelectedEnvName",
 				"ValueCampStarsWon", "ValueCampHighScore");
 			Stars(screen, "ValueSelectedEnvLevelStars");
 			Stars(screen, "ValueCampAverageStars");
@@ -139,9 +126,9 @@ namespace Host
 			{
 				Transform cell = Scenes.Obj("OPTLevel" + (i + 1).ToString("00"), screen).transform;
 				At(cell, -20f + 10f * (i % 5), 20f - 10f * (i / 5));
-				Blank(cell, "Default", "Disabled", "Star1", "Star2", "Star3", "Star4", "Star5", "Selection");
+				Scenes.Blank(cell, "Default", "Disabled", "Star1", "Star2", "Star3", "Star4", "Star5", "Selection");
 			}
-			Values(screen, "ValueSelectedLevelHighScore", "ValueSelectedLevelGlobalHighScore", "ValueSelectedLevelName",
+			Scenes.Values(screen, "ValueSelectedLevelHighScore", "ValueSelectedLevelGlobalHighScore", "ValueSelectedLevelName",
 				"ValueEnvStarsWon", "ValueEnvHighScore", "ValueMinStartsToPass");
 			Stars(screen, "ValueSelectedLevelStars");
 			Stars(screen, "ValueEnvAverageStars");
@@ -150,13 +137,13 @@ namespace Host
 		// StatisticsState: the global statistics it fills.
 		static void Statistics(Transform screen)
 		{
-			Values(screen, "ValueTotalScore", "ValueTotalRespawns", "ValueTotalLevelsPlayed",
+			Scenes.Values(screen, "ValueTotalScore", "ValueTotalRespawns", "ValueTotalLevelsPlayed",
 				"ValueTrainingLevels", "ValueTrainingLevelsPercent", "ValueStandardLevels", "ValueStandardLevelsPercent",
 				"ValueSpecialLevels", "ValueSpecialLevelsPercent", "ValueFinalLevels", "ValueFinalLevelsPercent",
 				"ValueForestLevels", "ValueForestLevelsPercent", "ValuePondLevels", "ValuePondLevelsPercent",
 				"ValueCavesLevels", "ValueCavesLevelsPercent");
 			for (int i = 1; i <= 5; i++)
-				Values(screen, "ValueLevels" + i, "ValueLevels" + i + "Percent");
+				Scenes.Values(screen, "ValueLevels" + i, "ValueLevels" + i + "Percent");
 		}
 
 		// LeaderboardsState: the ranking and view tabs (Selected and Default icons, and their texts), the column
@@ -165,7 +152,7 @@ namespace Host
 		internal static void Leaderboards(Transform screen)
 		{
 			foreach (string tab in new[] { "OPTOverallScores", "OPTMyScores", "OPTFriends", "OPTOverallGame", "OPTEnvironment", "OPTLevel" })
-				Blank(Scenes.Obj(tab, screen).transform, "Selected", "Default");
+				Scenes.Blank(Scenes.Obj(tab, screen).transform, "Selected", "Default");
 			Scenes.Text(screen, "TextOverallScores", "LEADERBOARDS_OVERALLSCORES");
 			Scenes.Text(screen, "TextMyScores", "LEADERBOARDS_MYSCORES");
 			Scenes.Text(screen, "TextFriends", "LEADERBOARDS_FRIENDS");
@@ -176,8 +163,8 @@ namespace Host
 			At(Scenes.Obj("TextColumnTitleGamerTag", screen).transform, -15f, 10f);
 			At(Scenes.Obj("TextColumnTitleScore", screen).transform, 10f, 10f);
 			At(Scenes.Text(screen, "TextColumnTitleStars", "LEADERBOARDS_STARS_AV"), 25f, 10f);
-			Values(screen, "ValueEntries", "ValueSelected-Env-Map");
-			Blank(Scenes.Obj("EnvironmentIcon", screen).transform, "Forest", "Pond", "Caves");
+			Scenes.Values(screen, "ValueEntries", "ValueSelected-Env-Map");
+			Scenes.Blank(Scenes.Obj("EnvironmentIcon", screen).transform, "Forest", "Pond", "Caves");
 			Scenes.Text(Scenes.Obj("LeftRightTriggers(LTRT)", screen).transform, "Text", "LEADERBOARDS_ENVIRONMENT");
 			At(Scenes.Obj("Leaderboards_Pegatina_Seleccion", screen).transform, -35f, 6.4f);
 		}
@@ -192,9 +179,9 @@ namespace Host
 			Scenes.Text(screen, "OPTVsync", "SETTINGS_VSYNC");
 			Scenes.Text(screen, "OPTSFXVolume", "SETTINGS_SFXVOLUME");
 			Scenes.Text(screen, "OPTMusicVolume", "SETTINGS_MUSICVOLUME");
-			Values(screen, "ValueVibrationBool", "ValueFullScreenBool", "ValueResolution", "ValueAntialiasing", "ValueVsync",
+			Scenes.Values(screen, "ValueVibrationBool", "ValueFullScreenBool", "ValueResolution", "ValueAntialiasing", "ValueVsync",
 				"ValueSFXVolume", "ValueMusicVolume");
-			Blank(screen, "Button(A)");
+			Scenes.Blank(screen, "Button(A)");
 		}
 
 		static void Help(Transform screen)
@@ -208,8 +195,8 @@ namespace Host
 		// HelpHowToPlayState: the pages Background00.. in order, the page number and the next/previous buttons.
 		internal static void HowToPlay(Transform screen)
 		{
-			Blank(screen, "Background00", "Background01", "Background02", "Background03", "ButtonNext(A)", "Button(X)");
-			Values(screen, "ScreenId");
+			Scenes.Blank(screen, "Background00", "Background01", "Background02", "Background03", "ButtonNext(A)", "Button(X)");
+			Scenes.Values(screen, "ScreenId");
 		}
 
 		// HelpCreditsState: the object the credits scroll in and the logos it places by their collider's width.

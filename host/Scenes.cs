@@ -36,6 +36,26 @@ namespace Host
 			return text;
 		}
 
+		// Blank placeholders the scripts find by name.
+		public static void Blank(Transform parent, params string[] names)
+		{
+			foreach (string name in names)
+				Obj(name, parent);
+		}
+
+		// Texts the scripts write, by name or at a path "a/b" (the parents blank).
+		public static void Values(Transform parent, params string[] paths)
+		{
+			foreach (string path in paths)
+			{
+				Transform t = parent;
+				string[] names = path.Split('/');
+				for (int i = 0; i < names.Length - 1; i++)
+					t = t.Find(names[i]) ?? Obj(names[i], t).transform;
+				Text(t, names[names.Length - 1], "");
+			}
+		}
+
 		public static AudioClip Clip(string name)
 		{
 			return new AudioClip(name, 1f);
