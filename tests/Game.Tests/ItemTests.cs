@@ -116,13 +116,6 @@ public class ItemTests
 		return rock;
 	}
 
-	static void Walk(string key, int frames)
-	{
-		Engine.Hold(key);
-		Engine.Frames(frames);
-		Engine.Hold();
-	}
-
 	// Killed as a hazard kills him, then back at the checkpoint after the stun.
 	static void Die(SpidyController spidy)
 	{
@@ -177,7 +170,7 @@ public class ItemTests
 		ItemCollectable gem = Gem(new Vector3(6, 3, 0), 40000);
 		gem.numEnergyPoints = 5;
 		int energy = Globals.game.energyBar.GetCurrentEnergy();
-		Walk("Right", 20);
+		Level.Hold("Right", 20);
 		Assert.True(gem == null);
 		Assert.Equal(40000, Globals.game.gameScoreInfo.GetScore());
 		Assert.Equal("40000", Hud());
@@ -197,7 +190,7 @@ public class ItemTests
 		Play();
 		for (int i = 0; i < 10; i++)
 			Gem(new Vector3(4 + 2 * i, 3, 0), 100);
-		Walk("Right", 70);
+		Level.Hold("Right", 70);
 		Assert.Equal(new[] { 100, 250, 475, 812, 1318, 2077, 3215, 4922, 7483, 11324 }, Scored());
 		Assert.Equal(2, UnityEngine.Object.FindObjectsOfType(typeof(ScoreBonusItem)).Length);
 		Assert.Equal(31976 + 5000 + 25000, Globals.game.gameScoreInfo.GetScore());
@@ -212,7 +205,7 @@ public class ItemTests
 		float[] xs = { 4, 6, 8, 22, 24, 26, 28, 30 };
 		for (int i = 0; i < points.Length; i++)
 			Gem(new Vector3(xs[i], 3, 0), points[i]);
-		Walk("Right", 80);
+		Level.Hold("Right", 80);
 		Assert.Equal(new[] { 100, -100, -250, 100, 250, 475, 812, 1318 }, Scored());
 		ScoreBonusItem bonus = (ScoreBonusItem)UnityEngine.Object.FindObjectsOfType(typeof(ScoreBonusItem)).Single();
 		Assert.Equal(30f, bonus.transform.position.x);
@@ -234,7 +227,7 @@ public class ItemTests
 		});
 		Engine.Frames(20);
 		Assert.Equal(1000, gem.numPoints);
-		Walk("Right", 70);
+		Level.Hold("Right", 70);
 		Assert.Equal(500, Globals.game.gameScoreInfo.GetScore());
 	}
 
@@ -250,7 +243,7 @@ public class ItemTests
 			variable.scoreStep = 100;
 			Shape(Make("GemTrigger", new Vector3(-24, 0, 0), go.transform, typeof(GemVariableTrigger)), new Vector3(2, 10, 10), true);
 		});
-		Walk("Right", 20);
+		Level.Hold("Right", 20);
 		Engine.Frames(120);
 		Assert.Equal(0, gem.numPoints);
 		Die(spidy);
@@ -267,7 +260,7 @@ public class ItemTests
 		Gem(new Vector3(8, 3, 0), 100);
 		Engine.Frames(2);
 		Assert.Contains("x3", Floating());
-		Walk("Right", 25);
+		Level.Hold("Right", 25);
 		Assert.Equal(new[] { 300, 750 }, Scored());
 	}
 
@@ -315,7 +308,7 @@ public class ItemTests
 			dispenser.timeBetweenItems = 0.2f;
 			Make("Origin", new Vector3(0, 20, 0), go.transform);
 		});
-		Walk("Right", 8);
+		Level.Hold("Right", 8);
 		var counts = new List<int>();
 		for (int i = 0; i < 4; i++)
 		{
@@ -339,9 +332,9 @@ public class ItemTests
 			dispenser.timeBetweenItems = 0.1f;
 			Make("Origin", new Vector3(4, 0, 0), go.transform);
 		});
-		Walk("Right", 40);
+		Level.Hold("Right", 40);
 		Assert.Single(Named("Drop(Clone)"));
-		Walk("Left", 20);
+		Level.Hold("Left", 20);
 		Assert.Empty(Named("Drop(Clone)"));
 		Assert.Equal(110, Globals.game.gameScoreInfo.GetScore());
 	}
@@ -379,7 +372,7 @@ public class ItemTests
 			harm.showHideEveryTime_State1 = 0.1f;
 			harm.showHideEveryTime_State2 = 10f;
 		});
-		Walk("Right", 40);
+		Level.Hold("Right", 40);
 		Assert.Equal(new[] { 100 }, Scored());
 		Assert.True(spidy.GetRespawning());
 	}
@@ -452,7 +445,7 @@ public class ItemTests
 	{
 		Play();
 		RespawnSource tree = FruitTree(new Vector3(8, 3, 0));
-		Walk("Right", 20);
+		Level.Hold("Right", 20);
 		Engine.Frames(50);
 		Assert.Equal(2, tree.GetComponentsInChildren<Fruit>().Length);
 	}
@@ -471,7 +464,7 @@ public class ItemTests
 		Carry(spidy, PowerUpType.Bubble);
 		Water(water => water.WaterEffect = Prefab("FX_Splash"));
 		float mass = spidy.rigidbody.mass;
-		Walk("Right", 45);
+		Level.Hold("Right", 45);
 		Assert.False(spidy.rigidbody.useGravity);
 		Assert.Equal(2f, spidy.rigidbody.mass);
 		Assert.Equal(2f, ((CapsuleCollider)spidy.collider).radius);
@@ -535,12 +528,12 @@ public class ItemTests
 			jet.m_velocity = new Vector3(0, 10, 0);
 			jet.m_forceMode = ForceMode.VelocityChange;
 		});
-		Walk("Right", 25);
+		Level.Hold("Right", 25);
 		Assert.True(spidy.rigidbody.velocity.y > 20f);
 		Assert.False(spidy.GetRespawning());
 		spidy.transform.position = new Vector3(0, 3, 0);
 		Carry(spidy, PowerUpType.None);
-		Walk("Right", 25);
+		Level.Hold("Right", 25);
 		Assert.True(spidy.GetRespawning());
 	}
 
@@ -551,7 +544,7 @@ public class ItemTests
 	{
 		SpidyController spidy = Play();
 		Box<DeathTrigger>(new Vector3(8, 3, 0), new Vector3(2, 10, 10), true);
-		Walk("Right", 20);
+		Level.Hold("Right", 20);
 		Assert.True(spidy.GetRespawning());
 		Engine.Frames(30);
 		Assert.False(spidy.GetRespawning());
@@ -575,7 +568,7 @@ public class ItemTests
 			lift.displacement = new Vector2(0, 10);
 			lift.displacementTime = 1f;
 		});
-		Walk("Right", 25);
+		Level.Hold("Right", 25);
 		Engine.Frames(25);
 		Assert.True(platform.position.y > 3f);
 		Assert.Equal(platform.position.y + 3.5f, spidy.transform.position.y, 2);
@@ -596,7 +589,7 @@ public class ItemTests
 		Ear[] ears = { spring.gameObject.AddComponent<Ear>(), spidy.gameObject.AddComponent<Ear>(), third.AddComponent<Ear>() };
 		foreach (Ear ear in ears)
 			ear.Listen("SpringJumperActivated");
-		Walk("F7", 20);	// the pad's right bumper walks him right
+		Level.Hold("F7", 20);	// the pad's right bumper walks him right
 		Assert.True(spidy.rigidbody.velocity.y > 40f);
 		Assert.True(XInputDotNetPure.GamePad.vibration[0, 0] > 0f);
 		Assert.All(ears, ear => Assert.Equal(new[] { "SpringJumperActivated" }, ear.heard));
@@ -619,7 +612,7 @@ public class ItemTests
 		string[] names = { "OnThisTriggerEnterEvent", "OnOtherTriggerEnterEvent", "OnThirdTriggerEnterEvent",
 			"OnThisTriggerExitEvent", "OnOtherTriggerExitEvent", "OnThirdTriggerExitEvent" };
 		Ear[] ears = { enter.gameObject.AddComponent<Ear>().Listen(names), spidy.gameObject.AddComponent<Ear>().Listen(names), third.AddComponent<Ear>().Listen(names) };
-		Walk("Right", 40);
+		Level.Hold("Right", 40);
 		Assert.Equal(new[] { "OnThisTriggerEnterEvent", "OnThisTriggerExitEvent" }, ears[0].heard);
 		Assert.Equal(new[] { "OnOtherTriggerEnterEvent", "OnOtherTriggerExitEvent" }, ears[1].heard);
 		Assert.Equal(new[] { "OnThirdTriggerEnterEvent", "OnThirdTriggerExitEvent" }, ears[2].heard);
@@ -684,7 +677,7 @@ public class ItemTests
 			new ActivateAnimationOnTrigger.TOACTIVATE { prop = props[0] }, new ActivateAnimationOnTrigger.TOACTIVATE { prop = props[1], DelayTime = 0.4f } });
 		Box<ActivatePathsOnTrigger>(new Vector3(8, 3, 0), new Vector3(2, 10, 10), true, trigger => trigger.ItemsToActivate = new[] {
 			new ActivatePathsOnTrigger.TOACTIVATE { prop = path, DelayTime = 0.4f } });
-		Walk("Right", 20);
+		Level.Hold("Right", 20);
 		Assert.True(props[0].isPlaying);
 		Assert.False(props[1].isPlaying);
 		Assert.Equal(30f, path.transform.position.x);
@@ -698,10 +691,10 @@ public class ItemTests
 	{
 		SpidyController spidy = Play();
 		Box<ZoomArea>(new Vector3(10, 10, 0), new Vector3(6, 20, 10), true, zoom => zoom.zoomLevel = 0.5f);
-		Walk("Right", 25);
+		Level.Hold("Right", 25);
 		Engine.Frames(60);
 		Assert.Equal(-50f, Camera.main.transform.position.z, 0);
-		Walk("Right", 20);
+		Level.Hold("Right", 20);
 		Engine.Frames(60);
 		Assert.Equal(-100f, Camera.main.transform.position.z, 0);
 	}
@@ -713,7 +706,7 @@ public class ItemTests
 		CameraTransitionOverlay overlay = null;
 		Engine.Build(() => overlay = Make("Overlay", Vector3.zero, Camera.main.transform, typeof(CameraTransitionOverlay)).GetComponent<CameraTransitionOverlay>());
 		Box<ScenaryLoaderOnTrigger>(new Vector3(8, 3, 0), new Vector3(2, 10, 10), false, loader => loader.sceneNameToLoad = "MainMenu");
-		Walk("Right", 20);
+		Level.Hold("Right", 20);
 		Assert.True(overlay.IsFading());
 		Assert.NotEqual("MainMenu", Application.loadedLevelName);
 		Engine.Frames(30);
@@ -743,9 +736,9 @@ public class ItemTests
 	{
 		SpidyController spidy = Play();
 		ZoneTriggerDetector zone = Box<ZoneTriggerDetector>(new Vector3(8, 3, 0), new Vector3(2, 10, 10), true, z => z.parentObject = z.gameObject);
-		Walk("Right", 20);
+		Level.Hold("Right", 20);
 		Assert.Equal(new[] { spidy.gameObject }, zone.objectsInside);
-		Walk("Right", 20);
+		Level.Hold("Right", 20);
 		Assert.Empty(zone.objectsInside);
 	}
 
@@ -758,7 +751,7 @@ public class ItemTests
 			new KinematicItemsListOnTrigger.KILOT { prop = props[0].gameObject }, new KinematicItemsListOnTrigger.KILOT { prop = props[1].gameObject, DelayTime = 0.4f } });
 		Engine.Frames(5);
 		Assert.True(props[0].isKinematic && props[1].isKinematic);
-		Walk("Right", 20);
+		Level.Hold("Right", 20);
 		Assert.False(props[0].isKinematic);
 		Assert.True(props[1].isKinematic);
 		Engine.Frames(25);
@@ -770,13 +763,13 @@ public class ItemTests
 	{
 		SpidyController spidy = Play();
 		Box<OnRespawnBlockedControlOnTrigger>(new Vector3(0, 3, 0), new Vector3(4, 10, 10), true);
-		Walk("Right", 20);
+		Level.Hold("Right", 20);
 		Assert.False(spidy.canControl);
 		Assert.Equal(0f, spidy.transform.position.x);
 		spidy.transform.position = new Vector3(20, 3, 0);
 		Engine.Frames(50);
 		Assert.True(spidy.canControl);
-		Walk("Left", 45);
+		Level.Hold("Left", 45);
 		Assert.True(spidy.canControl);
 		Assert.True(spidy.transform.position.x < 3f);
 	}

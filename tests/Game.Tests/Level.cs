@@ -14,6 +14,14 @@ static class Level
 		return Globals.game.GetSpidyController();
 	}
 
+	// A key held for some frames, then let go.
+	internal static void Hold(string key, int frames)
+	{
+		Engine.Hold(key);
+		Engine.Frames(frames);
+		Engine.Hold();
+	}
+
 	// A key held for one frame, then a few frames.
 	internal static void Press(string key, int frames = 10)
 	{

@@ -75,9 +75,7 @@ public class LevelTests
 		Assert.Equal(2, Globals.mapInfoData.challengeNumStars);
 
 		SpidyController spidy = Globals.game.GetSpidyController();
-		Engine.Hold("Right");
-		Engine.Frames(20);
-		Engine.Hold();
+		Level.Hold("Right", 20);
 		Assert.True(spidy.transform.position.x < 0.1f);
 		Assert.Equal(1, dm.GetPad().GetMode());
 		Level.Press("Return");

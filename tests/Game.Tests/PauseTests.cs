@@ -39,13 +39,6 @@ public class PauseTests
 		Level.Press("Return");
 	}
 
-	static void Hold(string key, int frames)
-	{
-		Engine.Hold(key);
-		Engine.Frames(frames);
-		Engine.Hold();
-	}
-
 	[Fact]
 	public void ThePauseKeyStopsPlayAndTheScreenLeadsThroughHelpAndSettingsBackToPlay()
 	{
@@ -82,7 +75,7 @@ public class PauseTests
 		Choose("Main/OPTResume");
 		Assert.Equal("InGameScreenClosedState", State);
 		Assert.Equal(1f, Time.timeScale);
-		Hold("Right", 20);
+		Level.Hold("Right", 20);
 		Assert.True(spidy.transform.position.x > 3f);
 	}
 
@@ -164,7 +157,7 @@ public class PauseTests
 		SpidyController spidy = Level.Play();
 		IconicTipScreen tip = Globals.game.iconicTipScreen;
 		for (int i = 0; i < 100 && !tip.gameObject.active; i++)
-			Hold("Left", 1);
+			Level.Hold("Left", 1);
 		Assert.True(tip.gameObject.active);
 		Assert.Equal("IconicTip_PC", tip.transform.Find("Elements").renderer.material.name);
 		Assert.Equal(0.001f, Time.timeScale);
@@ -173,8 +166,8 @@ public class PauseTests
 		Level.Press("Return");
 		Assert.False(tip.gameObject.active);
 		Assert.Equal(1f, Time.timeScale);
-		Hold("Right", 30);
-		Hold("Left", 60);
+		Level.Hold("Right", 30);
+		Level.Hold("Left", 60);
 		Assert.False(tip.gameObject.active);
 		Assert.True(spidy.transform.position.x < -35f);
 	}

@@ -7,13 +7,6 @@ public class SpidyTests
 {
 	static Type State(SpidyController spidy) { return spidy.stateMachine.GetCurrentStateType(); }
 
-	static void Hold(string key, int frames)
-	{
-		Engine.Hold(key);
-		Engine.Frames(frames);
-		Engine.Hold();
-	}
-
 	static bool LaserShown()
 	{
 		return Array.Exists((LineRenderer[])GameObject.FindObjectsOfType(typeof(LineRenderer)), line => line.name == "laser_LaserSight0" && line.enabled);
@@ -48,11 +41,11 @@ public class SpidyTests
 	public void SpidyWalksJumpsLandsAndAFastFallStunsHim()
 	{
 		SpidyController spidy = Level.Play();
-		Hold("Right", 30);
+		Level.Hold("Right", 30);
 		Assert.True(spidy.transform.position.x > 8f);
 		Assert.Equal(EMoveDirection.RIGHT, spidy.GetMovementDirection());
 		Assert.True(spidy.animation.IsPlaying("WalkSlowD"));
-		Hold("Left", 40);
+		Level.Hold("Left", 40);
 		Assert.Equal(EMoveDirection.LEFT, spidy.GetMovementDirection());
 		Engine.Frames(30);
 
@@ -81,13 +74,13 @@ public class SpidyTests
 		SpidyController spidy = Hanging();
 		SpiderWebMesh web = spidy.webController.GetLastWeb();
 		float length = web.GetLength();
-		Hold("Up", 20);
+		Level.Hold("Up", 20);
 		Assert.True(web.GetLength() < length - 5f);
 		length = web.GetLength();
-		Hold("Down", 20);
+		Level.Hold("Down", 20);
 		Assert.True(web.GetLength() > length + 5f);
 		float x = spidy.transform.position.x;
-		Hold("Right", 20);
+		Level.Hold("Right", 20);
 		Assert.True(spidy.transform.position.x > x && spidy.GetVelocity().x > 0);
 		Level.Press("Return", 1);
 		Assert.Equal(typeof(Ground_BhvSpidy), State(spidy));
@@ -101,7 +94,7 @@ public class SpidyTests
 	{
 		SpidyController spidy = Level.Play();
 		spidy.transform.position = new Vector3(-44f, 3f, 0f);
-		Hold("Left", 2);
+		Level.Hold("Left", 2);
 		Engine.Frames(20);
 		LaserSight laser = spidy.GetComponent<LaserSight>();
 		Engine.Hold("C");
@@ -166,7 +159,7 @@ public class SpidyTests
 		InflilctDamageOnContact damage = thorn.GetComponent<InflilctDamageOnContact>();
 		damage.instantKill = false;
 		damage.damagePoints = 20;
-		Hold("Right", 40);
+		Level.Hold("Right", 40);
 		Assert.Equal(60, spidy.CurrentLifePoints);
 		Assert.Equal(typeof(Ground_BhvSpidy), State(spidy));
 		UnityEngine.Object.Destroy(thorn);
@@ -200,7 +193,7 @@ public class SpidyTests
 		GameObject crate = Box("Crate", new Vector3(6f, 2f, 0f), new Vector3(4f, 4f, 4f), Layers.Terrain, typeof(Rigidbody), typeof(PushableObject));
 		Engine.Frames(60);
 		float x = crate.transform.position.x;
-		Hold("Right", 20);
+		Level.Hold("Right", 20);
 		Assert.Equal(crate.transform.Find("PushableObjectTrigger").gameObject, spidy.pushingObj);
 		Assert.True(spidy.animation.IsPlaying("Push_ObjectD"));
 		Assert.True(crate.transform.position.x > x + 1f);
@@ -245,7 +238,7 @@ public class SpidyTests
 	{
 		SpidyController spidy = Hanging();
 		SpiderWebController web = spidy.webController;
-		Hold("Up", 150);
+		Level.Hold("Up", 150);
 		Assert.InRange(web.GetLastWeb().GetLength(), web.SpiderWebMinLength, web.SpiderWebMinLength + 1f);
 		web.Down(100f);
 		Assert.Equal(web.SpiderWebMaxLength, web.GetLastWeb().GetLength(), 1);
@@ -255,7 +248,7 @@ public class SpidyTests
 	public void HangingSpidyLandsOnTerrainAndDamageCutsHisThread()
 	{
 		SpidyController spidy = Hanging();
-		Hold("Down", 40);
+		Level.Hold("Down", 40);
 		Assert.Equal(typeof(Ground_BhvSpidy), State(spidy));
 		Assert.Equal(SpiderWebController.SpidyWebState.SpidyWebFree, spidy.webController.State);
 
@@ -271,7 +264,7 @@ public class SpidyTests
 	{
 		SpidyController spidy = Level.Play();
 		float x = spidy.transform.position.x;
-		Hold("I", 2);
+		Level.Hold("I", 2);
 		Engine.Frames(60);
 		Assert.Equal(typeof(HangOnWeb_BhvSpidy), State(spidy));
 		Assert.Equal(x, spidy.webController.GetLinkPoint().x, 0);
