@@ -46,9 +46,7 @@ public class HarmfulItem : MonoBehaviour
 			ApplyAnimation(hideItemAnimation);
 			isHarmfulActivated = false;
 			isRestored = false;
-			if(showItemAnimation == null && hideItemAnimation == null)
-				foreach(MeshRenderer mesh in gameObject.GetComponentsInChildren<MeshRenderer>())
-					mesh.enabled = true;
+			ShowMeshes(true);
 			collider.isTrigger = true;
 			inflictDamageComponent.enabled = false;
 		}
@@ -67,14 +65,7 @@ public class HarmfulItem : MonoBehaviour
 			accumElapsedTime -= showHideEveryTime; 
 			isHarmfulActivated = !isHarmfulActivated;
 			
-			if(showItemAnimation == null && hideItemAnimation == null)
-			{
-				MeshRenderer[] meshes = gameObject.GetComponentsInChildren<MeshRenderer>();
-				foreach(MeshRenderer mesh in meshes)
-				{
-					mesh.enabled = !isHarmfulActivated;
-				}
-			}
+			ShowMeshes(!isHarmfulActivated);
 			
 			collider.isTrigger = !isHarmfulActivated;
 			inflictDamageComponent.enabled = isHarmfulActivated;
@@ -92,6 +83,14 @@ public class HarmfulItem : MonoBehaviour
 	
 	void OnDestroy()
 	{
+	}
+	
+	// Without show/hide clips, the meshes themselves are shown or hidden.
+	private void ShowMeshes(bool show)
+	{
+		if(showItemAnimation == null && hideItemAnimation == null)
+			foreach(MeshRenderer mesh in gameObject.GetComponentsInChildren<MeshRenderer>())
+				mesh.enabled = show;
 	}
 	
 	private void ApplyAnimation(AnimationClip anim)

@@ -25,9 +25,7 @@ public class IntermitentItem : MonoBehaviour
 	{
 		accumElapsedTime = -delayTime;
 		isHidding = false;
-		if(showItemAnimation == null && hideItemAnimation == null)
-			foreach(MeshRenderer mesh in gameObject.GetComponentsInChildren<MeshRenderer>())
-				mesh.enabled = true;
+		ShowMeshes(true);
 		collider.enabled = true;
 		ApplyAnimation(showItemAnimation); 
 	}
@@ -50,14 +48,7 @@ public class IntermitentItem : MonoBehaviour
 			accumElapsedTime -= showHideEveryTime; 
 			isHidding = !isHidding;
 			
-			if(showItemAnimation == null && hideItemAnimation == null)
-			{
-				MeshRenderer[] meshes = gameObject.GetComponentsInChildren<MeshRenderer>();
-				foreach(MeshRenderer mesh in meshes)
-				{
-					mesh.enabled = !isHidding;
-				}
-			}
+			ShowMeshes(!isHidding);
 			
 			collider.enabled = !isHidding;
 			
@@ -80,6 +71,14 @@ public class IntermitentItem : MonoBehaviour
 	
 	void OnDestroy()
 	{
+	}
+	
+	// Without show/hide clips, the meshes themselves are shown or hidden.
+	private void ShowMeshes(bool show)
+	{
+		if(showItemAnimation == null && hideItemAnimation == null)
+			foreach(MeshRenderer mesh in gameObject.GetComponentsInChildren<MeshRenderer>())
+				mesh.enabled = show;
 	}
 	
 	private void ApplyAnimation(AnimationClip anim)
