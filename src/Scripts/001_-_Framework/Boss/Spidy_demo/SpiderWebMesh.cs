@@ -2,8 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 
 // One thread of web shot by Spidy: a chain of ThreadNodes from the launch point to the hit point.
-public class SpiderWebMesh
-{
+public class SpiderWebMesh {
 	public delegate void OnLaunchedDelegate(SpiderWebMesh thread);
 
 	public event OnLaunchedDelegate OnLaunched;
@@ -38,15 +37,13 @@ public class SpiderWebMesh
 	private int splitNode = -1;
 	private float alpha = 1f;
 
-	public void SetThreadPrefab(GameObject thread, GameObject drop)
-	{
+	public void SetThreadPrefab(GameObject thread, GameObject drop) {
 		threadPrefab = thread;
 		dropPrefab = drop;
 	}
 
 	// The head flies from launchPos to endPos; once there the thread is built and OnLaunched fires.
-	public void LaunchThread(SpiderWebPool pool, Material headGlowMaterial, Material threadMaterial, Material threadGlowMaterial, Material dropMaterial, Material dropGlowMaterial, Material couplingMaterial, Vector3 launchPos, Vector3 endPos)
-	{
+	public void LaunchThread(SpiderWebPool pool, Material headGlowMaterial, Material threadMaterial, Material threadGlowMaterial, Material dropMaterial, Material dropGlowMaterial, Material couplingMaterial, Vector3 launchPos, Vector3 endPos) {
 		this.pool = pool;
 		materials = new Material[] { headGlowMaterial, threadMaterial, threadGlowMaterial, dropMaterial, dropGlowMaterial, couplingMaterial };
 		for (int i = 0; i < materials.Length; i++) {
@@ -58,13 +55,11 @@ public class SpiderWebMesh
 		head.transform.position = launchPos;
 	}
 
-	public void AddChild(GameObject child)
-	{
+	public void AddChild(GameObject child) {
 		children.Add(child);
 	}
 
-	public void Update(Transform spidy)
-	{
+	public void Update(Transform spidy) {
 		if (head != null) {
 			float distance = Vector3.Distance(launchPos, endPos);
 			launchedDistance += LAUNCH_SPEED * Time.deltaTime;
@@ -84,8 +79,7 @@ public class SpiderWebMesh
 
 	// Nodes every SEGMENT_SIZE from the hit point towards Spidy, the last one one to two segments from him;
 	// the first one, in the surface hit, without a collider.
-	private void Build(Vector3 spidyPos)
-	{
+	private void Build(Vector3 spidyPos) {
 		Vector3 direction = spidyPos - endPos;
 		length = direction.magnitude;
 		direction.Normalize();
@@ -95,16 +89,14 @@ public class SpiderWebMesh
 		}
 	}
 
-	private void AddNode(Vector3 position, Vector3 direction)
-	{
+	private void AddNode(Vector3 position, Vector3 direction) {
 		ThreadNode last = nodes.Count > 0 ? nodes[nodes.Count - 1] : null;
 		nodes.Add(ThreadNode.CreateNode(this, last != null, position, SEGMENT_SIZE, Angle(direction), nodes.Count, last));
 		threads.Add(Take(threadPrefab, materials[1], materials[2]));
 		drops.Add(nodes.Count == 1 ? Take(dropPrefab, materials[5]) : Take(dropPrefab, materials[3], materials[4]));
 	}
 
-	private void RemoveLastNode()
-	{
+	private void RemoveLastNode() {
 		int last = nodes.Count - 1;
 		children.Remove(nodes[last].GameObject);
 		Object.Destroy(nodes[last].GameObject);
@@ -115,16 +107,14 @@ public class SpiderWebMesh
 		drops.RemoveAt(last);
 	}
 
-	private GameObject Take(GameObject prefab, params Material[] objMaterials)
-	{
+	private GameObject Take(GameObject prefab, params Material[] objMaterials) {
 		GameObject obj = pool.Take(prefab);
 		obj.renderer.materials = objMaterials;
 		return obj;
 	}
 
 	// Each thread piece from its node to the next one (to Spidy from the last node while linked, none across the cut).
-	private void Place()
-	{
+	private void Place() {
 		for (int i = 0; i < nodes.Count; i++) {
 			Vector3 from = nodes[i].GameObject.transform.position;
 			Vector3 to = from;
@@ -144,29 +134,24 @@ public class SpiderWebMesh
 	}
 
 	// The z angle that turns the up axis against the direction (0 for a thread hanging straight down).
-	private static float Angle(Vector3 direction)
-	{
+	private static float Angle(Vector3 direction) {
 		return Vector3.Angle(Vector3.down, direction) * Mathf.Sign(direction.x);
 	}
 
-	public GameObject GetNode(int nNode)
-	{
+	public GameObject GetNode(int nNode) {
 		return nodes[nNode].GameObject;
 	}
 
-	public Vector3 GetFirstNodePosition()
-	{
+	public Vector3 GetFirstNodePosition() {
 		return nodes[0].GameObject.transform.position;
 	}
 
-	public float GetAngleLastNode()
-	{
+	public float GetAngleLastNode() {
 		return Angle(DummyDraged.transform.position - nodes[nodes.Count - 1].GameObject.transform.position);
 	}
 
 	// The first node is held at the hit point (moving with the body hit), the last one joined to the dummy.
-	public void LinkLastNode(GameObject dummy)
-	{
+	public void LinkLastNode(GameObject dummy) {
 		DummyDraged = dummy;
 		Rigidbody first = nodes[0].GameObject.rigidbody;
 		first.isKinematic = true;
@@ -178,16 +163,14 @@ public class SpiderWebMesh
 	}
 
 	// Puts the dummy at the rest of the length from the last node, in the direction given, and joins them there.
-	private void LinkDummy(Vector3 direction)
-	{
+	private void LinkDummy(Vector3 direction) {
 		ThreadNode last = nodes[nodes.Count - 1];
 		DummyDraged.transform.position = last.GameObject.transform.position + direction.normalized * (length - (nodes.Count - 1) * SEGMENT_SIZE);
 		last.AddJoint(last.GameObject, DummyDraged.rigidbody, Vector3.zero, true, ThreadNode.SpiderWebController.minLimit, ThreadNode.SpiderWebController.maxLimit);
 	}
 
 	// Cut after node nNode (-1: only from the dummy); the dummy is let go either way.
-	public void SplitThread(int nNode)
-	{
+	public void SplitThread(int nNode) {
 		IsSplited = true;
 		splitNode = nNode;
 		if (nNode >= 0) {
@@ -197,14 +180,12 @@ public class SpiderWebMesh
 		linked = false;
 	}
 
-	public float GetLength()
-	{
+	public float GetLength() {
 		return length;
 	}
 
 	// Lengthens (offset > 0) or shortens the thread at the dummy's end, adding or taking away nodes there.
-	public void ChangeLength(float offset)
-	{
+	public void ChangeLength(float offset) {
 		length += offset;
 		Vector3 direction = (DummyDraged.transform.position - nodes[nodes.Count - 1].GameObject.transform.position).normalized;
 		while (length - (nodes.Count - 1) * SEGMENT_SIZE >= 2 * SEGMENT_SIZE) {
@@ -216,31 +197,26 @@ public class SpiderWebMesh
 		LinkDummy(direction);
 	}
 
-	public Vector3 GetVelocity()
-	{
+	public Vector3 GetVelocity() {
 		return nodes[nodes.Count - 1].GameObject.rigidbody.velocity;
 	}
 
-	public void SetVelocity(Vector3 velocity)
-	{
+	public void SetVelocity(Vector3 velocity) {
 		foreach (ThreadNode node in nodes) {
 			node.GameObject.rigidbody.velocity = velocity;
 		}
 	}
 
-	public void AddForce(Vector3 force)
-	{
+	public void AddForce(Vector3 force) {
 		nodes[nodes.Count - 1].GameObject.rigidbody.AddForce(force);
 	}
 
-	public void StartFade()
-	{
+	public void StartFade() {
 		alpha = 1f;
 	}
 
 	// Lowers the materials' alpha; false once they are clear.
-	public bool FadeMaterials()
-	{
+	public bool FadeMaterials() {
 		alpha -= Time.deltaTime / FADE_TIME;
 		foreach (Material material in materials) {
 			Color color = material.color;
@@ -251,8 +227,7 @@ public class SpiderWebMesh
 		return alpha > 0;
 	}
 
-	public void Delete()
-	{
+	public void Delete() {
 		if (head != null) {
 			pool.Release(dropPrefab, head);
 			head = null;

@@ -1,14 +1,12 @@
 using UnityEngine;
 
 // The player controller of Spidy on "Player Spidy": its state machine, input, web shooting, life and respawn.
-public class SpidyController : MonoBehaviour
-{
+public class SpidyController : MonoBehaviour {
 	public const string DidCollide = "DidCollide";
 
 	// Inspector values of Spidy's fall, climbing on the web and swinging.
 	[System.Serializable]
-	public class SpidyMovement
-	{
+	public class SpidyMovement {
 		public float maxFallSpeed;
 		public float webClimbSpeedUp;
 		public float webClimbSpeedDown;
@@ -23,8 +21,7 @@ public class SpidyController : MonoBehaviour
 
 	// Inspector and runtime values of Spidy's jump.
 	[System.Serializable]
-	public class SpidyJumping
-	{
+	public class SpidyJumping {
 		public float lastButtonTime;
 	}
 
@@ -91,8 +88,7 @@ public class SpidyController : MonoBehaviour
 	private float airVelocityY;
 	private int lifePointsOnRespawn;
 
-	void Awake()
-	{
+	void Awake() {
 		body = rigidbody;
 		spidyAnimation = GetComponent<SpidyAnimation>();
 		webController = GetComponent<SpiderWebController>();
@@ -104,22 +100,19 @@ public class SpidyController : MonoBehaviour
 		MessageDispatcher<MessageArgs>.AddListener("SpidyController.AllowControl", OnAllowControl);
 	}
 
-	void Start()
-	{
+	void Start() {
 		pad = Globals.game.GetPad();
 		spawnPointsManager = Globals.game.spawnPointManager;
 		stateMachine.Configure(this, Singleton<Ground_BhvSpidy>.Instance);
 	}
 
-	void OnDestroy()
-	{
+	void OnDestroy() {
 		MessageDispatcher<MessageArgs>.RemoveListener("InstantKillEvent", OnInstantKill);
 		MessageDispatcher<MessageArgs>.RemoveListener("SpidyController.DenyControl", OnDenyControl);
 		MessageDispatcher<MessageArgs>.RemoveListener("SpidyController.AllowControl", OnAllowControl);
 	}
 
-	void Update()
-	{
+	void Update() {
 		timeSinceLastKill += Time.deltaTime;
 		if (timeWithoutControl > 0)
 			timeWithoutControl -= Time.deltaTime;
@@ -171,8 +164,7 @@ public class SpidyController : MonoBehaviour
 	}
 
 	// The laser sight shows where a web shot now would go.
-	void AimLaserSight()
-	{
+	void AimLaserSight() {
 		webLaunchrDir = pad.RightGameAnalog().magnitude > 0.4f ? pad.RightGameAnalog().normalized : CalculateWebShotDirection();
 		LaserSight laser = GetComponent<LaserSight>();
 		RaycastHit hit;
@@ -181,41 +173,34 @@ public class SpidyController : MonoBehaviour
 		laser.endPosition = laser.drawPointOfContact ? hit.point : LaunchPosition() + webLaunchrDir * webController.SpiderWebMaxLaunchLength;
 	}
 
-	void OnCollisionEnter(Collision collision)
-	{
+	void OnCollisionEnter(Collision collision) {
 		MessageDispatcher<MessageArgs>.DispatchTo(DidCollide, gameObject, new MessageArgs(this, 0f));
 	}
 
 	// Sent by the web's dummy while Spidy hangs: he met something on the way.
-	void OnCollideInWeb(Collision collision)
-	{
+	void OnCollideInWeb(Collision collision) {
 		stateMachine.OnEvent(ESpidyEvent.DidLand, collision);
 	}
 
-	void ReceiveDamageByContact(DamageInfo damageInfo)
-	{
+	void ReceiveDamageByContact(DamageInfo damageInfo) {
 		if (!godMode)
 			CurrentLifePoints = damageInfo.instantKill ? 0 : CurrentLifePoints - damageInfo.damagePoints;
 		stateMachine.OnEvent(ESpidyEvent.ReceiveDamageFromContact, damageInfo);
 	}
 
-	void OnInstantKill(string message, MessageArgs args)
-	{
+	void OnInstantKill(string message, MessageArgs args) {
 		Kill();
 	}
 
-	void OnDenyControl(string message, MessageArgs args)
-	{
+	void OnDenyControl(string message, MessageArgs args) {
 		SetCanControl(false);
 	}
 
-	void OnAllowControl(string message, MessageArgs args)
-	{
+	void OnAllowControl(string message, MessageArgs args) {
 		SetCanControl(true);
 	}
 
-	void Kill()
-	{
+	void Kill() {
 		if (respawning || godMode)
 			return;
 		CurrentLifePoints = 0;
@@ -224,8 +209,7 @@ public class SpidyController : MonoBehaviour
 	}
 
 	// Back at the current checkpoint with the world as it was when he passed it.
-	void Respawn()
-	{
+	void Respawn() {
 		SpawnPoint spawnPoint = spawnPointsManager.GetCurrent();
 		webController.DestroyAllWebs();
 		transform.position = spawnPoint.transform.position;
@@ -244,152 +228,125 @@ public class SpidyController : MonoBehaviour
 		spidyAnimation.LaunchRespawnAnim();
 	}
 
-	public bool IsOnAir()
-	{
+	public bool IsOnAir() {
 		return !IsGrounded();
 	}
 
-	public bool IsGrounded()
-	{
+	public bool IsGrounded() {
 		RaycastHit hit;
 		return Physics.Raycast(transform.position, Vector3.down, out hit, collider.bounds.extents.y + 0.2f, 1 << Layers.Terrain);
 	}
 
-	public bool IsJumping()
-	{
+	public bool IsJumping() {
 		return jumping;
 	}
 
-	public bool IsMoving()
-	{
+	public bool IsMoving() {
 		return Mathf.Abs(body.velocity.x) > 1f;
 	}
 
 	// No floor of the game's levels is slippery.
-	public bool IsInSlipperyFloor()
-	{
+	public bool IsInSlipperyFloor() {
 		return false;
 	}
 
-	public EMoveDirection GetMovementDirection()
-	{
+	public EMoveDirection GetMovementDirection() {
 		return moveDirection;
 	}
 
-	public Vector3 GetVelocity()
-	{
+	public Vector3 GetVelocity() {
 		return body.velocity;
 	}
 
-	public float GetSpeed()
-	{
+	public float GetSpeed() {
 		return body.velocity.magnitude;
 	}
 
-	public void ResetVelocity()
-	{
+	public void ResetVelocity() {
 		body.velocity = Vector3.zero;
 	}
 
-	public void AddVelocity(Vector3 velocity)
-	{
+	public void AddVelocity(Vector3 velocity) {
 		body.AddForce(velocity, ForceMode.VelocityChange);
 	}
 
-	public void SetCanControl(bool canControl)
-	{
+	public void SetCanControl(bool canControl) {
 		this.canControl = canControl;
 	}
 
-	public void SetCaught(bool caught)
-	{
+	public void SetCaught(bool caught) {
 		this.caught = caught;
 	}
 
 	// Up and ahead: a shot with the button searches its cone around this direction.
-	public Vector3 CalculateWebShotDirection()
-	{
+	public Vector3 CalculateWebShotDirection() {
 		return new Vector3(moveDirection == EMoveDirection.RIGHT ? 1 : -1, 1, 0).normalized;
 	}
 
 	// A priority object within reach takes the shot.
-	public void ManagePriorityShot()
-	{
+	public void ManagePriorityShot() {
 		if (priorityShotObj != null)
 			webLaunchrDir = (priorityShotObj.transform.position - LaunchPosition()).normalized;
 	}
 
-	public Vector3 LaunchPosition()
-	{
+	public Vector3 LaunchPosition() {
 		return transform.position;
 	}
 
-	public Vector3 GetDummyPivot()
-	{
+	public Vector3 GetDummyPivot() {
 		return transform.position;
 	}
 
-	public void OnEnterWater()
-	{
+	public void OnEnterWater() {
 		spidyAnimation.LaunchAnimEnterWater();
 	}
 
-	public void OnExitWater()
-	{
+	public void OnExitWater() {
 		spidyAnimation.LaunchAnimExitWater();
 	}
 
-	public void SetDeathType(DeathTypes deathType)
-	{
+	public void SetDeathType(DeathTypes deathType) {
 		this.deathType = deathType;
 	}
 
-	public DeathTypes GetDeathType()
-	{
+	public DeathTypes GetDeathType() {
 		return deathType;
 	}
 
-	public void LaunchSpidyDeadEffect()
-	{
+	public void LaunchSpidyDeadEffect() {
 		timeSinceLastKill = 0;
 		if (SpidyFacialAnimation.Instance != null)
 			SpidyFacialAnimation.Instance.OnShock();
 	}
 
-	public bool GetRespawning()
-	{
+	public bool GetRespawning() {
 		return respawning;
 	}
 
-	public void SetRespawning(bool respawning)
-	{
+	public void SetRespawning(bool respawning) {
 		this.respawning = respawning;
 	}
 
 	// The end of a stun: alive, he goes on where he is; with no life left OnDeath follows.
-	public void OnSpidyRespawn()
-	{
+	public void OnSpidyRespawn() {
 		if (CurrentLifePoints > 0)
 			respawning = false;
 	}
 
 	// A death trigger kills him; after the stun of a death, he respawns.
-	public void OnDeath()
-	{
+	public void OnDeath() {
 		if (respawning && stateMachine.GetCurrentStateType() != typeof(Stunned_BhvSpidy))
 			Respawn();
 		else
 			Kill();
 	}
 
-	public void LevelFinished(Vector3 pos)
-	{
+	public void LevelFinished(Vector3 pos) {
 		perfectStageEffectPos = pos;
 		stateMachine.ChangeState(Singleton<LevelFinished_BhvSpidy>.Instance);
 	}
 
-	public void CheatNextCheckpoint()
-	{
+	public void CheatNextCheckpoint() {
 		spawnPointsManager.SetNext();
 		transform.position = spawnPointsManager.GetCurrent().transform.position;
 		ResetVelocity();
