@@ -500,7 +500,7 @@ public class ItemTests
 		Assert.Equal(fate == "floats", spidy.rigidbody.velocity.y > 1f);
 		Assert.Equal(fate != "dives", spidy.rigidbody.useGravity);
 		Engine.Frames(60);
-		Assert.Equal(fate == "dies" ? 1 : 0, Globals.mapInfoData.numRespawns);
+		Assert.Equal(fate == "dies" ? 3 : 2, Globals.mapInfoData.numRespawns);
 		Assert.False(spidy.GetRespawning());
 	}
 
@@ -549,7 +549,7 @@ public class ItemTests
 		Engine.Frames(30);
 		Assert.False(spidy.GetRespawning());
 		Assert.Equal(new Vector3(0, 3, 0), spidy.transform.position);
-		Assert.Equal(1, Globals.mapInfoData.numRespawns);
+		Assert.Equal(3, Globals.mapInfoData.numRespawns);
 	}
 
 	// ---- J26: lift and spring ----

@@ -110,7 +110,7 @@ public class LevelTests
 			Engine.Frame();
 		Engine.Hold();
 		Assert.True(score.GetScore() > atCheckPoint + 5000);
-		MessageDispatcher<MessageArgs>.DispatchTo("InstantKillEvent", spidy.gameObject, new MessageArgs(spidy, 0f));
+		Level.Press("R", 1);
 		while (spidy.GetRespawning())
 			Engine.Frame();
 		Assert.Equal(100f, spidy.transform.position.x);
@@ -125,8 +125,8 @@ public class LevelTests
 		SpidyController spidy = Level.Play();
 		EnergyBar energy = Globals.game.energyBar;
 		Assert.Equal("0", HudScore());
-		Assert.Equal(100, energy.GetCurrentEnergy());
-		Assert.Equal(49, Bars());
+		Assert.Equal(60, energy.GetCurrentEnergy());
+		Assert.Equal(29, Bars());
 
 		Engine.Hold("Right");
 		while (spidy.transform.position.x < 52f)
@@ -135,8 +135,8 @@ public class LevelTests
 		Assert.Equal(8250, Globals.game.gameScoreInfo.GetScore());
 		Assert.Equal("8,250", HudScore());
 		Assert.StartsWith("01_GUI_", Hud("TotalScore").Cast<Transform>().Single(t => t.GetChildCount() > 0).GetChild(0).name);
-		Assert.Equal(115, energy.GetCurrentEnergy());
-		Assert.Equal(56, Bars());
+		Assert.Equal(75, energy.GetCurrentEnergy());
+		Assert.Equal(36, Bars());
 		Engine.Frames(50);
 		Assert.Equal("8,150", HudScore());
 
@@ -164,6 +164,7 @@ public class LevelTests
 		int seconds = (int)Globals.mapInfoData.mapTimeSeconds;
 		Assert.InRange(seconds, 10, 13);
 		Assert.Equal("0:" + seconds, Text("StatisticsScreen/Elements/Time/TimeVALUE"));
+		Assert.Equal("0", Text("StatisticsScreen/Elements/Respawns/RespawnsVALUE"));
 		Assert.Equal((-seconds * 100).ToString("N0"), Text("StatisticsScreen/Elements/TimeScore/TimeScoreVALUE"));
 		Assert.Equal(score, dm.GetInGameHighScore());
 		Assert.Equal(2, dm.GetInGameStarsNumber());

@@ -47,6 +47,8 @@ public class PauseTests
 		Assert.Equal("InGameScreenMainState", State);
 		Assert.Equal(0.001f, Time.timeScale);
 		Assert.Equal("Resume", Text("Main/OPTResume"));
+		Level.Hold("K", 5);
+		Assert.Equal(typeof(Ground_BhvSpidy), spidy.stateMachine.GetCurrentStateType());
 
 		Choose("Main/OPTHelp");
 		Assert.Equal("InGameScreenHelpState", State);

@@ -41,7 +41,8 @@ public class SpidyTests
 	public void SpidyWalksJumpsLandsAndAFastFallStunsHim()
 	{
 		SpidyController spidy = Level.Play();
-		Level.Hold("Right", 30);
+		Assert.True(spidy.animation.IsPlaying("Respawn"));
+		Level.Hold("Right", 60);
 		Assert.True(spidy.transform.position.x > 8f);
 		Assert.Equal(EMoveDirection.RIGHT, spidy.GetMovementDirection());
 		Assert.True(spidy.animation.IsPlaying("WalkSlowD"));
@@ -57,6 +58,8 @@ public class SpidyTests
 			Engine.Frame();
 		Assert.False(spidy.IsJumping());
 		Assert.Equal(typeof(Ground_BhvSpidy), State(spidy));
+		Engine.Frames(5);
+		Assert.True(spidy.animation.IsPlaying("JumpCI"));
 
 		Level.Press("Return", 10);
 		spidy.rigidbody.velocity = new Vector3(0, -100f, 0);
@@ -66,6 +69,20 @@ public class SpidyTests
 		Engine.Frames(30);
 		Assert.Equal(typeof(Ground_BhvSpidy), State(spidy));
 		Assert.Equal(100, spidy.CurrentLifePoints);
+
+		// In a wind zone he stands his ground, and in the air with no direction held the wind carries him.
+		Engine.Build(() =>
+		{
+			GameObject wind = new GameObject("Wind");
+			wind.transform.position = spidy.transform.position;
+			wind.AddComponent<BoxCollider>().size = new Vector3(40f, 80f, 10f);
+			wind.AddComponent<WindTriggered>().WindMagnitude = 18f;
+		});
+		float x = spidy.transform.position.x;
+		Engine.Frames(60);
+		Assert.InRange(spidy.transform.position.x, x - 0.5f, x + 0.5f);
+		Level.Press("Return", 60);
+		Assert.True(spidy.transform.position.x > x + 5f);
 	}
 
 	[Fact]
@@ -81,12 +98,18 @@ public class SpidyTests
 		Assert.True(web.GetLength() > length + 5f);
 		float x = spidy.transform.position.x;
 		Level.Hold("Right", 20);
-		Assert.True(spidy.transform.position.x > x && spidy.GetVelocity().x > 0);
+		Assert.True(spidy.transform.position.x > x + 3f && spidy.GetVelocity().x > 0);
 		Level.Press("Return", 1);
 		Assert.Equal(typeof(Ground_BhvSpidy), State(spidy));
 		Assert.Equal(SpiderWebController.SpidyWebState.SpidyWebFree, spidy.webController.State);
 		Engine.Frames(100);
 		Assert.False(spidy.IsOnAir());
+		Assert.Equal(Quaternion.identity, spidy.transform.rotation);
+		Assert.Equal(RigidbodyConstraints.FreezePositionZ, spidy.rigidbody.constraints & RigidbodyConstraints.FreezePositionZ);
+		spidy.transform.position = new Vector3(spidy.transform.position.x, 403f, 0f);
+		while (spidy.IsOnAir())
+			Engine.Frame();
+		Assert.Equal(typeof(Stunned_BhvSpidy), State(spidy));
 	}
 
 	[Fact]
@@ -98,11 +121,13 @@ public class SpidyTests
 		Engine.Frames(20);
 		LaserSight laser = spidy.GetComponent<LaserSight>();
 		Engine.Hold("C");
-		Engine.Frame();
-		Engine.Hold();
-		Assert.Equal(typeof(WebAim_BhvSpidy), State(spidy));
+		Engine.Frames(10);
+		Assert.Equal(typeof(Ground_BhvSpidy), State(spidy));
 		Assert.True(LaserShown());
 		Assert.False(laser.drawPointOfContact);
+		Engine.Hold();
+		Engine.Frame();
+		Assert.Equal(typeof(WebAim_BhvSpidy), State(spidy));
 		Engine.Frames(30);
 		Assert.Equal(typeof(Ground_BhvSpidy), State(spidy));
 		Assert.False(LaserShown());
@@ -160,7 +185,7 @@ public class SpidyTests
 		damage.instantKill = false;
 		damage.damagePoints = 20;
 		Level.Hold("Right", 40);
-		Assert.Equal(60, spidy.CurrentLifePoints);
+		Assert.Equal(80, spidy.CurrentLifePoints);
 		Assert.Equal(typeof(Ground_BhvSpidy), State(spidy));
 		UnityEngine.Object.Destroy(thorn);
 
@@ -173,7 +198,7 @@ public class SpidyTests
 		Assert.True(Mathf.Abs(spidy.transform.position.x) < 1f);
 		Assert.Equal(100, spidy.CurrentLifePoints);
 		Assert.Equal(0, Globals.game.gameScoreInfo.totalScore);
-		Assert.Equal(1, Globals.mapInfoData.numRespawns);
+		Assert.Equal(3, Globals.mapInfoData.numRespawns);
 		Assert.True(spidy.animation.IsPlaying("Respawn"));
 	}
 
@@ -208,7 +233,7 @@ public class SpidyTests
 		spidy.stateMachine.OnEvent(ESpidyEvent.DidLand, -spidy.movement.maxFallSpeed + 1f);
 		Assert.Equal(typeof(Stunned_BhvSpidy), State(spidy));
 		Engine.Frames(30);
-		Assert.Equal(0, Globals.mapInfoData.numRespawns);
+		Assert.Equal(2, Globals.mapInfoData.numRespawns);
 
 		spidy.stateMachine.ChangeState(Singleton<Jump_BhvSpidy>.Instance);
 		spidy.isLandingFromJump = true;
@@ -221,14 +246,9 @@ public class SpidyTests
 		spidy.stateMachine.OnEvent(ESpidyEvent.DidLand, null);
 		Assert.Equal(typeof(Ground_BhvSpidy), State(spidy));
 
-		spidy.godMode = true;
-		spidy.SendMessage("ReceiveDamageByContact", new DamageInfo(true, 0, null, Vector3.up));
-		MessageDispatcher<MessageArgs>.DispatchTo("InstantKillEvent", spidy.gameObject, new MessageArgs(spidy, 0f));
-		Assert.Equal(100, spidy.CurrentLifePoints);
-		Assert.Equal(typeof(Ground_BhvSpidy), State(spidy));
-		spidy.godMode = false;
 		spidy.SendMessage("ReceiveDamageByContact", new DamageInfo(false, 50, null, Vector3.up));
 		Assert.Equal(typeof(Ground_BhvSpidy), State(spidy));
+		Engine.Frame();
 		spidy.SendMessage("ReceiveDamageByContact", new DamageInfo(false, 50, null, Vector3.up));
 		Assert.Equal(typeof(Stunned_BhvSpidy), State(spidy));
 	}

@@ -391,8 +391,8 @@ public class SpidyAnimation : MonoBehaviour {
 	
 	private void UpdateIdle()
 	{
-		if (!animation.IsPlaying(ComposeAnimName("JumpC", moveDir)) ||
-			!animation.IsPlaying(ComposeAnimName("Jump_SJumpC", moveDir)) ||
+		if (!animation.IsPlaying(ComposeAnimName("JumpC", moveDir)) &&
+			!animation.IsPlaying(ComposeAnimName("Jump_SJumpC", moveDir)) &&
 			!animation.IsPlaying(ComposeAnimName("Jump_AJumpC", moveDir))) {
 		
 			// Landing handler

@@ -207,8 +207,9 @@ public class SpiderWebMesh {
 		}
 	}
 
+	// The swing's impulse (already scaled by the frame's time) acts on the body hanging from the thread.
 	public void AddForce(Vector3 force) {
-		nodes[nodes.Count - 1].GameObject.rigidbody.AddForce(force);
+		DummyDraged.rigidbody.AddForce(force, ForceMode.Impulse);
 	}
 
 	public void StartFade() {

@@ -87,6 +87,11 @@ public class SpidyController : MonoBehaviour {
 	private bool wasGrounded = true;
 	private float airVelocityY;
 	private int lifePointsOnRespawn;
+	private GameObject lastDamageSource;
+	private float lastDamageTime;
+	private bool wasOnWeb;
+	private float ownDrag;
+	private float ownAngularDrag;
 
 	void Awake() {
 		body = rigidbody;
@@ -104,6 +109,7 @@ public class SpidyController : MonoBehaviour {
 		pad = Globals.game.GetPad();
 		spawnPointsManager = Globals.game.spawnPointManager;
 		stateMachine.Configure(this, Singleton<Ground_BhvSpidy>.Instance);
+		Respawn();
 	}
 
 	void OnDestroy() {
@@ -113,6 +119,16 @@ public class SpidyController : MonoBehaviour {
 	}
 
 	void Update() {
+		// The pause, tip, challenge and statistics screens have the pad.
+		if (pad.GetMode() != Pad.GAMEMODE)
+			return;
+		// Play starts (the challenge screen's OK) with his first respawn; R or the pad's ReSpawn respawns him as a death does.
+		if (bEnableFirstRespawn) {
+			bEnableFirstRespawn = false;
+			Respawn();
+		}
+		if (pad.GetGameButtonDown(ButtonType.ReSpawn))
+			Kill();
 		timeSinceLastKill += Time.deltaTime;
 		if (timeWithoutControl > 0)
 			timeWithoutControl -= Time.deltaTime;
@@ -135,6 +151,19 @@ public class SpidyController : MonoBehaviour {
 		wasGrounded = grounded;
 		airVelocityY = body.velocity.y;
 
+		// Off the web he is himself again: upright, his own drag, on his plane.
+		if (!webController.IsLinked()) {
+			if (wasOnWeb) {
+				transform.rotation = Quaternion.identity;
+				body.drag = ownDrag;
+				body.angularDrag = ownAngularDrag;
+				body.constraints |= RigidbodyConstraints.FreezePositionZ;
+			}
+			ownDrag = body.drag;
+			ownAngularDrag = body.angularDrag;
+		}
+		wasOnWeb = webController.IsLinked();
+
 		stateMachine.Update();
 
 		System.Type state = stateMachine.GetCurrentStateType();
@@ -144,8 +173,11 @@ public class SpidyController : MonoBehaviour {
 				moveDirection = EMoveDirection.RIGHT;
 			else if (stick.x < -0.05f)
 				moveDirection = EMoveDirection.LEFT;
-			float change = Mathf.Clamp(stick.x * RunSpeed - body.velocity.x, -maxVelocityChange, maxVelocityChange);
-			body.AddForce(new Vector3(change, 0, 0), ForceMode.VelocityChange);
+			// In the air with no direction held, the forces on him (wind, a vortex) have his speed.
+			if (grounded || Mathf.Abs(stick.x) > 0.05f) {
+				float change = Mathf.Clamp(stick.x * RunSpeed - body.velocity.x, -maxVelocityChange, maxVelocityChange);
+				body.AddForce(new Vector3(change, 0, 0), ForceMode.VelocityChange);
+			}
 
 			if (grounded && pad.GetGameButtonDown(ButtonType.Jump)) {
 				jumping = true;
@@ -155,8 +187,11 @@ public class SpidyController : MonoBehaviour {
 				stateMachine.ChangeState(Singleton<Jump_BhvSpidy>.Instance);
 				spidyAnimation.LaunchAJump();
 			}
-			else if (pad.GetGameButtonDown(ButtonType.Aim)) {
+			// The sight shows while Aim is held; the web goes on its release.
+			else if (pad.GetGameButton(ButtonType.Aim)) {
 				AimLaserSight();
+			}
+			else if (pad.GetGameButtonUp(ButtonType.Aim)) {
 				stateMachine.ChangeState(Singleton<WebAim_BhvSpidy>.Instance);
 			}
 		}
@@ -167,6 +202,7 @@ public class SpidyController : MonoBehaviour {
 	void AimLaserSight() {
 		webLaunchrDir = pad.RightGameAnalog().magnitude > 0.4f ? pad.RightGameAnalog().normalized : CalculateWebShotDirection();
 		LaserSight laser = GetComponent<LaserSight>();
+		laser.activate();
 		RaycastHit hit;
 		laser.startPosition = LaunchPosition();
 		laser.drawPointOfContact = Physics.Raycast(LaunchPosition(), webLaunchrDir, out hit, webController.SpiderWebMaxLaunchLength, Layers.GetThreadLayerMask());
@@ -182,7 +218,12 @@ public class SpidyController : MonoBehaviour {
 		stateMachine.OnEvent(ESpidyEvent.DidLand, collision);
 	}
 
+	// SpidyDamage and the web's OnCollideDummyWeb both report a contact: it is counted once.
 	void ReceiveDamageByContact(DamageInfo damageInfo) {
+		if (damageInfo.damageSource == lastDamageSource && Time.time == lastDamageTime)
+			return;
+		lastDamageSource = damageInfo.damageSource;
+		lastDamageTime = Time.time;
 		if (!godMode)
 			CurrentLifePoints = damageInfo.instantKill ? 0 : CurrentLifePoints - damageInfo.damagePoints;
 		stateMachine.OnEvent(ESpidyEvent.ReceiveDamageFromContact, damageInfo);
