@@ -104,7 +104,7 @@ public class NpcPart2Tests
 			sloth.wakeUpAnimation = "wake";
 			sloth.scratchAnimation = "scratch";
 			sloth.goSleepAnimation = "gosleep";
-			sloth.awareOfSipdyBounds = new Rect(-100, -100, 200, 200);
+			sloth.awareOfSipdyBounds = new Rect(-5, -100, 200, 200);
 		});
 		GameObject rock = Obj("Rock", null, new Vector3(33, 5, 0), typeof(SphereCollider), typeof(Rigidbody));
 		rock.tag = "EnemyHitter";
@@ -112,7 +112,10 @@ public class NpcPart2Tests
 		rock.rigidbody.velocity = new Vector3(-50, 0, 0);
 		Engine.Frames(80);
 		Object.Destroy(rock);
-		// Spidy is in sight: it would scratch on.
+		// Spidy is in sight: it would scratch on; out of it past the first loop, it ends the loop it is in.
+		Assert.Equal("Scratching", State(sloth.fsm));
+		Engine.Frames(15);
+		Level.Hold("Left", 15);
 		Assert.Equal("Scratching", State(sloth.fsm));
 		Die(spidy);
 		Assert.Equal("Sleeping", State(sloth.fsm));

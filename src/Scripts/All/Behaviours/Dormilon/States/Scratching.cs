@@ -19,7 +19,7 @@ namespace Behaviours.DormilonStates
 		
 		public void Execute(Dormilon entity)
 		{
-			if( (entity.animationCatalog[entity.scratchAnimation].time / entity.animationCatalog[entity.scratchAnimation].length) > entity.loopsScratching ) {
+			if( (entity.animationCatalog[entity.scratchAnimation].time / entity.animationCatalog[entity.scratchAnimation].length) > this.loopsToExit ) {
 				
 				if(!entity.awareOfSipdyBounds.Contains(entity.focus.position))
 				{
