@@ -164,6 +164,7 @@ public class LevelTests
 		int seconds = (int)Globals.mapInfoData.mapTimeSeconds;
 		Assert.InRange(seconds, 10, 13);
 		Assert.Equal("0:" + seconds, Text("StatisticsScreen/Elements/Time/TimeVALUE"));
+		Assert.Equal("6 / 6", Text("StatisticsScreen/Elements/Pickups/PickupsVALUE"));
 		Assert.Equal((-seconds * 100).ToString("N0"), Text("StatisticsScreen/Elements/TimeScore/TimeScoreVALUE"));
 		Assert.Equal(score, dm.GetInGameHighScore());
 		Assert.Equal(2, dm.GetInGameStarsNumber());

@@ -35,7 +35,6 @@ public class MapInfoData : MonoBehaviour
 				parMapTimeSeconds = dManager.fixedData.GetparMapTimeSeconds(idRaw);
 			}
 		}
-		maxNumItemsToCollect = FindObjectsOfType(typeof(ItemCollectable)).Length;
 	}
 
 	void Update()
