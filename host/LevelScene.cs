@@ -5,10 +5,10 @@ namespace Host
 {
 	// The level scenes, one builder for every level scene id (the levels differ only in their art and layout, which are not
 	// written): the Game object and all its Awake and Start find, the HUD and in-game screens, Spidy, the checkpoints, a ground
-	// and a ceiling to hook a web to, the end-of-level item and the camera. Blank placeholders: names, components and the
-	// values the scripts read. Built at the origin, then placed: Spidy stands on the ground under the ceiling, at the first
-	// checkpoint; the second checkpoint and the end item lie further right, three score items in each checkpoint's section,
-	// an iconic tip trigger to the left.
+	// and a ceiling to hook a web to, the end-of-level item and the camera with its fade overlay. Blank placeholders: names,
+	// components and the values the scripts read. Built at the origin, then placed: Spidy stands on the ground under the
+	// ceiling, at the first checkpoint; the second checkpoint and the end item lie further right, three score items in each
+	// checkpoint's section, an iconic tip trigger to the left.
 	public static class LevelScene
 	{
 		public static void Build()
@@ -37,7 +37,9 @@ namespace Host
 			game.GetComponent<MapInfoData>().maxNumItemsToCollect = 6 + 9;
 			GameObject banner = Scenes.Obj("LevelCompleted", Scenes.Obj("LevelCompleted", null).transform, typeof(LevelCompletedLoad));
 			Anim(banner, 1f, WrapMode.Once, "LevelCompleted").playAutomatically = false;
-			Scenes.Camera("Main Camera").AddComponent<CameraScrolling>();
+			GameObject camera = Scenes.Camera("Main Camera");
+			camera.AddComponent<CameraScrolling>();
+			Scenes.Obj("CameraFade", camera.transform, typeof(CameraTransitionOverlay));
 			assets.gameObject.SetActiveRecursively(false);
 		}
 

@@ -703,8 +703,7 @@ public class ItemTests
 	public void ASceneLoaderFadesOutAndLoadsItsScene()
 	{
 		Play();
-		CameraTransitionOverlay overlay = null;
-		Engine.Build(() => overlay = Make("Overlay", Vector3.zero, Camera.main.transform, typeof(CameraTransitionOverlay)).GetComponent<CameraTransitionOverlay>());
+		CameraTransitionOverlay overlay = Camera.main.GetComponentInChildren<CameraTransitionOverlay>();
 		Box<ScenaryLoaderOnTrigger>(new Vector3(8, 3, 0), new Vector3(2, 10, 10), false, loader => loader.sceneNameToLoad = "MainMenu");
 		Level.Hold("Right", 20);
 		Assert.True(overlay.IsFading());
