@@ -13,6 +13,9 @@ namespace Host
 			Engine.AddScene(0, "Boot", Boot);
 			Engine.AddScene(1, "MainMenu", MainMenu);
 			Engine.AddScene(5, "LoadingScreen", LoadingScreen);
+			// Build indexes 7 to 9: the environments' videos, each a blank scene with the video's stand-in.
+			for (int scene = 7; scene <= 9; scene++)
+				Engine.AddScene(scene, "EnvironmentVideo" + scene, () => Obj("EnvironmentVideo", null, typeof(EnvironmentVideo)));
 			Engine.AddScene(11, "Level11", LevelScene.Build);
 			Engine.AddScene(12, "Level12", LevelScene.Build);
 			for (int scene = (int)DataManager.MAP.LEVEL_FOREST_01; scene < (int)DataManager.MAP.MAX; scene++)

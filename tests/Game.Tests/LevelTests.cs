@@ -214,9 +214,17 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void TheLastLevelOfAnEnvironmentHasItsFinalScreensAndOkThereLeavesThePlayerOnThem()
+	public void TheLastLevelOfAnEnvironmentHasItsFinalScreensAndOkThereGoesThroughItsVideoToTheEnvironmentChooser()
 	{
-		DataManager dm = Open(24);
+		// A save with Forest's final level open: every level before it done.
+		BootTests.NewRunFolder();
+		DataManager dm = BootTests.BootBehindTheGate();
+		Engine.Frames(20);
+		for (int raw = 0; raw < 24; raw++)
+			dm.variableData.SetStarsNumber(raw, 3);
+		dm.UpdateVariableData();
+		dm.LoadLevel(DataManager.ENVIRONMENT.FOREST, 24);
+		Engine.Frames(60);
 		Assert.NotNull(Hud("StatisticsScreenFinal"));
 		Assert.Null(Hud("StatisticsScreen"));
 		Assert.True(Hud("ChallengeScreenFinalLevel").gameObject.active);
@@ -227,10 +235,6 @@ public class LevelTests
 		Finish(spidy);
 		Assert.True(Hud("StatisticsScreenFinal").gameObject.active);
 		Engine.Frames(50);
-		Level.Press("Return", 60);
-		Assert.Equal(38, Application.loadedLevel);
-		Assert.True(Hud("StatisticsScreenFinal").gameObject.active);
-		Level.Press("Escape");
 		Level.Press("Return", 60);
 		Assert.Equal(1, Application.loadedLevel);
 		Assert.Equal("EnvironmentState", GameObject.Find("ASMenu").GetComponent<ASMenu>().fsm.GetCurrentStateType().Name);
