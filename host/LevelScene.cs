@@ -160,7 +160,8 @@ namespace Host
 			item.numEnergyPoints = 5;
 		}
 
-		// The HUD and the in-game screens, under one parent as StatisticsScreen expects ("ActivePowerUp" and "TotalScore" beside it).
+		// The HUD and the in-game screens, under one parent as StatisticsScreen expects ("ActivePowerUp" and "TotalScore" beside it);
+		// the trial's trophy popup with the pictures of its two trophies (150,000 points, ten items in a row).
 		static void Hud(Transform hud, Transform assets)
 		{
 			foreach (string name in new[] { "StatisticsScreen", "StatisticsScreenFinal", "StatisticsScreenTraining", "StatisticsScreenTraining5" })
@@ -175,6 +176,11 @@ namespace Host
 			Digits(Scenes.Obj("NumberFactory", hud, typeof(NumberFactory)).transform);
 			PauseScreen(Scenes.Obj("InGameScreen", hud, typeof(AudioSource)), assets);
 			Scenes.Obj("Elements", Scenes.Obj("IconicTipScreen", hud, typeof(IconicTipScreen)).transform, typeof(MeshRenderer));
+			GameObject trophy = Scenes.Obj("TrophyDemoScreen", hud, typeof(TrophyDemoScreen));
+			trophy.GetComponent<TrophyDemoScreen>().trophyMat = new[] { Mat("TrophyScore150000"), Mat("Trophy10InRow") };
+			Transform elements = Scenes.Obj("Elements", trophy.transform).transform;
+			Scenes.Obj("TrophyText", elements, typeof(TextMesh));
+			Scenes.Obj("TrophyImage", elements, typeof(MeshRenderer));
 		}
 
 		// The digit templates NumberFactory copies, "0N_GUI_c" for the five colours; '_' is the space, and the '/' one is "0N_GUI_"

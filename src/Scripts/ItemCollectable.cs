@@ -132,6 +132,12 @@ public class ItemCollectable : MonoBehaviour
 		{
 			ManageBonuses();
 		}
+		// The trial awards no trophy: its popup shows the first 150,000 points, once until a new game (ten in a row: ManageBonuses).
+		if(!m_alreadyGot150000 && Globals.game.gameScoreInfo.GetScore() >= 150000 && Globals.game.dManager.gameState == DataManager.GameState.Trial)
+		{
+			m_alreadyGot150000 = true;
+			Globals.game.trophyDemoScreen.ShowWindow(TrophyDemoScreen.EnumTrophies.SCORE150000);
+		}
 		
 		Globals.mapInfoData.numCollectedItems++;
 		if(IsAHighValueRecollectableItem()) Globals.mapInfoData.numHighValueCollectedItems++;
@@ -174,6 +180,12 @@ public class ItemCollectable : MonoBehaviour
 				if(numItems == 10 && Globals.game.trophies != null )
 				{
 					Globals.game.trophies.AwardTrophy( Trophies.TrophyID.TROPHY_03 );
+					// The trial's popup in its place, once until a new game.
+					if(!m_alreadyGot10InRow && Globals.game.dManager.gameState == DataManager.GameState.Trial)
+					{
+						m_alreadyGot10InRow = true;
+						Globals.game.trophyDemoScreen.ShowWindow(TrophyDemoScreen.EnumTrophies.FIRST10INROW);
+					}
 				}
 			}
 			

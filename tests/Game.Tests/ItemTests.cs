@@ -74,7 +74,7 @@ public class ItemTests
 	}
 
 	// A gem (a sphere of radius 1) worth points, with its floating number and bonus prefabs, and what setUp adds.
-	static ItemCollectable Gem(Vector3 at, int points, Action<GameObject> setUp = null)
+	internal static ItemCollectable Gem(Vector3 at, int points, Action<GameObject> setUp = null)
 	{
 		ItemCollectable item = null;
 		Engine.Build(() =>

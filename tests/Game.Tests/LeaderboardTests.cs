@@ -298,18 +298,13 @@ public class LeaderboardTests
 		Assert.Equal(new[] { "achievements" }, Lines("overlays.txt"));
 		Choose(Pause + "OPTResume", 15);
 
-		// The demo's trophy popup: no script of the full game shows it, so it is put in the HUD as the demo had it.
-		GameObject go = Host.Scenes.Obj("TrophyDemoScreen", GameObject.Find("Scenary_Base/Game Interface").transform);
-		Transform elements = Host.Scenes.Obj("Elements", go.transform).transform;
-		Host.Scenes.Obj("TrophyText", elements, typeof(TextMesh));
-		Host.Scenes.Obj("TrophyImage", elements, typeof(MeshRenderer));
-		TrophyDemoScreen popup = go.AddComponent<TrophyDemoScreen>();
-		popup.trophyMat = new[] { new Material(Shader.Find("Diffuse")), new Material(Shader.Find("Diffuse")) };
-		popup.trophyMat[1].name = "Trophy10InRow";
-		Engine.Frame();
-		Assert.False(go.active);
+		// The trial's trophy popup: the first ten gems in a row bring it.
+		GameObject go = Globals.game.trophyDemoScreen.gameObject;
+		Transform elements = go.transform.Find("Elements");
 		dm.SetGameState(DataManager.GameState.Trial);
-		popup.ShowWindow(TrophyDemoScreen.EnumTrophies.FIRST10INROW);
+		for (int i = 0; i < 10; i++)
+			ItemTests.Gem(new Vector3(4 + 2 * i, 3, 0), 100);
+		Level.Hold("Right", 70);
 		Assert.True(go.active);
 		Assert.Equal("Trophy: 10 items in a row! Get the full game to collect them all.", elements.Find("TrophyText").GetComponent<TextMesh>().text);
 		Assert.Equal("Trophy10InRow", elements.Find("TrophyImage").renderer.material.name);
