@@ -5,10 +5,10 @@ namespace Host
 {
 	// The level scenes, one builder for every level scene id (the levels differ only in their art and layout, which are not
 	// written): the Game object and all its Awake and Start find, the HUD and in-game screens, Spidy, the checkpoints, a ground
-	// and a ceiling to hook a web to, the end-of-level item and the camera. Blank placeholders: names, components and the
-	// values the scripts read. Built at the origin, then placed: Spidy stands on the ground under the ceiling, at the first
-	// checkpoint; the second checkpoint and the end item lie further right, three score items in each checkpoint's section,
-	// an iconic tip trigger to the left.
+	// and a ceiling to hook a web to, the end-of-level item and the camera with its fade overlay. Blank placeholders: names,
+	// components and the values the scripts read. Built at the origin, then placed: Spidy stands on the ground under the
+	// ceiling, at the first checkpoint; the second checkpoint and the end item lie further right, three score items in each
+	// checkpoint's section, an iconic tip trigger to the left.
 	public static class LevelScene
 	{
 		public static void Build()
@@ -33,9 +33,13 @@ namespace Host
 			foreach (float x in new[] { 40f, 140f })
 				for (int i = 0; i < 3; i++)
 					Item(stage, new Vector3(x + 5f * i, 3f, 0f));
+			// The items to collect as the statistics screen's pickups line reads them: their count and 9, which it takes off.
+			game.GetComponent<MapInfoData>().maxNumItemsToCollect = 6 + 9;
 			GameObject banner = Scenes.Obj("LevelCompleted", Scenes.Obj("LevelCompleted", null).transform, typeof(LevelCompletedLoad));
 			Anim(banner, 1f, WrapMode.Once, "LevelCompleted").playAutomatically = false;
-			Scenes.Camera("Main Camera").AddComponent<CameraScrolling>();
+			GameObject camera = Scenes.Camera("Main Camera");
+			camera.AddComponent<CameraScrolling>();
+			Scenes.Obj("CameraFade", camera.transform, typeof(CameraTransitionOverlay));
 			assets.gameObject.SetActiveRecursively(false);
 		}
 
@@ -156,7 +160,8 @@ namespace Host
 			item.numEnergyPoints = 5;
 		}
 
-		// The HUD and the in-game screens, under one parent as StatisticsScreen expects ("ActivePowerUp" and "TotalScore" beside it).
+		// The HUD and the in-game screens, under one parent as StatisticsScreen expects ("ActivePowerUp" and "TotalScore" beside it);
+		// the trial's trophy popup with the pictures of its two trophies (150,000 points, ten items in a row).
 		static void Hud(Transform hud, Transform assets)
 		{
 			foreach (string name in new[] { "StatisticsScreen", "StatisticsScreenFinal", "StatisticsScreenTraining", "StatisticsScreenTraining5" })
@@ -171,6 +176,11 @@ namespace Host
 			Digits(Scenes.Obj("NumberFactory", hud, typeof(NumberFactory)).transform);
 			PauseScreen(Scenes.Obj("InGameScreen", hud, typeof(AudioSource)), assets);
 			Scenes.Obj("Elements", Scenes.Obj("IconicTipScreen", hud, typeof(IconicTipScreen)).transform, typeof(MeshRenderer));
+			GameObject trophy = Scenes.Obj("TrophyDemoScreen", hud, typeof(TrophyDemoScreen));
+			trophy.GetComponent<TrophyDemoScreen>().trophyMat = new[] { Mat("TrophyScore150000"), Mat("Trophy10InRow") };
+			Transform elements = Scenes.Obj("Elements", trophy.transform).transform;
+			Scenes.Obj("TrophyText", elements, typeof(TextMesh));
+			Scenes.Obj("TrophyImage", elements, typeof(MeshRenderer));
 		}
 
 		// The digit templates NumberFactory copies, "0N_GUI_c" for the five colours; '_' is the space, and the '/' one is "0N_GUI_"

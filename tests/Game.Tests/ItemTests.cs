@@ -74,7 +74,7 @@ public class ItemTests
 	}
 
 	// A gem (a sphere of radius 1) worth points, with its floating number and bonus prefabs, and what setUp adds.
-	static ItemCollectable Gem(Vector3 at, int points, Action<GameObject> setUp = null)
+	internal static ItemCollectable Gem(Vector3 at, int points, Action<GameObject> setUp = null)
 	{
 		ItemCollectable item = null;
 		Engine.Build(() =>
@@ -703,8 +703,7 @@ public class ItemTests
 	public void ASceneLoaderFadesOutAndLoadsItsScene()
 	{
 		Play();
-		CameraTransitionOverlay overlay = null;
-		Engine.Build(() => overlay = Make("Overlay", Vector3.zero, Camera.main.transform, typeof(CameraTransitionOverlay)).GetComponent<CameraTransitionOverlay>());
+		CameraTransitionOverlay overlay = Camera.main.GetComponentInChildren<CameraTransitionOverlay>();
 		Box<ScenaryLoaderOnTrigger>(new Vector3(8, 3, 0), new Vector3(2, 10, 10), false, loader => loader.sceneNameToLoad = "MainMenu");
 		Level.Hold("Right", 20);
 		Assert.True(overlay.IsFading());
