@@ -31,8 +31,9 @@ namespace BlowFishCS
 			return Convert.ToBase64String(all);
 		}
 
-		// A text that is not such a cipher text comes back as text too, as a cipher gives it: garbled where the cipher text
-		// was changed, whole where it cannot be read at all; the game's own checks judge it.
+		// A text that is not such a cipher text is deciphered all the same, as a cipher does: its base64 or else its own bytes,
+		// cut to whole blocks (two at least, zero-filled), the first the IV; it comes back garbled, never whole, and the game's
+		// own checks judge it.
 		public string Decrypt_CBC(string cipherText)
 		{
 			byte[] all;
@@ -42,10 +43,9 @@ namespace BlowFishCS
 			}
 			catch (FormatException)
 			{
-				return cipherText;
+				all = Encoding.UTF8.GetBytes(cipherText);
 			}
-			if (all.Length < 16 || all.Length % 8 != 0)
-				return cipherText;
+			Array.Resize(ref all, Math.Max(16, all.Length / 8 * 8));
 			try
 			{
 				return Encoding.UTF8.GetString(Run(false, all[..8], all, 8));

@@ -98,12 +98,10 @@ public class BootTests
 		Assert.Equal(0, dm.GetStarsNumber(DataManager.ENVIRONMENT.FOREST, 6));
 		Assert.False(dm.GetWindowManager().IsWindowEnabled());
 
-		// A save edited by hand in the middle: the cipher garbles a part of it, and the game's own checks judge it.
+		// A save edited by hand in the middle, the same every run (a cipher text of "0005_0000001a_00000013_0_1"):
+		// the cipher garbles a part of it, and the game's own checks judge it.
 		NewRunFolder();
-		dm = BootBehindTheGate();
-		Engine.Frame();
-		dm.saveDataManager.SaveGameData(true);
-		char[] text = File.ReadAllText("savegame.txt").ToCharArray();
+		char[] text = "L4MN03wW4EYOlDSa8+YzjZujPmSUmMajHfhFd+NOOZu10yAnFXhUrw==".ToCharArray();
 		text[text.Length / 2] = text[text.Length / 2] == 'A' ? 'B' : 'A';
 		File.WriteAllText("savegame.txt", new string(text));
 		dm = BootBehindTheGate();
