@@ -46,7 +46,9 @@ public class HarmfulItem : MonoBehaviour
 			ApplyAnimation(hideItemAnimation);
 			isHarmfulActivated = false;
 			isRestored = false;
-			ShowMeshes(true);
+			if(showItemAnimation == null && hideItemAnimation == null)
+				foreach(MeshRenderer mesh in gameObject.GetComponentsInChildren<MeshRenderer>())
+					mesh.enabled = true;
 			collider.isTrigger = true;
 			inflictDamageComponent.enabled = false;
 		}
@@ -65,7 +67,14 @@ public class HarmfulItem : MonoBehaviour
 			accumElapsedTime -= showHideEveryTime; 
 			isHarmfulActivated = !isHarmfulActivated;
 			
-			ShowMeshes(!isHarmfulActivated);
+			if(showItemAnimation == null && hideItemAnimation == null)
+			{
+				MeshRenderer[] meshes = gameObject.GetComponentsInChildren<MeshRenderer>();
+				foreach(MeshRenderer mesh in meshes)
+				{
+					mesh.enabled = !isHarmfulActivated;
+				}
+			}
 			
 			collider.isTrigger = !isHarmfulActivated;
 			inflictDamageComponent.enabled = isHarmfulActivated;
@@ -83,14 +92,6 @@ public class HarmfulItem : MonoBehaviour
 	
 	void OnDestroy()
 	{
-	}
-	
-	// Without show/hide clips, the meshes themselves are shown or hidden.
-	private void ShowMeshes(bool show)
-	{
-		if(showItemAnimation == null && hideItemAnimation == null)
-			foreach(MeshRenderer mesh in gameObject.GetComponentsInChildren<MeshRenderer>())
-				mesh.enabled = show;
 	}
 	
 	private void ApplyAnimation(AnimationClip anim)

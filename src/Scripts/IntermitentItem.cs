@@ -25,7 +25,9 @@ public class IntermitentItem : MonoBehaviour
 	{
 		accumElapsedTime = -delayTime;
 		isHidding = false;
-		ShowMeshes(true);
+		if(showItemAnimation == null && hideItemAnimation == null)
+			foreach(MeshRenderer mesh in gameObject.GetComponentsInChildren<MeshRenderer>())
+				mesh.enabled = true;
 		collider.enabled = true;
 		ApplyAnimation(showItemAnimation); 
 	}
@@ -48,7 +50,14 @@ public class IntermitentItem : MonoBehaviour
 			accumElapsedTime -= showHideEveryTime; 
 			isHidding = !isHidding;
 			
-			ShowMeshes(!isHidding);
+			if(showItemAnimation == null && hideItemAnimation == null)
+			{
+				MeshRenderer[] meshes = gameObject.GetComponentsInChildren<MeshRenderer>();
+				foreach(MeshRenderer mesh in meshes)
+				{
+					mesh.enabled = !isHidding;
+				}
+			}
 			
 			collider.enabled = !isHidding;
 			
@@ -71,14 +80,6 @@ public class IntermitentItem : MonoBehaviour
 	
 	void OnDestroy()
 	{
-	}
-	
-	// Without show/hide clips, the meshes themselves are shown or hidden.
-	private void ShowMeshes(bool show)
-	{
-		if(showItemAnimation == null && hideItemAnimation == null)
-			foreach(MeshRenderer mesh in gameObject.GetComponentsInChildren<MeshRenderer>())
-				mesh.enabled = show;
 	}
 	
 	private void ApplyAnimation(AnimationClip anim)
