@@ -28,14 +28,14 @@ namespace Behaviours.SpitterTermiteSoldierStates
             prevTargetNode = 0;
             targetPosition = entity.GetComponent<iTweenPath>().nodes[targetNode];
 			
-			if((initPosition.x > targetPosition.x) == swRight)
+			if(initPosition.x > targetPosition.x)
 			{
 				entity.transform.Rotate( new Vector3(0.0f, 180.0f, 0.0f));
-				swRight = !swRight;
 			}
                         
 			entity.animationCatalog.CrossFade("Walking");
 			entity.PlaySound("Sound_NPC_SpitterTermite_Walking", false);
+			swRight = initPosition.x <= targetPosition.x;
 		}
 
 		public void Execute (SpitterTermiteSoldier entity)
@@ -124,6 +124,11 @@ namespace Behaviours.SpitterTermiteSoldierStates
 
 		public void Exit (SpitterTermiteSoldier entity)
 		{
+			if(!swRight)
+			{
+				entity.transform.Rotate(new Vector3(0.0f, 180.0f, 0.0f));
+				swRight = true;
+			}
 		}
 			
 		public void OnEvent( SpitterTermiteSoldier entity, ESpidyEvent e, object param )

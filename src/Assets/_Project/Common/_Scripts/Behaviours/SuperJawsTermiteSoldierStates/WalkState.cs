@@ -30,12 +30,12 @@ namespace Behaviours.SuperJawsTermiteSoldierStates
             prevTargetNode = 0;
             targetPosition = entity.GetComponent<iTweenPath>().nodes[targetNode];
 			
-			if((initPosition.x > targetPosition.x) == swRight)
+			if(initPosition.x > targetPosition.x)
 			{
 				entity.transform.Rotate( new Vector3(0.0f, 180.0f, 0.0f) );
-				swRight = !swRight;
 			}
 			
+			swRight = initPosition.x <= targetPosition.x;
 		}
 
 		public void Execute (SuperJawsTermiteSoldier entity)
@@ -112,6 +112,11 @@ namespace Behaviours.SuperJawsTermiteSoldierStates
 
 		public void Exit (SuperJawsTermiteSoldier entity)
 		{
+			if(!swRight)
+			{
+				entity.transform.Rotate(new Vector3(0.0f, 180.0f, 0.0f));
+				swRight = true;
+			}
 		}
 			
 		public void OnEvent( SuperJawsTermiteSoldier entity, ESpidyEvent e, object param )

@@ -30,10 +30,9 @@ namespace Behaviours.TermiteQueenStates
                 prevTargetNode = 0;
                 targetPosition = entity.GetComponent<iTweenPath>().nodes[targetNode];
 
-                if ((initPosition.x > targetPosition.x) == swRight)
+                if (initPosition.x > targetPosition.x)
                 {
                     entity.transform.Rotate(new Vector3(0.0f, 180.0f, 0.0f));
-                    swRight = !swRight;
                 }
                 
                             
@@ -43,6 +42,7 @@ namespace Behaviours.TermiteQueenStates
 				}
 				entity.animationCatalog.CrossFade("Run");
 				entity.PlaySound("Sound_NPC_TermiteQueen_Walk", false);
+                swRight = initPosition.x <= targetPosition.x;
             }
 		}
 
@@ -148,6 +148,11 @@ namespace Behaviours.TermiteQueenStates
 
 		public void Exit (TermiteQueen entity)
 		{
+			if(!swRight)
+			{
+				entity.transform.Rotate(new Vector3(0.0f, 180.0f, 0.0f));
+				swRight = true;
+			}
 		}
 			
 		public void OnEvent( TermiteQueen entity, ESpidyEvent e, object param )
