@@ -622,7 +622,7 @@ public class ItemTests
 	public void AKillingTriggerDestroysOnlyTheObjectItHitsWithItsEffectAndSound()
 	{
 		SpidyController spidy = Play();
-		GameObject effect = Prefab("FX_Crush", typeof(AudioSource));
+		GameObject effect = Prefab("FX_Crush");
 		AudioClip crack = new AudioClip("Crack", 1f);
 		Box<TriggerEnterEvent>(new Vector3(20, 5, 0), new Vector3(4, 4, 10), true, e =>
 		{
@@ -638,13 +638,14 @@ public class ItemTests
 			rock.destroySFX = crack;
 			rock.gameObject.AddComponent<AudioSource>();
 		}
+		AudioSource sound = rocks[0].audio;
 		Engine.Frames(50);
 		Assert.True(rocks[0] == null);
 		Assert.True(rocks[1] != null);
 		Assert.False(spidy.GetRespawning());
 		Assert.Single(Named("FX_Trigger(Clone)"));
-		Assert.True(Named("FX_Crush(Clone)").Single().audio.isPlaying);
-		Assert.Equal(crack, Named("FX_Crush(Clone)").Single().audio.clip);
+		Assert.True(sound.isPlaying);
+		Assert.Equal(crack, sound.clip);
 	}
 
 	[Fact]
