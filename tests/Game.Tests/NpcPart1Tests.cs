@@ -166,6 +166,9 @@ public class NpcPart1Tests
 			go.transform.rotation = facing;
 			Clips(go, 1f, WrapMode.Loop, clips[0]);
 			Clips(go, 1f, WrapMode.Once, clips[1]);
+			// A hedgehog's prefab holds its left attack whichever way it faces; its idle state times itself by that clip.
+			if (type == typeof(Hedgehog))
+				Clips(go, 1f, WrapMode.Once, "AttackI");
 			Event(go.animation, clips[1], "CallLaunchProjectile", 0.5f);
 			Sounds(go, sounds);
 			Launcher(go.transform, "Launcher", 10f).transform.localPosition = new Vector3(0, 2, 0);

@@ -20,7 +20,7 @@ namespace Behaviours.HedgehogStates
 
         public void Execute(Hedgehog entity)
         {
-            var attackAnimState = entity.animationCatalog[entity.m_attackAnimName];
+            var attackAnimState = entity.animationCatalog["AttackI"];
 
             this.time += Time.deltaTime;
             if (this.time >= attackAnimState.length)
