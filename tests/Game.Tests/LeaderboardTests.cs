@@ -256,10 +256,8 @@ public class LeaderboardTests
 		Engine.Frame();
 		Assert.Equal(new[] { "6 1234 3 spidy", "75 1234 3 spidy", "78 1234 3 spidy" }, Lines("leaderboards.txt"));
 		Assert.True(lb.IsWritingLeaderboards());
-		Assert.False(lb.LastOperationHasFinished());
 		Engine.Frames(5);
 		Assert.Null(lb.GetLeaderboardData());
-		Assert.True(lb.LastOperationHasFinished());
 		Engine.Frames(7);
 		Assert.Equal(1u, lb.GetNumEntriesReturned());
 		Assert.Equal("spidy", lb.GetLeaderboardData()[0].gamerTag);

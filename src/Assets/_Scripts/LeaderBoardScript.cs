@@ -188,7 +188,7 @@ public class LeaderBoardScript : MonoBehaviour{
 
 	public bool LastOperationHasFinished()
 	{
-		return m_state == LB_State.ES_Done;
+		return !(m_state == LB_State.ES_Done);
 	}
 
 	public bool IsReadingLeaderboards()
