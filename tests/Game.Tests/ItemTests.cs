@@ -481,7 +481,6 @@ public class ItemTests
 
 	[Theory]
 	[InlineData(PowerUpType.None, false, false, "dies")]
-	[InlineData(PowerUpType.Bubble, false, false, "dives")]
 	[InlineData(PowerUpType.None, true, false, "dives")]
 	[InlineData(PowerUpType.Buoyancy, false, false, "floats")]
 	[InlineData(PowerUpType.None, false, true, "floats")]

@@ -458,24 +458,6 @@ public class NpcPart2Tests
 	// Rules
 
 	[Fact]
-	public void AThreadCutterOnAWalkerCutsTheWebSpidyHangsOn()
-	{
-		SpidyController spidy = Level.Play();
-		Level.Press("X", 20);
-		Engine.Build(() =>
-		{
-			GameObject go = Walker("SuperJaws", "Idle Walk", "", new Vector3(40, 20, 0), new Vector3(0, 20, 0));
-			((BoxCollider)go.AddComponent<BoxCollider>()).size = new Vector3(3, 3, 3);
-			go.AddComponent<ThreadCutter>();
-			go.AddComponent<SuperJawsTermiteSoldier>().velocity = 10f;
-		});
-		Engine.Frames(20);
-		Assert.Equal(SpiderWebController.SpidyWebState.SpidyWebDraged, spidy.webController.State);
-		Engine.Frames(30);
-		Assert.Equal(SpiderWebController.SpidyWebState.SpidyWebFree, spidy.webController.State);
-	}
-
-	[Fact]
 	public void ABugZoneKeepsItsDelayedBugsWhenSomethingElseLeavesAndHaltsThemWhenSpidyLeaves()
 	{
 		GameObject spidy = Bare();

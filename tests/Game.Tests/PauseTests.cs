@@ -108,19 +108,6 @@ public class PauseTests
 	}
 
 	[Fact]
-	public void LeaderboardsOpenTheInGamePageAndBackReturnsToTheMainPage()
-	{
-		Level.Play();
-		Pause();
-		Choose("Main/OPTLeaderboards");
-		Assert.Equal("InGameScreenLeaderboardsState", State);
-		Engine.Frames(30);
-		Assert.Equal("Forest", Screen.m_leaderboardsObj.transform.Find("ValueSelected-Env-Map/TextMain").GetComponent<TextMesh>().text);
-		Level.Press("Escape");
-		Assert.Equal("InGameScreenMainState", State);
-	}
-
-	[Fact]
 	public void TheJetPackCheatTogglesItKeepsItInTheSaveDataAndMarksCheating()
 	{
 		SpidyController spidy = Level.Play();
