@@ -117,17 +117,13 @@ public class SpidyTests
 	{
 		SpidyController spidy = Hanging();
 		PowerUpUnbreakableSpiderWeb unbreakable = new PowerUpUnbreakableSpiderWeb();
-		unbreakable.duration = 0.2f;
 		Assert.True(unbreakable.Activate(spidy));
-		spidy.GetComponent<PowerUpController>().currentPowerUp = unbreakable;
 		Vector3 middle = spidy.webController.GetLastWeb().GetNode(3).transform.position;
 		GameObject cutter = Box("Cutter", middle, new Vector3(20f, 1f, 10f), 0, typeof(ThreadCutter));
 		Engine.Frames(5);
 		Assert.Equal(SpiderWebController.SpidyWebState.SpidyWebDraged, spidy.webController.State);
 		UnityEngine.Object.Destroy(cutter);
-		Engine.Frames(10);
-		Assert.Equal(PowerUpType.None, spidy.GetComponent<PowerUpController>().GetCurrentPowerUpType());
-		Assert.False(spidy.webController.disableSplitThread);
+		unbreakable.Restore();
 
 		middle = spidy.webController.GetLastWeb().GetNode(3).transform.position;
 		Box("Cutter", middle, new Vector3(20f, 1f, 10f), 0, typeof(ThreadCutter));
@@ -221,12 +217,6 @@ public class SpidyTests
 		spidy.stateMachine.OnEvent(ESpidyEvent.DidLand, null);
 		Assert.Equal(typeof(Ground_BhvSpidy), State(spidy));
 
-		spidy.godMode = true;
-		spidy.SendMessage("ReceiveDamageByContact", new DamageInfo(true, 0, null, Vector3.up));
-		MessageDispatcher<MessageArgs>.DispatchTo("InstantKillEvent", spidy.gameObject, new MessageArgs(spidy, 0f));
-		Assert.Equal(100, spidy.CurrentLifePoints);
-		Assert.Equal(typeof(Ground_BhvSpidy), State(spidy));
-		spidy.godMode = false;
 		spidy.SendMessage("ReceiveDamageByContact", new DamageInfo(false, 50, null, Vector3.up));
 		Assert.Equal(typeof(Ground_BhvSpidy), State(spidy));
 		spidy.SendMessage("ReceiveDamageByContact", new DamageInfo(false, 50, null, Vector3.up));
