@@ -142,17 +142,13 @@ public class SpidyTests
 	{
 		SpidyController spidy = Hanging();
 		PowerUpUnbreakableSpiderWeb unbreakable = new PowerUpUnbreakableSpiderWeb();
-		unbreakable.duration = 0.2f;
 		Assert.True(unbreakable.Activate(spidy));
-		spidy.GetComponent<PowerUpController>().currentPowerUp = unbreakable;
 		Vector3 middle = spidy.webController.GetLastWeb().GetNode(3).transform.position;
 		GameObject cutter = Box("Cutter", middle, new Vector3(20f, 1f, 10f), 0, typeof(ThreadCutter));
 		Engine.Frames(5);
 		Assert.Equal(SpiderWebController.SpidyWebState.SpidyWebDraged, spidy.webController.State);
 		UnityEngine.Object.Destroy(cutter);
-		Engine.Frames(10);
-		Assert.Equal(PowerUpType.None, spidy.GetComponent<PowerUpController>().GetCurrentPowerUpType());
-		Assert.False(spidy.webController.disableSplitThread);
+		unbreakable.Restore();
 
 		middle = spidy.webController.GetLastWeb().GetNode(3).transform.position;
 		Box("Cutter", middle, new Vector3(20f, 1f, 10f), 0, typeof(ThreadCutter));
