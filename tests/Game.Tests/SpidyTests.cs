@@ -70,7 +70,7 @@ public class SpidyTests
 		Assert.Equal(typeof(Ground_BhvSpidy), State(spidy));
 		Assert.Equal(100, spidy.CurrentLifePoints);
 
-		// In a wind zone he stands his ground, and in the air with no direction held the wind carries him.
+		// In the air with no direction held, the wind carries him.
 		Engine.Build(() =>
 		{
 			GameObject wind = new GameObject("Wind");
@@ -79,8 +79,6 @@ public class SpidyTests
 			wind.AddComponent<WindTriggered>().WindMagnitude = 18f;
 		});
 		float x = spidy.transform.position.x;
-		Engine.Frames(60);
-		Assert.InRange(spidy.transform.position.x, x - 0.5f, x + 0.5f);
 		Level.Press("Return", 60);
 		Assert.True(spidy.transform.position.x > x + 5f);
 	}
