@@ -79,6 +79,7 @@ public class SpidyController : MonoBehaviour {
 
 	private Rigidbody body;
 	private SpidyAnimation spidyAnimation;
+	private LaserSight laser;
 	private EMoveDirection moveDirection = EMoveDirection.RIGHT;
 	private DeathTypes deathType = DeathTypes.FALL;
 	private bool respawning;
@@ -96,6 +97,7 @@ public class SpidyController : MonoBehaviour {
 	void Awake() {
 		body = rigidbody;
 		spidyAnimation = GetComponent<SpidyAnimation>();
+		laser = GetComponent<LaserSight>();
 		webController = GetComponent<SpiderWebController>();
 		lifePointsOnRespawn = CurrentLifePoints;
 		canShotWeb = true;
@@ -152,7 +154,8 @@ public class SpidyController : MonoBehaviour {
 		airVelocityY = body.velocity.y;
 
 		// Off the web he is himself again: upright, his own drag, on his plane.
-		if (!webController.IsLinked()) {
+		bool onWeb = webController.IsLinked();
+		if (!onWeb) {
 			if (wasOnWeb) {
 				transform.rotation = Quaternion.identity;
 				body.drag = ownDrag;
@@ -162,7 +165,7 @@ public class SpidyController : MonoBehaviour {
 			ownDrag = body.drag;
 			ownAngularDrag = body.angularDrag;
 		}
-		wasOnWeb = webController.IsLinked();
+		wasOnWeb = onWeb;
 
 		stateMachine.Update();
 
@@ -201,7 +204,6 @@ public class SpidyController : MonoBehaviour {
 	// The laser sight shows where a web shot now would go.
 	void AimLaserSight() {
 		webLaunchrDir = pad.RightGameAnalog().magnitude > 0.4f ? pad.RightGameAnalog().normalized : CalculateWebShotDirection();
-		LaserSight laser = GetComponent<LaserSight>();
 		laser.activate();
 		RaycastHit hit;
 		laser.startPosition = LaunchPosition();
