@@ -24,9 +24,9 @@ public class ItemTests
 	}
 
 	// Spidy in a forest level at its first checkpoint (x 0, feet on the ground at y 0); the score does not drain by the second.
-	static SpidyController Play()
+	static SpidyController Play(Action inScene = null)
 	{
-		SpidyController spidy = Level.Play();
+		SpidyController spidy = Level.Play(0, inScene);
 		Globals.game.gameScoreInfo.scoreLostBySecond = 0;
 		return spidy;
 	}
@@ -187,7 +187,8 @@ public class ItemTests
 	[Fact]
 	public void TenGemsInARowChainTheirPointsAndBringTheBonusesAndTrophy03()
 	{
-		Play();
+		// An x2 multiplier further on in the checkpoint's section, that the level's maximum score counts in but Spidy does not reach.
+		Play(() => Gem(new Vector3(60, 3, 0), 0, go => go.AddComponent<MultiplierScoreItem>().multiplier = 2));
 		for (int i = 0; i < 10; i++)
 			Gem(new Vector3(4 + 2 * i, 3, 0), 100);
 		Level.Hold("Right", 70);

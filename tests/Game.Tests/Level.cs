@@ -3,12 +3,17 @@ using UnityEngine;
 // A level as a player reaches it: booted behind the licence gate, the level loaded, its challenge screen closed by OK.
 static class Level
 {
-	internal static SpidyController Play(int level = 0)
+	// What inScene builds stands in the level scene from its load, as the objects a level holds (before any Start).
+	internal static SpidyController Play(int level = 0, System.Action inScene = null)
 	{
 		BootTests.NewRunFolder();
 		DataManager dm = BootTests.BootBehindTheGate();
 		Engine.Frames(20);
 		dm.LoadLevel(DataManager.ENVIRONMENT.FOREST, level);
+		while (inScene != null && GameObject.Find("CheckPoints") == null)
+			Engine.Frame();
+		if (inScene != null)
+			inScene();
 		Engine.Frames(60);
 		Press("Return");
 		return Globals.game.GetSpidyController();

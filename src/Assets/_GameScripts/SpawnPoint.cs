@@ -542,6 +542,7 @@ public class SpawnPoint : MonoBehaviour {
 		}
 
 		ResetPreviousNumRowCollectedItems();
+		numAccumulatedPoints=0; numCollectedItemsInARow=0; multiplier=1; multiplierForceBeginFibonacciCounter=0; // the emulated chain is not Spidy's
 		return sumNumrowItemBonusScore;
 	}	
 		
