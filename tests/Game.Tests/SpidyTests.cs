@@ -138,21 +138,19 @@ public class SpidyTests
 	[Fact]
 	public void ACutterSplitsTheThreadUnlessTheWebIsUnbreakable()
 	{
-		SpidyController spidy = Hanging();
-		PowerUpUnbreakableSpiderWeb unbreakable = new PowerUpUnbreakableSpiderWeb();
-		Assert.True(unbreakable.Activate(spidy));
-		Vector3 middle = spidy.webController.GetLastWeb().GetNode(3).transform.position;
-		GameObject cutter = Box("Cutter", middle, new Vector3(20f, 1f, 10f), 0, typeof(ThreadCutter));
-		Engine.Frames(5);
-		Assert.Equal(SpiderWebController.SpidyWebState.SpidyWebDraged, spidy.webController.State);
-		UnityEngine.Object.Destroy(cutter);
-		unbreakable.Restore();
-
-		middle = spidy.webController.GetLastWeb().GetNode(3).transform.position;
-		Box("Cutter", middle, new Vector3(20f, 1f, 10f), 0, typeof(ThreadCutter));
-		Engine.Frames(5);
+		// On the line of his web the cutter splits the thread in the frame after it hooks: Spidy is upright with his own drag.
+		SpidyController spidy = Level.Play();
+		Box("Cutter", new Vector3(18f, 21f, 0f), new Vector3(20f, 1f, 10f), 0, typeof(ThreadCutter));
+		Level.Press("X", 40);
 		Assert.Equal(SpiderWebController.SpidyWebState.SpidyWebFree, spidy.webController.State);
 		Assert.Equal(typeof(Ground_BhvSpidy), State(spidy));
+		Assert.Equal(Quaternion.identity, spidy.transform.rotation);
+		Assert.Equal(0f, spidy.rigidbody.drag);
+
+		PowerUpUnbreakableSpiderWeb unbreakable = new PowerUpUnbreakableSpiderWeb();
+		Assert.True(unbreakable.Activate(spidy));
+		Level.Press("X", 40);
+		Assert.Equal(SpiderWebController.SpidyWebState.SpidyWebDraged, spidy.webController.State);
 	}
 
 	[Fact]

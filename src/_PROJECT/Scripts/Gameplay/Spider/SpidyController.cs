@@ -201,6 +201,11 @@ public class SpidyController : MonoBehaviour {
 		unlinkedFromWebInThisFrame = false;
 	}
 
+	// A web hooked in this frame's Updates is seen here, so that a cut before the next Update is seen as its end.
+	void LateUpdate() {
+		wasOnWeb |= webController.IsLinked();
+	}
+
 	// The laser sight shows where a web shot now would go.
 	void AimLaserSight() {
 		webLaunchrDir = pad.RightGameAnalog().magnitude > 0.4f ? pad.RightGameAnalog().normalized : CalculateWebShotDirection();
