@@ -10,10 +10,12 @@ static class Level
 		DataManager dm = BootTests.BootBehindTheGate();
 		Engine.Frames(20);
 		dm.LoadLevel(DataManager.ENVIRONMENT.FOREST, level);
-		while (inScene != null && GameObject.Find("CheckPoints") == null)
-			Engine.Frame();
 		if (inScene != null)
+		{
+			while (GameObject.Find("CheckPoints") == null)
+				Engine.Frame();
 			inScene();
+		}
 		Engine.Frames(60);
 		Press("Return");
 		return Globals.game.GetSpidyController();
