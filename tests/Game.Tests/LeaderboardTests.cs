@@ -109,14 +109,14 @@ public class LeaderboardTests
 	}
 
 	// The row the cursor stands on.
-	static int Cursor(float top)
+	static int Cursor(float top, string screen = Menu)
 	{
-		return Mathf.RoundToInt((GameObject.Find(Menu + "/Leaderboards_Pegatina_Seleccion").transform.position.y - top) / -3.1f);
+		return Mathf.RoundToInt((GameObject.Find(screen + "/Leaderboards_Pegatina_Seleccion").transform.position.y - top) / -3.1f);
 	}
 
-	static int[] Ranks()
+	static int[] Ranks(string screen = Menu)
 	{
-		return Rows(Menu).Select(r => int.Parse(r.Split(' ')[0])).ToArray();
+		return Rows(screen).Select(r => int.Parse(r.Split(' ')[0])).ToArray();
 	}
 
 	static string[] Lines(string file)
@@ -237,6 +237,47 @@ public class LeaderboardTests
 		// OK: Steam's card of the player on the cursor's row.
 		Press("Return");
 		Assert.Equal(new[] { "spidy" }, Lines("overlays.txt"));
+	}
+
+	[Fact]
+	public void MyScoresOpensAtThePlayersRowNearTheBoardsEndAndOnAShortBoard()
+	{
+		// Level 6: the player 14th of 15; level 7: 8th of 10.
+		BootTests.NewRunFolder();
+		Rivals(14, 6, 1000);
+		Rivals(9, 7, 1000);
+		DataManager dm = Player("spidy");
+		Write(dm, 6, 1050, 4);
+		Write(dm, 7, 1150, 2);
+
+		// The main menu's level view (my scores), the triggers from Forest 1 to Forest 7 and 8.
+		ToMenuLeaderboards();
+		float top = GameObject.Find(Menu + "/Leaderboards_Pegatina_Seleccion").transform.position.y;
+		Press("X");
+		Press("Right");
+		Press("Right");
+		Press("D");
+		Press("D");
+		Assert.Equal("Forest 7", Text(Menu + "/ValueSelected-Env-Map"));
+		Assert.Equal(Enumerable.Range(4, 12), Ranks());
+		Assert.Equal("14 spidy 1,050 4 *", Rows(Menu)[Cursor(top)]);
+		Press("D");
+		Assert.Equal(Enumerable.Range(1, 10), Ranks());
+		Assert.Equal("8 spidy 1,150 2 *", Rows(Menu)[Cursor(top)]);
+
+		// The pause screen's, in level 6: my scores, then the triggers to level 7 and back.
+		Play(dm, 6);
+		PauseAndChoose("OPTLeaderboards");
+		top = GameObject.Find(Page + "/Leaderboards_Pegatina_Seleccion").transform.position.y;
+		Press("X", 15);
+		Assert.Equal(Enumerable.Range(4, 12), Ranks(Page));
+		Assert.Equal("14 spidy 1,050 4 *", Rows(Page)[Cursor(top, Page)]);
+		Press("D", 15);
+		Assert.Equal(Enumerable.Range(1, 10), Ranks(Page));
+		Assert.Equal("8 spidy 1,150 2 *", Rows(Page)[Cursor(top, Page)]);
+		Press("A", 15);
+		Assert.Equal(Enumerable.Range(4, 12), Ranks(Page));
+		Assert.Equal("14 spidy 1,050 4 *", Rows(Page)[Cursor(top, Page)]);
 	}
 
 	[Fact]

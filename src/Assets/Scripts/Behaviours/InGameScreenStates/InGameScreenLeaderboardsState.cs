@@ -702,16 +702,17 @@ namespace Behaviours.InGameScreenStates
 						
 
 						if (playerRank > 0) { 
-								int maxTable = (int)(((long)currentTableEntries) - numRows);
+								currentTableEntries = m_leaderBoards.GetNumEntries ();
+								int maxTable = (int)(((long)currentTableEntries) - numRows + 1);
 								currentTableId = (int)playerRank - 6;
-								if (currentTableId <= 0) {
+								if (currentTableId <= 0 || currentTableEntries <= numRows) {
 										currentTableId = 0;
 										idLCursor = (int)playerRank - 1;
 								} else if (currentTableId < maxTable) {
 										idLCursor = 6;
 								} else {
 										currentTableId = maxTable;
-										idLCursor = (int)(playerRank - currentTableId) + 1;
+										idLCursor = (int)(playerRank - currentTableId);
 								}
 
 								m_selectedPlayerCursor.position = new Vector3 (m_selectedPlayerCursor.position.x, initialPosSelectedPlayerCursor.y + idLCursor * interlin, m_selectedPlayerCursor.position.z);

@@ -936,7 +936,7 @@ namespace Behaviours.ASMenuStates
 				Debug.Log("\n_ limit = "+limit);
 				
 				currentTableId=((int)playerRank)-6;
-				if(currentTableId <=0)
+				if(currentTableId <=0 || currentTableEntries <= numRows)
 				{
 					currentTableId=0;
 					idLCursor=((int)playerRank)-1;
@@ -948,7 +948,7 @@ namespace Behaviours.ASMenuStates
 				else
 				{
 					currentTableId=limit;
-					idLCursor=(int)((playerRank-currentTableId)+1);
+					idLCursor=(int)(playerRank-currentTableId);
 					
 				}
 				
