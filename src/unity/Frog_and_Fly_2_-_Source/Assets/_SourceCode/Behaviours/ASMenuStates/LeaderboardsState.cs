@@ -569,7 +569,7 @@ namespace Behaviours.ASMenuStates
 			
 			// New Scrolling code
 			{
-				if(idLCursor<(numRows-1) && idLCursor< (currentTableEntries-1))
+				if(idLCursor<(numRows-1) && idLCursor< ((int)currentTableEntries-1))
 				{
 					idLCursor++;
 					m_selectedPlayerCursor.position = new Vector3(m_selectedPlayerCursor.position.x,initialPosSelectedPlayerCursor.y+idLCursor*interlin,m_selectedPlayerCursor.position.z);
