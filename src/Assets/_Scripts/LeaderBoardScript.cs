@@ -163,7 +163,7 @@ public class LeaderBoardScript : MonoBehaviour{
 		{
 			return; // no online f
 		}
-		if ( dataMgr.GetPad().bIsUsingCheats == true)
+		if ( dataMgr != null && dataMgr.GetPad().bIsUsingCheats == true)
 		{
 			Debug.Log("Using cheats .Skipping WriteLeaderboard \n");
 			return;

@@ -61,7 +61,7 @@ public class Trophies : MonoBehaviour {
 		   (Globals.game.dManager.gameState != DataManager.GameState.DlcAll))
 			return;
 
-		if(Globals.game.dManager.GetPad().bIsUsingCheats)
+		if((Globals.game.dManager != null) && Globals.game.dManager.GetPad().bIsUsingCheats)
 			return;
 
 		DataManager dataManager = GetComponent<DataManager>();
