@@ -688,6 +688,49 @@ public class ItemTests
 	}
 
 	[Fact]
+	public void AnimationAndPathTriggersStartEachTargetOnceEvenWithAnEntryUnassigned()
+	{
+		Play();
+		Animation[] props = new Animation[2];
+		SplineController[] paths = new SplineController[2];
+		Engine.Build(() =>
+		{
+			for (int i = 0; i < 2; i++)
+			{
+				props[i] = Make("Prop" + i, new Vector3(30, 10, 0), null, typeof(Animation)).animation;
+				AnimationClip clip = new AnimationClip();
+				clip.name = "Fall";
+				clip.length = i == 0 ? 0.3f : 5f;
+				props[i].AddClip(clip, "Fall");
+				props[i].clip = clip;
+				props[i].playAutomatically = false;
+				GameObject root = Make("Path" + i, new Vector3(30, 20 + i, 0), null);
+				Make("Node1", Vector3.zero, root.transform);
+				Make("Node2", new Vector3(10, 0, 0), root.transform);
+				paths[i] = Make("Bat" + i, new Vector3(30, 20 + i, 0), null, typeof(SplineController)).GetComponent<SplineController>();
+				paths[i].SplineRoot = root;
+				paths[i].AutoStart = false;
+				paths[i].Duration = i == 0 ? 0.3f : 5f;
+			}
+		});
+		Box<ActivateAnimationOnTrigger>(new Vector3(8, 3, 0), new Vector3(2, 10, 10), true, trigger => trigger.ItemsToActivate = new[] {
+			new ActivateAnimationOnTrigger.TOACTIVATE { prop = props[0] }, new ActivateAnimationOnTrigger.TOACTIVATE { prop = props[1], DelayTime = 0.4f },
+			new ActivateAnimationOnTrigger.TOACTIVATE { DelayTime = 0.2f } });
+		Box<ActivatePathsOnTrigger>(new Vector3(8, 3, 0), new Vector3(2, 10, 10), true, trigger => trigger.ItemsToActivate = new[] {
+			new ActivatePathsOnTrigger.TOACTIVATE { prop = paths[0] }, new ActivatePathsOnTrigger.TOACTIVATE { prop = paths[1], DelayTime = 0.4f },
+			new ActivatePathsOnTrigger.TOACTIVATE { DelayTime = 0.2f } });
+		Level.Hold("Right", 20);
+		Engine.Frames(60);
+		Assert.False(props[0].isPlaying);
+		Assert.True(props[1].isPlaying);
+		Assert.Equal(40f, paths[0].transform.position.x);
+		Assert.True(paths[1].transform.position.x > 30f);
+		Engine.Frames(7);
+		Assert.False(props[0].isPlaying);
+		Assert.Equal(40f, paths[0].transform.position.x);
+	}
+
+	[Fact]
 	public void AZoomAreaChangesTheCameraWhileSpidyIsInside()
 	{
 		SpidyController spidy = Play();

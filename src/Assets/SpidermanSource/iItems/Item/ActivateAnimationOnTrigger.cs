@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections.Generic;
 
 [RequireComponent (typeof(DrawGizmoIcon))]	
 [RequireComponent (typeof(BoxCollider ))]	
@@ -25,6 +26,7 @@ public class ActivateAnimationOnTrigger : MonoBehaviour
 	
 	private bool triggerStarted;
 	private float initime;
+	private HashSet<TOACTIVATE> started = new HashSet<TOACTIVATE>();
 	
 	
 	private void Awake()
@@ -58,11 +60,13 @@ public class ActivateAnimationOnTrigger : MonoBehaviour
 		{
 			triggerStarted = true;
 			initime = Time.time;
+			started.Clear();
 			foreach(TOACTIVATE it in ItemsToActivate)
 			{
 				if (it!=null)
 					if (it.DelayTime == 0)
 					{
+						started.Add(it);
 						if (it.prop != null)
 						{
 							it.prop.animation.Play();
@@ -88,12 +92,13 @@ public class ActivateAnimationOnTrigger : MonoBehaviour
 				if (it != null)
 					if (Time.time - initime > it.DelayTime)
 					{
-						if (it.prop != null) 
-						{
-							it.prop.Play();
-							counter ++;
-						}
-						else Debug.LogError("Error - Object not asigned on Activate Animation On Trigger List  - Error");
+						if (started.Add(it))
+							if (it.prop != null) 
+							{
+								it.prop.Play();
+							}
+							else Debug.LogError("Error - Object not asigned on Activate Animation On Trigger List  - Error");
+						counter ++;
 					}
 			}
 

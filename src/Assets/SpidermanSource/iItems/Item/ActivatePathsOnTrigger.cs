@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections.Generic;
 
 [RequireComponent (typeof(DrawGizmoIcon))]	
 [RequireComponent (typeof(BoxCollider ))]	
@@ -33,6 +34,7 @@ public class ActivatePathsOnTrigger : MonoBehaviour
 	
 	private bool triggerStarted;
 	private float initime;
+	private HashSet<object> started = new HashSet<object>();
 	
 	
 	private void Awake()
@@ -72,11 +74,13 @@ public class ActivatePathsOnTrigger : MonoBehaviour
 		{
 			triggerStarted = true;
 			initime = Time.time;
+			started.Clear();
 			foreach(TOACTIVATE it in ItemsToActivate)
 			{
 				if (it!=null)
 					if (it.DelayTime == 0)
 					{
+						started.Add(it);
 						if (it.prop != null)
 						{
 							it.prop.FollowSpline();
@@ -92,6 +96,7 @@ public class ActivatePathsOnTrigger : MonoBehaviour
 				if (it != null) 
 					if (it.DelayTime == 0)
 					{
+						started.Add(it);
 						if (it.npc != null)
 						{
 							it.npc.AwakeNPC();
@@ -116,12 +121,13 @@ public class ActivatePathsOnTrigger : MonoBehaviour
 				if (it != null)
 					if (Time.time - initime > it.DelayTime)
 					{
-						if (it.prop != null) 
-						{
-							it.prop.FollowSpline();
-							nItems ++;
-						}
-						else Debug.LogError("Marco - Object not asigned on Activate Paths On Trigger List  - Has borrado objetos de la lista");
+						if (started.Add(it))
+							if (it.prop != null) 
+							{
+								it.prop.FollowSpline();
+							}
+							else Debug.LogError("Marco - Object not asigned on Activate Paths On Trigger List  - Has borrado objetos de la lista");
+						nItems ++;
 					}
 			}
 
@@ -130,12 +136,13 @@ public class ActivatePathsOnTrigger : MonoBehaviour
 				if (it != null)
 					if (Time.time - initime > it.DelayTime)
 					{
-						if (it.npc != null) 
-						{
-							it.npc.AwakeNPC();
-							nNpcs++;
-						}
-						else Debug.LogError("Marco - Object not asigned on Activate Paths On Trigger List  - Has borrado objetos de la lista");
+						if (started.Add(it))
+							if (it.npc != null) 
+							{
+								it.npc.AwakeNPC();
+							}
+							else Debug.LogError("Marco - Object not asigned on Activate Paths On Trigger List  - Has borrado objetos de la lista");
+						nNpcs++;
 					}
 			}		
 		
