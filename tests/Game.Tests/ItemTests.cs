@@ -451,6 +451,23 @@ public class ItemTests
 		Assert.Equal(2, tree.GetComponentsInChildren<Fruit>().Length);
 	}
 
+	[Fact]
+	public void AFruitSourceComesBackOnTheCreationMessageSetForIt()
+	{
+		Play();
+		RespawnSource tree = FruitTree(new Vector3(30, 15, 0));
+		tree.creationMessageName = "Tree.Grow";
+		Box<TriggerEnterEvent>(new Vector3(8, 3, 0), new Vector3(2, 10, 10), true, e =>
+		{
+			e.eventNameToLauchToThisObject = "";
+			e.eventNameToLauchToOtherObject = "";
+			e.thirdReceivers = new[] { new TriggerEnterEvent.ThirdReceiver { eventName = "Tree.Grow", component = tree.gameObject } };
+		});
+		Engine.Frames(30);
+		Level.Hold("Right", 20);
+		Assert.Equal(2, tree.GetComponentsInChildren<Fruit>().Length);
+	}
+
 	// ---- J24: water and buoyancy ----
 
 	static GravityTriggered Water(Action<GravityTriggered> setUp = null)

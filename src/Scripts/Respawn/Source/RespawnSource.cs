@@ -57,7 +57,7 @@ public class RespawnSource : MonoBehaviour {
 	{
 		if(eventDrivenCreation)
 		{
-			MessageDispatcher<MessageArgs>.AddListener(RespawnSource.respawnMessage, OnRespawnMessage);
+			MessageDispatcher<MessageArgs>.AddListener(creationMessageName, OnRespawnMessage);
 		}
 		
 		Respawn();
