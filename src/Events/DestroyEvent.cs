@@ -32,20 +32,20 @@ public class DestroyEvent : MonoBehaviour
     void OnInstantKillEvent(string eventName, MessageArgs args)
     {
         bool sw = false;
+        GameObject goBlt2 = null;
 
         if(destroyEffect != null && Globals.game.IsVisibleByCamera(this.transform.position))
         {
-            GameObject goBlt2;
             goBlt2 = Instantiate(destroyEffect, this.transform.position, this.transform.rotation) as GameObject;
 
             goBlt2.transform.parent = Globals.game.instancesTransform;
             sw = true;
         }
         
-        if (this.audio != null && destroySFX != null && sw)
+        if (sw && goBlt2.audio != null && destroySFX != null)
         {
-            this.audio.clip = destroySFX;
-            this.audio.Play();
+            goBlt2.audio.clip = destroySFX;
+            goBlt2.audio.Play();
         }
 
         Destroy(this.gameObject);

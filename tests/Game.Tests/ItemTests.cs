@@ -639,7 +639,7 @@ public class ItemTests
 	public void AKillingTriggerDestroysOnlyTheObjectItHitsWithItsEffectAndSound()
 	{
 		SpidyController spidy = Play();
-		GameObject effect = Prefab("FX_Crush");
+		GameObject effect = Prefab("FX_Crush", typeof(AudioSource));
 		AudioClip crack = new AudioClip("Crack", 1f);
 		Box<TriggerEnterEvent>(new Vector3(20, 5, 0), new Vector3(4, 4, 10), true, e =>
 		{
@@ -655,12 +655,12 @@ public class ItemTests
 			rock.destroySFX = crack;
 			rock.gameObject.AddComponent<AudioSource>();
 		}
-		AudioSource sound = rocks[0].audio;
 		Engine.Frames(50);
 		Assert.True(rocks[0] == null);
 		Assert.True(rocks[1] != null);
 		Assert.False(spidy.GetRespawning());
 		Assert.Single(Named("FX_Trigger(Clone)"));
+		AudioSource sound = Named("FX_Crush(Clone)").Single().audio;
 		Assert.True(sound.isPlaying);
 		Assert.Equal(crack, sound.clip);
 	}
