@@ -10,6 +10,7 @@ public class RestorableTransformRespawn : MonoBehaviour {
 	//   Added by editor script
 	
 	bool respawning = false;
+	float respawnAt = 0;
 	RespawnableRestorable lastRespawnGameobject;
 	
 	GameObject gameObjectToRespawn;
@@ -36,11 +37,13 @@ public class RestorableTransformRespawn : MonoBehaviour {
 	
 	public void StartRespawn(float time)
 	{
+		respawnAt = Time.time + time;
 		respawning = true;
 	}
 	
 	public void StartRespawn()
 	{
+		respawnAt = 0;
 		respawning = true;
 	}
 	
@@ -76,7 +79,7 @@ public class RestorableTransformRespawn : MonoBehaviour {
 	
 	public void Update()
 	{
-		if (respawning)
+		if (respawning && Time.time >= respawnAt)
 			Respawn ();
 	}
 	
