@@ -67,7 +67,7 @@ public class TriggerEnterEvent : MonoBehaviour
         {
             MessageDispatcher<MessageArgs>.DispatchTo(eventNameToLauchToThisObject, this.gameObject, args);
         }
-        if (eventNameToLauchToOtherObject.Length > 0)
+        if (eventNameToLauchToOtherObject.Length > 0 && other != null)
         {
             MessageDispatcher<MessageArgs>.DispatchTo(eventNameToLauchToOtherObject, other.gameObject, args);
         }
@@ -79,7 +79,7 @@ public class TriggerEnterEvent : MonoBehaviour
             }
         }
 
-        if(other.gameObject.GetComponent<DestroyEvent>() || other.tag == "Player")
+        if(other != null && (other.gameObject.GetComponent<DestroyEvent>() || other.tag == "Player"))
         {
             if (FXOnDestroy != null)
             {
