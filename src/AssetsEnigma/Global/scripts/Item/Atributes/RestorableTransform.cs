@@ -114,7 +114,8 @@ public class RestorableTransform : MonoBehaviour
                 this.transform.localScale = InitialScale;
                 this.rigidbody.useGravity = InitialGravity;
                 this.rigidbody.isKinematic = InitialKinematic;
-                this.rigidbody.drag = InitialDrag;
+                if (!restoringTransform)
+                    this.rigidbody.drag = InitialDrag;
                 this.rigidbody.angularDrag = InitialAngularDrag;
                 this.rigidbody.mass = InitialMass;
 
