@@ -228,6 +228,11 @@ public class ItemTests
 		});
 		Engine.Frames(20);
 		Assert.Equal(1000, gem.numPoints);
+		// Once it counts, the number it shows is what it is worth.
+		Level.Hold("Right", 20);
+		Engine.Frames(3);
+		Assert.True(gem.numPoints < 1000);
+		Assert.Equal(new[] { gem.numPoints }, Scored());
 		Level.Hold("Right", 70);
 		Assert.Equal(500, Globals.game.gameScoreInfo.GetScore());
 	}

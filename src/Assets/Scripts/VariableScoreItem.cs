@@ -100,7 +100,7 @@ public class VariableScoreItem : MonoBehaviour {
 			scoreItem = (ScoreItem)Instantiate(collectableItem.scoreEffect, gameObject.transform.position, gameObject.transform.rotation);
 			
 			// Set the value shown by the effect
-			scoreItem.SetScoreItemValue(collectableItem.numPoints, 1f);
+			scoreItem.SetScoreItemValue(collectableItem.numPoints + currentScoreStep, 1f);
 			
 			// Keep the effect from moving vertically
 			scoreItem.verticalVelocity = 0f;
