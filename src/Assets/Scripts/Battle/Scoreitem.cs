@@ -13,6 +13,7 @@ public class ScoreItem : MonoBehaviour {
 	void Start () {
 		position = transform.position;
 		position.z -= 20.0f;
+		if (renderer) numberColor = renderer.material.color;
 	}
 	
 	// Update is called once per frame
