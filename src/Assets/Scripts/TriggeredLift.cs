@@ -81,7 +81,7 @@ public class TriggeredLift : MonoBehaviour {
 			if (!m_swStarted && !continuousLoop){						
 				m_swStarted = true;	
 				m_initime = Time.time;
-			}else if (m_swStarted && spidyNeededToRun)
+			}else if (m_swStarted && spidyNeededToRun && m_swReturning)
 				SetReStartValues();
 			m_swSpidyOnBoard = true;
 			ObjSpidy= collider.gameObject;
