@@ -140,7 +140,7 @@ public class ItemsDispenser : MonoBehaviour
 			float increment = 0;
 			if (itemsNumber > 1)
 			{
-				increment = generationAngle/(itemsNumber - 1);
+				increment = generationAngle/(generationAngle >= 360f ? itemsNumber : itemsNumber - 1);
 			}
 			//Posicion de lanzamiento
 			m_currentDegrees = - generationAngle/2;
@@ -163,10 +163,10 @@ public class ItemsDispenser : MonoBehaviour
 				
 				m_currentDegrees += increment;
 			}
+			
+			itemsNumber = 0;
+			m_swStarted = false;
 		}
-		
-		itemsNumber = 0;
-		m_swStarted = false;
 	}
 	
 	
