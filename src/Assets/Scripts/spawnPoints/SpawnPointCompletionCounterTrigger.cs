@@ -45,7 +45,7 @@ public class SpawnPointCompletionCounterTrigger : MonoBehaviour
 
                 if (spawnPointUpdated)
                 {
-                    if (onSPCTActivation != null)
+                    if (onSPCTActivation != null && audio != null)
                     {
                         audio.clip = onSPCTActivation;
                         audio.Play();
