@@ -103,7 +103,9 @@ public class SpawnPoint : MonoBehaviour {
 	/// </param>
 	public int OnItemCollected(ItemCollectable collectableItem, bool isASelfDestroyedItem)
 	{
-		if(!(collectedItems.Contains(collectableItem))){
+		bool alreadyCollected=false;
+		foreach(CollectedItem ci in collectedItems) if(ci.item==collectableItem) alreadyCollected=true;
+		if(!alreadyCollected){
 			if(collectableItem.respawnWhenSpidyDie) {
 		
 				ItemCollectable tmpClone=(ItemCollectable)Instantiate(collectableItem);
@@ -595,11 +597,13 @@ public class SpawnPoint : MonoBehaviour {
 	internal class CollectedItem
 	{
 		public Vector3 position;
+		public ItemCollectable item;
 		ItemCollectable cloneItem;
 		public float collisionRadius;
 		public CollectedItem(ItemCollectable item,ItemCollectable _cloneItem)
 		{
 			position=new Vector3(item.transform.position.x,item.transform.position.y,item.transform.position.z);
+			this.item=item;
 			cloneItem=_cloneItem;
 			
 			cloneItem.transform.position=Vector3.zero;
