@@ -486,6 +486,7 @@ public class SpawnPoint : MonoBehaviour {
 	public int ComputeMaximumSpawnPointScore(ItemCollectable []itemArrayGroup)
 	{
 		float metersBetweenNewNode=50;
+		int liveAccumulatedPoints=numAccumulatedPoints, liveInARow=numCollectedItemsInARow, liveMultiplier=multiplier, liveCounter=multiplierForceBeginFibonacciCounter;
 		
 
 		// 3
@@ -544,7 +545,7 @@ public class SpawnPoint : MonoBehaviour {
 		}
 
 		ResetPreviousNumRowCollectedItems();
-		numAccumulatedPoints=0; numCollectedItemsInARow=0; multiplier=1; multiplierForceBeginFibonacciCounter=0; // the emulated chain is not Spidy's
+		numAccumulatedPoints=liveAccumulatedPoints; numCollectedItemsInARow=liveInARow; multiplier=liveMultiplier; multiplierForceBeginFibonacciCounter=liveCounter; // the emulated chain is not Spidy's
 		return sumNumrowItemBonusScore;
 	}	
 		
