@@ -33,7 +33,7 @@ namespace Behaviours.ASMenuStates
 		
 		public void Exit(ASMenu entity)
 		{
-			entity.ShowMenuScreen(ASMenu.State.HelpControls, false);		
+			entity.ShowMenuScreen(ASMenu.State.Controls_Demo, false);		
 		}
 
 		public void OnEvent(ASMenu entity, ESpidyEvent e, object param)
