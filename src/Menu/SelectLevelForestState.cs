@@ -11,7 +11,7 @@ namespace Behaviours.ASMenuStates
 		private ASMenu.TLevelsKeyMap[]  KeyMap = new ASMenu.TLevelsKeyMap[25] {
 				new ASMenu.TLevelsKeyMap( 24, 1,24, 1),
 				new ASMenu.TLevelsKeyMap(  0, 2, 0, 2),
-				new ASMenu.TLevelsKeyMap(  1, 3,0, 3),
+				new ASMenu.TLevelsKeyMap(  1, 3,1, 3),
 				new ASMenu.TLevelsKeyMap(  2, 4, 2, 4),
 				new ASMenu.TLevelsKeyMap(  3, 5, 3, 5),
 				new ASMenu.TLevelsKeyMap(  4, 6, 4, 6),
