@@ -259,7 +259,7 @@ public class ChallengeScreen : MonoBehaviour
             highscore = Globals.game.dManager.GetInGameHighScore();
         }
 
-        long score = (long)Mathf.Max((float)GetChallengeScoreStar(numStars), (float)highscore);
+        long score = Math.Max(GetChallengeScoreStar(numStars), highscore);
 
         NumberFactory.NumberFormat format = new NumberFactory.NumberFormat();
         format.layer = Layers.GameInterface;
