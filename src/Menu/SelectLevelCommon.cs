@@ -387,6 +387,6 @@ public class SelectLevelCommon
 		//Stars per Environment to Unlock Data
 		OBJIcon = menuScreen.transform.Find("ValueMinStartsToPass").gameObject;
 		ValueText = OBJIcon.GetComponent<MenuText>();
-		ValueText.AssignText(num.ToString() + "% - " + dManager.GetStarsNumber(currentEnv).ToString() + "/" + dManager.GetEnvStarsToUnlock(currentEnv).ToString());
+		ValueText.AssignText(dManager.GetEnvStarsToUnlock(currentEnv).ToString());
 	}
 }
