@@ -426,7 +426,7 @@ public class InGameScreen : MonoBehaviour
 			
 			m_helpControlsObj.transform.parent = m_SrcHelpControls.transform;
 			
-			m_SrcHelpControls.layer = Layers.GameInterface;
+			m_helpControlsObj.layer = Layers.GameInterface;
 			
 			SetGameInterfaceLayerInChilds(m_helpControlsObj);
 			
