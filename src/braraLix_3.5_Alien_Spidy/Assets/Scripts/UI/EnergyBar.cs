@@ -91,6 +91,7 @@ public class EnergyBar : MonoBehaviour {
 		#region InitialBar 
         Vector3 tempBarPosition = this.energy01.position;  /*Adjust the InitialBar to be adjacent to the Energy00*/
 		tempBarPosition.x = this.energy00.position.x;
+		this.energy01.position = tempBarPosition;
 		
 		this.energy01.localScale = new Vector3( maxSize/energyPointsPerBarSegment , 1f, 1f );
 		#endregion
