@@ -103,7 +103,9 @@ public class SpawnPoint : MonoBehaviour {
 	/// </param>
 	public int OnItemCollected(ItemCollectable collectableItem, bool isASelfDestroyedItem)
 	{
-		if(!(collectedItems.Contains(collectableItem))){
+		bool alreadyCollected=false;
+		foreach(CollectedItem ci in collectedItems) if(ci.item==collectableItem) alreadyCollected=true;
+		if(!alreadyCollected){
 			if(collectableItem.respawnWhenSpidyDie) {
 		
 				ItemCollectable tmpClone=(ItemCollectable)Instantiate(collectableItem);
@@ -484,6 +486,7 @@ public class SpawnPoint : MonoBehaviour {
 	public int ComputeMaximumSpawnPointScore(ItemCollectable []itemArrayGroup)
 	{
 		float metersBetweenNewNode=50;
+		int liveAccumulatedPoints=numAccumulatedPoints, liveInARow=numCollectedItemsInARow, liveMultiplier=multiplier, liveCounter=multiplierForceBeginFibonacciCounter;
 		
 
 		// 3
@@ -542,7 +545,7 @@ public class SpawnPoint : MonoBehaviour {
 		}
 
 		ResetPreviousNumRowCollectedItems();
-		numAccumulatedPoints=0; numCollectedItemsInARow=0; multiplier=1; multiplierForceBeginFibonacciCounter=0; // the emulated chain is not Spidy's
+		numAccumulatedPoints=liveAccumulatedPoints; numCollectedItemsInARow=liveInARow; multiplier=liveMultiplier; multiplierForceBeginFibonacciCounter=liveCounter; // the emulated chain is not Spidy's
 		return sumNumrowItemBonusScore;
 	}	
 		
@@ -595,11 +598,13 @@ public class SpawnPoint : MonoBehaviour {
 	internal class CollectedItem
 	{
 		public Vector3 position;
+		public ItemCollectable item;
 		ItemCollectable cloneItem;
 		public float collisionRadius;
 		public CollectedItem(ItemCollectable item,ItemCollectable _cloneItem)
 		{
 			position=new Vector3(item.transform.position.x,item.transform.position.y,item.transform.position.z);
+			this.item=item;
 			cloneItem=_cloneItem;
 			
 			cloneItem.transform.position=Vector3.zero;
