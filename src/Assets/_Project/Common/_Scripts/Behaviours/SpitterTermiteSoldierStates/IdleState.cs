@@ -25,7 +25,7 @@ namespace Behaviours.SpitterTermiteSoldierStates
 
 		public void Execute (SpitterTermiteSoldier entity)
 		{
-			if(entity.freezed)
+			if(entity.freezed || entity.swShooting)
 			{
 				if(entity.swShooting)
 		        {		          
@@ -39,7 +39,7 @@ namespace Behaviours.SpitterTermiteSoldierStates
 		          }
 		        }
 			}
-			else
+			if(!entity.freezed)
 			{
 				if (entity.playOnAwake)
 				{
