@@ -20,6 +20,7 @@ namespace Behaviours.SpitterTermiteSoldierStates
 		{
 			entity.animationCatalog.CrossFade("Idle");
 			entity.PlaySound("Sound_NPC_SpitterTermite_Idle", false);
+			currentTime = 0.0f;
 			
 		}
 
