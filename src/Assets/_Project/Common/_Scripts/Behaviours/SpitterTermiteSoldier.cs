@@ -103,8 +103,11 @@ public class SpitterTermiteSoldier : NPCBase {
 	{
 		playOnAwake = bk_playOnAwake;
 		
-		transform.position = GetComponent<iTweenPath>().nodes[0];
-		transform.position = new Vector3(transform.position.x, transform.position.y, 0.0f);
+		if(!freezed)
+		{
+			transform.position = GetComponent<iTweenPath>().nodes[0];
+			transform.position = new Vector3(transform.position.x, transform.position.y, 0.0f);
+		}
 	
 		GetComponent<ITweenUtility>().enabled = false;
 		ChangeState( State.Idle );
