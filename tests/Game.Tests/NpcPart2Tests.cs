@@ -523,6 +523,55 @@ public class NpcPart2Tests
 	}
 
 	[Fact]
+	public void AStoppedSpitterSpitsAgainAFrozenOneRespawnsWhereItStandsAndADelayedBugWaitsAgain()
+	{
+		GameObject spidy = Bare();
+		SpitterTermiteSoldier spitter = null, frozen = null;
+		WalkingBug bug = null;
+		Engine.Build(() =>
+		{
+			spitter = Walker("Spitter", "Idle Walking Shooting", "", new Vector3(40, 3, 0), new Vector3(30, 3, 0)).AddComponent<SpitterTermiteSoldier>();
+			spitter.stopAtTheEnd = true;
+			spitter.velocity = 10f;
+			// Its launcher's reach, 15 ahead of it once it rests at its end.
+			LauncherProjectile launcher = Box("Launcher", spitter.transform, new Vector3(-15, 0, 0), new Vector3(10, 10, 10), true, typeof(LauncherProjectile)).GetComponent<LauncherProjectile>();
+			launcher.LaunchFSMachine = true;
+			launcher.startPosition = launcher.transform;
+			launcher.cadence = 0.5f;
+			GameObject go = Walker("Frozen", "Idle Walking Shooting", "", new Vector3(40, 20, 0), new Vector3(30, 20, 0));
+			go.transform.position = new Vector3(70, 20, 0);
+			frozen = go.AddComponent<SpitterTermiteSoldier>();
+			frozen.freezed = true;
+			bug = Walker("WalkingBug", "Idle", "", new Vector3(90, 3, 0), new Vector3(80, 3, 0)).AddComponent<WalkingBug>();
+			bug.velocity = 5f;
+			bug.delayTime = 0.5f;
+		});
+		Engine.Frames(40);
+		Assert.Equal("IdleState", State(spitter.fsm));
+		Assert.True(bug.transform.position.x < 90f);
+
+		// Spidy stays in its reach: it spits at him again and again.
+		spidy.transform.position = new Vector3(15, 3, 0);
+		int spits = 0;
+		for (int i = 0; i < 150; i++)
+		{
+			bool shooting = spitter.swShooting;
+			Engine.Frame();
+			spits += !shooting && spitter.swShooting ? 1 : 0;
+		}
+		Assert.True(spits >= 2);
+
+		// A respawn leaves the frozen one where it stands; the bug waits its delay again.
+		frozen.OnRespawn();
+		bug.OnRespawn();
+		Assert.Equal(new Vector3(70, 20, 0), frozen.transform.position);
+		Engine.Frames(15);
+		Assert.Equal(90f, bug.transform.position.x);
+		Engine.Frames(30);
+		Assert.True(bug.transform.position.x < 90f);
+	}
+
+	[Fact]
 	public void AWalkingTermiteQueenSlowsWhenHitIgnoresHitsWhileHurtAndFacesHerWayAfterRespawn()
 	{
 		Bare();

@@ -8,6 +8,7 @@ namespace Behaviours.WalkingBugStates
 	
 		public void Enter(WalkingBug entity)
 		{
+			currentTime = 0;
 		}
 
 		public void Execute(WalkingBug entity)
