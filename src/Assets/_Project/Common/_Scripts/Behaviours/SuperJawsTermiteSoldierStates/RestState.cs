@@ -19,6 +19,7 @@ namespace Behaviours.SuperJawsTermiteSoldierStates
 		public void Enter (SuperJawsTermiteSoldier entity)
 		{
 			entity.animationCatalog.CrossFade("Idle");
+			currentTime = 0.0f;
 		}
 
 		public void Execute (SuperJawsTermiteSoldier entity)
