@@ -15,6 +15,7 @@ public class Dormilon : NPCBase
 	public float speedThreesold = 30.0f;
 	public float hitRange = 20.0f;
 	public int loopsScratching = 1;
+	internal int loopsToExit;
 
 	internal FiniteStateMachine<Dormilon> fsm = new FiniteStateMachine<Dormilon>();
 
