@@ -92,7 +92,7 @@ public class DormilonTests
 	}
 
 	[Fact]
-	public void EachSlothScratchesItsOwnLoops()
+	public void EachSlothScratchesItsOwnLoopsAndScratchesOnWhileSpidyIsNearIt()
 	{
 		Engine.Reset();
 		GameObject spidy = null;
@@ -120,5 +120,11 @@ public class DormilonTests
 		Assert.InRange(scratching[0], 45, 60);
 		Assert.InRange(scratching[1], 145, 160);
 		Assert.Equal("Sleeping", once.fsm.GetCurrentStateType().Name);
+
+		// With Spidy beside it, it scratches on.
+		spidy.transform.position = new Vector3(102, 0, 0);
+		Strike(once);
+		Engine.Frames(250);
+		Assert.Equal("Scratching", once.fsm.GetCurrentStateType().Name);
 	}
 }

@@ -104,7 +104,7 @@ public class NpcPart2Tests
 			sloth.wakeUpAnimation = "wake";
 			sloth.scratchAnimation = "scratch";
 			sloth.goSleepAnimation = "gosleep";
-			sloth.awareOfSipdyBounds = new Rect(-5, -100, 200, 200);
+			sloth.awareOfSipdyBounds = new Rect(-35, -100, 200, 200);
 		});
 		GameObject rock = Obj("Rock", null, new Vector3(33, 5, 0), typeof(SphereCollider), typeof(Rigidbody));
 		rock.tag = "EnemyHitter";

@@ -19,7 +19,7 @@ namespace Behaviours.DormilonStates
 		{
 			if( (entity.animationCatalog[entity.scratchAnimation].time / entity.animationCatalog[entity.scratchAnimation].length) > entity.loopsToExit ) {
 				
-				if(!entity.awareOfSipdyBounds.Contains(entity.focus.position))
+				if(!entity.awareOfSipdyBounds.Contains(entity.focus.position - entity.transform.position))
 				{
 					entity.fsm.ChangeState(Behaviours.DormilonStates.GoingToSleep.Instance);
 				}
