@@ -54,7 +54,8 @@ public class Dormilon : NPCBase
 	public void OnDrawGizmosSelected()
 	{
 		// Draw a wire sphere at the head's position
-		Gizmos.DrawWireSphere(this.head.position, hitRange);
+		if (this.head != null)
+			Gizmos.DrawWireSphere(this.head.position, hitRange);
 
 		Gizmos.color = Color.green;
 		Gizmos.DrawWireCube(new Vector3 (
