@@ -41,18 +41,24 @@ public class NpcTests
 	public void LookAtPlayerKeepsPointingAtItsTarget()
 	{
 		Engine.Reset();
-		GameObject player = null, eye = null;
+		GameObject player = null, eye = null, side = null;
 		Engine.Build(() =>
 		{
 			player = new GameObject("Player Spidy");
 			player.transform.position = new Vector3(10, 0, 0);
 			eye = new GameObject("Eye");
 			eye.AddComponent<LookAtPlayer>();
+			// One that points its right axis at him, to his left.
+			side = new GameObject("Side");
+			side.transform.position = new Vector3(-10, 0, 0);
+			side.AddComponent<LookAtPlayer>().lookAtAxis = LookAtPlayer.Axis.Right;
 		});
 		Engine.Frames(2);
 		Assert.True(Vector3.Distance(eye.transform.forward, Vector3.right) < 0.01f);
+		Assert.True(Vector3.Distance(side.transform.right, Vector3.right) < 0.01f);
 		player.transform.position = new Vector3(0, 10, 0);
 		Engine.Frames(10);
 		Assert.True(Vector3.Distance(eye.transform.forward, Vector3.up) < 0.01f);
+		Assert.True(Vector3.Distance(side.transform.right, new Vector3(1, 1, 0).normalized) < 0.01f);
 	}
 }

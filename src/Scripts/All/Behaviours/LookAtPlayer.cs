@@ -123,7 +123,7 @@ public class LookAtPlayer : MonoBehaviour
 			break;
 			
 		case Axis.Right:
-			this.transform.Rotate(this.transform.up, (inverted ? 1f : -1f) * 90);
+			this.transform.Rotate(Vector3.up, (inverted ? 1f : -1f) * 90);
 			break;
 		}
 	}
