@@ -4,7 +4,7 @@ using UnityEngine;
 public class Projectile : MonoBehaviour 
 {
 		public int lifeTime;
-		private int timeCreated;
+		private float timeCreated;
 		private Vector3 startPosition;
 		private Vector3 targetPosition;
 		private int velocity;
@@ -15,7 +15,7 @@ public class Projectile : MonoBehaviour
 		
 		void Awake()
 		{
-			timeCreated = (int)Time.timeSinceLevelLoad;
+			timeCreated = Time.timeSinceLevelLoad;
 			hasKinematic = false;
 			dt = 0;
 			launched = false;
@@ -24,7 +24,7 @@ public class Projectile : MonoBehaviour
 	
 		void FixedUpdate()
 		{
-			int time = (int)Time.timeSinceLevelLoad;
+			float time = Time.timeSinceLevelLoad;
 	
 			if ((int)(time - timeCreated) >= lifeTime)
 			{
