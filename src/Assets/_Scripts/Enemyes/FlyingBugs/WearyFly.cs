@@ -25,6 +25,7 @@ public class WearyFly : FlyingBugBase {
 			{
 				m_swReturning = false;
 				constantForce.force = new Vector3( 0.0f, 0.0f, 0.0f );
+				ChangeState( State.Idle );
 			}
 		}
 	}

@@ -98,6 +98,7 @@ public class FlyingBugBase : NPCBase
 			{
 				m_swReturning = false;
 				constantForce.force = new Vector3(0,0,0);
+				ChangeState(State.Idle);
 			}
 		}
 	}
