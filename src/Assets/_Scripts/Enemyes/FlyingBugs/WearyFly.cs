@@ -9,7 +9,7 @@ public class WearyFly : FlyingBugBase {
 	{
 		if (m_swPursuing) 
 		{
-			Vector3 orientation = Vector3.Cross(m_Target.transform.position.normalized, new Vector3 (0, 0, -1));
+			Vector3 orientation = Vector3.Cross((m_Target.transform.position - transform.position).normalized, new Vector3 (0, 0, -1));
 			
 			Vector3 ideal = m_Target.transform.position + orientation.normalized * radius;  
 			
