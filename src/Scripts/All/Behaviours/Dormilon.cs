@@ -15,6 +15,7 @@ public class Dormilon : NPCBase
 	public float speedThreesold = 30.0f;
 	public float hitRange = 20.0f;
 	public int loopsScratching = 1;
+	internal int loopsToExit;
 
 	internal FiniteStateMachine<Dormilon> fsm = new FiniteStateMachine<Dormilon>();
 
@@ -53,7 +54,8 @@ public class Dormilon : NPCBase
 	public void OnDrawGizmosSelected()
 	{
 		// Draw a wire sphere at the head's position
-		Gizmos.DrawWireSphere(this.head.position, hitRange);
+		if (this.head != null)
+			Gizmos.DrawWireSphere(this.head.position, hitRange);
 
 		Gizmos.color = Color.green;
 		Gizmos.DrawWireCube(new Vector3 (

@@ -20,12 +20,13 @@ namespace Behaviours.SpitterTermiteSoldierStates
 		{
 			entity.animationCatalog.CrossFade("Idle");
 			entity.PlaySound("Sound_NPC_SpitterTermite_Idle", false);
+			currentTime = 0.0f;
 			
 		}
 
 		public void Execute (SpitterTermiteSoldier entity)
 		{
-			if(entity.freezed)
+			if(entity.freezed || entity.swShooting)
 			{
 				if(entity.swShooting)
 		        {		          
@@ -39,7 +40,7 @@ namespace Behaviours.SpitterTermiteSoldierStates
 		          }
 		        }
 			}
-			else
+			if(!entity.freezed)
 			{
 				if (entity.playOnAwake)
 				{
