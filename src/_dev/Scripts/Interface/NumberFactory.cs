@@ -194,6 +194,10 @@ public class NumberFactory : MonoBehaviour
         {
             storeUsageIndex[i] = 0;
             numberStore[i] = new GameObject[MAX_INSTANCES];
+            if (!numberPrefab[i])
+            {
+                continue;
+            }
             for (int j = 0; j < MAX_INSTANCES; j++)
             {
                 numberPrefab[i].collider.enabled = false;
