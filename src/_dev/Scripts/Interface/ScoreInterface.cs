@@ -106,8 +106,11 @@ public class ScoreInterface : MonoBehaviour
         }
 
 
+        if (Globals.game.numberFactory != null)
+        {
             NumberFactory.CharacterSet chraSet = NumberFactory.CharacterSet.Cyan; //chraSet: Character Set
             totalScoreObj = CreateNewScoreObject(oldScore, totalScoreOrigin + new Vector3(75f, 18.4f, 20f), chraSet, false);
+        }
 
 
     }
