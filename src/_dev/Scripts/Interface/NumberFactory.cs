@@ -432,11 +432,11 @@ public class NumberFactory : MonoBehaviour
         Vector3 movingCenter = new Vector3(0.0f, 0.0f, 0.0f);
         if (format.alignement == Alignement.Center)
         {
-            movingCenter.x = instancePosition.x / 2.0f;
+            movingCenter.x = -instancePosition.x / 2.0f;
         }
         if (format.alignement == Alignement.Right)
         {
-            movingCenter.x = (instancePosition.x / 1.0f);
+            movingCenter.x = -(instancePosition.x / 1.0f);
         }
 
         if (format.centerVertical == true)
