@@ -143,6 +143,29 @@ public class LevelTests
 		Assert.StartsWith("Power up UnbreakableSpiderWeb\n", Hud("ActivePowerUp").guiText.text);
 	}
 
+	// NumberFactory's numbers: the challenge score centred on its point, the HUD score right aligned on its own (a glyph 3 wide);
+	// a glyph missing from the scene leaves the others, a missing factory leaves the HUD without a score.
+	[Fact]
+	public void NumbersAlignAsAskedAndTheHudStandsWithAGlyphOrTheFactoryMissing()
+	{
+		Open(5);
+		float[] centred = Hud("ChallengeScreen/Elements/ChallengeScore/ChallengeScore").Cast<Transform>().Select(g => g.localPosition.x).ToArray();
+		Assert.Equal(-centred[4] - 3f * 2.5f * 0.6f, centred[0], 3);
+		Level.Press("Return");
+		Assert.Equal(-3f * 1.2f * 0.6f, Hud("TotalScore").Cast<Transform>().Single(t => t.GetChildCount() > 0).GetChild(0).localPosition.x, 3);
+
+		Level.Play(0, () => GameObject.Find("05_GUI_%").name = "Gone");
+		Assert.Equal("0", HudScore());
+
+		SpidyController spidy = Level.Play(0, () => Object.DestroyImmediate(GameObject.Find("NumberFactory")));
+		Engine.Hold("Right");
+		while (spidy.transform.position.x < 52f)
+			Engine.Frame();
+		Engine.Hold();
+		Assert.Equal(8250, Globals.game.gameScoreInfo.GetScore());
+		Assert.DoesNotContain(Hud("TotalScore").Cast<Transform>(), t => t.GetChildCount() > 0);
+	}
+
 	[Fact]
 	public void FinishingALevelShowsItsStatisticsRecordsThemAndOkGoesOnToTheNextOneAndItsStatistics()
 	{
