@@ -248,6 +248,7 @@ public class WindowManager : MonoBehaviour
                     SetActivate(m_msgScreenSmallButtonB, false);
                     swWindowEnable = true;
                     break;
+                case windowType.msgWindowBig1Button:
                 case windowType.msgWindowSmall1Button:
                     SetActivate(m_msgScreenSmall, true);
                     m_msgScreenSmallText.AssignText(wText);
@@ -255,6 +256,7 @@ public class WindowManager : MonoBehaviour
                     m_msgScreenSmallButtonAText.AssignText(_wOkText);
                     swWindowEnable = true;
                     break;
+                case windowType.msgWindowBig2Button:
                 case windowType.msgWindowSmall2Button:
                     SetActivate(m_msgScreenSmall, true);
                     m_msgScreenSmallText.AssignText(wText);
@@ -337,11 +339,13 @@ public class WindowManager : MonoBehaviour
                 m_msgScreenSmall.SetActiveRecursively(false);
                 m_currentWindowType = windowType.max;
                 break;
+            case windowType.msgWindowBig1Button:
             case windowType.msgWindowSmall1Button:
                 swWindowEnable = false;
                 m_msgScreenSmall.SetActiveRecursively(false);
                 m_currentWindowType = windowType.max;
                 break;
+            case windowType.msgWindowBig2Button:
             case windowType.msgWindowSmall2Button:
                 swWindowEnable = false;
                 m_msgScreenSmall.SetActiveRecursively(false);
