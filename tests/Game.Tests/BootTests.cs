@@ -133,6 +133,14 @@ public class BootTests
 		Press("Return");
 		Assert.Equal("cancel ok", answer);
 		Assert.False(dm.transform.Find("MessageWindows/GUI_MsgScreenSmall").gameObject.active);
+
+		// The big background has the one message window too.
+		dm.GetWindowManager().ShowWindow("Big", WindowManager.windowBackground.big, () => answer += " big", "OK");
+		Assert.Equal("Big", WindowText(dm, "MsgText"));
+		Engine.Frames(10);
+		Press("Return");
+		Assert.Equal("cancel ok big", answer);
+		Assert.False(dm.GetWindowManager().IsWindowEnabled());
 	}
 
 	[Fact]
