@@ -135,7 +135,7 @@ public class MenuText : MonoBehaviour {
             obj = t.gameObject;
         }
 
-        if (obj != null)
+        if (t)
         {
             shadowTextMR = obj.GetComponent<MeshRenderer>();
             shadowTextTM = obj.GetComponent<TextMesh>();
@@ -150,14 +150,14 @@ public class MenuText : MonoBehaviour {
     {
         Alignment = al;
         mainTextTM.alignment = al;
-        shadowTextTM.alignment = al;
+        if (shadowTextTM != null) { shadowTextTM.alignment = al; }
     }
     /// Change the anchor of the text
     public void SetAnchor(TextAnchor an)
     {
         Anchor = an;
         mainTextTM.anchor = an;
-        shadowTextTM.anchor = an;
+        if (shadowTextTM != null) { shadowTextTM.anchor = an; }
     }
 
     /// Format a long numer with a separator each 3 digits
