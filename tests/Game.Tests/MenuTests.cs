@@ -64,6 +64,12 @@ public class MenuTests
 		Assert.False(dm.GetWindowManager().IsWindowEnabled());
 		Assert.True(GameObject.Find("ASMenu/MAIN_MENU").active);
 		Assert.False(GameObject.Find("ASMenu").transform.Find("TITLE_SCREEN").gameObject.active);
+		// The options' texts have no shadow text: they take the text materials, not the shadow's.
+		string[] materials = GameObject.Find("ASMenu/MAIN_MENU").GetComponentsInChildren<MenuText>().Select(t => t.transform.Find("TextMain").renderer.material)
+			.Where(m => m != null).Select(m => m.name).ToArray();
+		Assert.Contains("TextSelected", materials);
+		Assert.Contains("TextDefault", materials);
+		Assert.DoesNotContain(materials, m => m.EndsWith("Shadow"));
 	}
 
 	[Fact]
