@@ -100,7 +100,7 @@ public class MenuText : MonoBehaviour {
     /// Get the width of the text in units
     public float GetWidth()
     {
-        return mainTextTM.GetComponent<Renderer>().bounds.max.x; 
+        return mainTextTM.GetComponent<Renderer>().bounds.size.x; 
     }
 #endregion
 
