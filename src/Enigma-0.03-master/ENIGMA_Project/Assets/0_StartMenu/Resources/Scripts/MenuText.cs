@@ -167,7 +167,7 @@ public class MenuText : MonoBehaviour {
         string newWord = string.Empty;
         
         int size = source.Length;
-        int temp = size - 1;
+        int temp = val < 0 ? size - 2 : size - 1;
         int n = 0;
         for (int i = size - 1; i >= 0; i--, n++)
         {
