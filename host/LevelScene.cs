@@ -33,8 +33,8 @@ namespace Host
 			foreach (float x in new[] { 40f, 140f })
 				for (int i = 0; i < 3; i++)
 					Item(stage, new Vector3(x + 5f * i, 3f, 0f));
-			// The items to collect as the statistics screen's pickups line reads them: their count and 9, which it takes off.
-			game.GetComponent<MapInfoData>().maxNumItemsToCollect = 6 + 9;
+			// The items to collect, as the statistics screen's pickups line shows them.
+			game.GetComponent<MapInfoData>().maxNumItemsToCollect = 6;
 			GameObject banner = Scenes.Obj("LevelCompleted", Scenes.Obj("LevelCompleted", null).transform, typeof(LevelCompletedLoad));
 			Anim(banner, 1f, WrapMode.Once, "LevelCompleted").playAutomatically = false;
 			GameObject camera = Scenes.Camera("Main Camera");

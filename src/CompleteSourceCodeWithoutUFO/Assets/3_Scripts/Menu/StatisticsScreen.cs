@@ -575,7 +575,7 @@ public class StatisticsScreen : MonoBehaviour
         {
             MenuText component = this.m_ElementsObj.Find("PickupsScore").Find("PickupsScoreVALUE").GetComponent<MenuText>();
             component.AssignValue(this.m_PickupsScore);
-            string newText = Globals.mapInfoData.numCollectedItems.ToString() + " / " + (Globals.mapInfoData.maxNumItemsToCollect - 9).ToString();
+            string newText = Globals.mapInfoData.numCollectedItems.ToString() + " / " + Globals.mapInfoData.maxNumItemsToCollect.ToString();
             MenuText component2 = this.m_ElementsObj.Find("Pickups").Find("PickupsVALUE").GetComponent<MenuText>();
             component2.AssignText(newText);
         }
