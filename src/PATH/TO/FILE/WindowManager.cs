@@ -89,8 +89,7 @@ public class WindowManager : MonoBehaviour
     private void WindowControl()
     {
         SaveDataManager saveManager = GetComponent<SaveDataManager>();
-        timeShowWindow += Time.deltaTime * 1.0f / Time.timeScale;
-        if (timeShowWindow < 0.125f)
+        if (Time.realtimeSinceStartup - timeShowWindow < 0.125f)
         {
             return;
         }
@@ -305,7 +304,7 @@ public class WindowManager : MonoBehaviour
                 swUpdateDelegateVoid = true;
             }
             m_currentWindowType = wType;
-            timeShowWindow = 0;
+            timeShowWindow = Time.realtimeSinceStartup;
         }
 
         prevPadMode = pad.GetMode();
