@@ -89,8 +89,7 @@ public class WindowManager : MonoBehaviour
     private void WindowControl()
     {
         SaveDataManager saveManager = GetComponent<SaveDataManager>();
-        timeShowWindow += Time.deltaTime * 1.0f / Time.timeScale;
-        if (timeShowWindow < 0.125f)
+        if (Time.realtimeSinceStartup - timeShowWindow < 0.125f)
         {
             return;
         }
@@ -248,6 +247,7 @@ public class WindowManager : MonoBehaviour
                     SetActivate(m_msgScreenSmallButtonB, false);
                     swWindowEnable = true;
                     break;
+                case windowType.msgWindowBig1Button:
                 case windowType.msgWindowSmall1Button:
                     SetActivate(m_msgScreenSmall, true);
                     m_msgScreenSmallText.AssignText(wText);
@@ -255,6 +255,7 @@ public class WindowManager : MonoBehaviour
                     m_msgScreenSmallButtonAText.AssignText(_wOkText);
                     swWindowEnable = true;
                     break;
+                case windowType.msgWindowBig2Button:
                 case windowType.msgWindowSmall2Button:
                     SetActivate(m_msgScreenSmall, true);
                     m_msgScreenSmallText.AssignText(wText);
@@ -303,7 +304,7 @@ public class WindowManager : MonoBehaviour
                 swUpdateDelegateVoid = true;
             }
             m_currentWindowType = wType;
-            timeShowWindow = 0;
+            timeShowWindow = Time.realtimeSinceStartup;
         }
 
         prevPadMode = pad.GetMode();
@@ -337,11 +338,13 @@ public class WindowManager : MonoBehaviour
                 m_msgScreenSmall.SetActiveRecursively(false);
                 m_currentWindowType = windowType.max;
                 break;
+            case windowType.msgWindowBig1Button:
             case windowType.msgWindowSmall1Button:
                 swWindowEnable = false;
                 m_msgScreenSmall.SetActiveRecursively(false);
                 m_currentWindowType = windowType.max;
                 break;
+            case windowType.msgWindowBig2Button:
             case windowType.msgWindowSmall2Button:
                 swWindowEnable = false;
                 m_msgScreenSmall.SetActiveRecursively(false);

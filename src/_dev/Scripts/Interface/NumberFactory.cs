@@ -194,6 +194,10 @@ public class NumberFactory : MonoBehaviour
         {
             storeUsageIndex[i] = 0;
             numberStore[i] = new GameObject[MAX_INSTANCES];
+            if (!numberPrefab[i])
+            {
+                continue;
+            }
             for (int j = 0; j < MAX_INSTANCES; j++)
             {
                 numberPrefab[i].collider.enabled = false;
@@ -428,11 +432,11 @@ public class NumberFactory : MonoBehaviour
         Vector3 movingCenter = new Vector3(0.0f, 0.0f, 0.0f);
         if (format.alignement == Alignement.Center)
         {
-            movingCenter.x = instancePosition.x / 2.0f;
+            movingCenter.x = -instancePosition.x / 2.0f;
         }
         if (format.alignement == Alignement.Right)
         {
-            movingCenter.x = (instancePosition.x / 1.0f);
+            movingCenter.x = -(instancePosition.x / 1.0f);
         }
 
         if (format.centerVertical == true)

@@ -100,7 +100,7 @@ public class MenuText : MonoBehaviour {
     /// Get the width of the text in units
     public float GetWidth()
     {
-        return mainTextTM.GetComponent<Renderer>().bounds.max.x; 
+        return mainTextTM.GetComponent<Renderer>().bounds.size.x; 
     }
 #endregion
 
@@ -135,7 +135,7 @@ public class MenuText : MonoBehaviour {
             obj = t.gameObject;
         }
 
-        if (obj != null)
+        if (t)
         {
             shadowTextMR = obj.GetComponent<MeshRenderer>();
             shadowTextTM = obj.GetComponent<TextMesh>();
@@ -150,14 +150,14 @@ public class MenuText : MonoBehaviour {
     {
         Alignment = al;
         mainTextTM.alignment = al;
-        shadowTextTM.alignment = al;
+        if (shadowTextTM != null) { shadowTextTM.alignment = al; }
     }
     /// Change the anchor of the text
     public void SetAnchor(TextAnchor an)
     {
         Anchor = an;
         mainTextTM.anchor = an;
-        shadowTextTM.anchor = an;
+        if (shadowTextTM != null) { shadowTextTM.anchor = an; }
     }
 
     /// Format a long numer with a separator each 3 digits
@@ -167,7 +167,7 @@ public class MenuText : MonoBehaviour {
         string newWord = string.Empty;
         
         int size = source.Length;
-        int temp = size - 1;
+        int temp = val < 0 ? size - 2 : size - 1;
         int n = 0;
         for (int i = size - 1; i >= 0; i--, n++)
         {
