@@ -166,6 +166,14 @@ public class SpidyTests
 		Assert.True(rock.transform.position.y > 22.9f);
 		Engine.Frames(40);
 		Assert.True(rock.transform.position.y < 22f);
+
+		// A hook with the kinematic-on-hit component and no body of its own takes the web too.
+		Level.Press("Return", 60);
+		UnityEngine.Object.Destroy(rock);
+		spidy.transform.position = new Vector3(0f, 3f, 0f);
+		GameObject hook = Box("Hook", new Vector3(20f, 23f, 0f), new Vector3(10f, 4f, 10f), Layers.Terrain, typeof(KinematicOnThreadHit));
+		Level.Press("X", 25);
+		Assert.Equal(hook, spidy.webController.GetLastWeb().HitInfo.collider.gameObject);
 	}
 
 	[Fact]

@@ -328,7 +328,7 @@ public class SpiderWebController : MonoBehaviour {
 					
 					
 					// do not hook fruits
-					if (hit.rigidbody.gameObject.GetComponent<Fruit>() != null) {
+					if (hit.rigidbody != null && hit.rigidbody.gameObject.GetComponent<Fruit>() != null) {
 						canLink = false;
 					}
 				}
