@@ -61,6 +61,16 @@ public class SpidyTests
 		Engine.Frames(5);
 		Assert.True(spidy.animation.IsPlaying("JumpCI"));
 
+		// Frames faster than the physics steps: the frame after the jump, before he has moved, is no landing.
+		Time.fixedDeltaTime = 0.04f;
+		Engine.Frame();
+		Level.Press("Return", 2);
+		Assert.True(spidy.IsJumping() && spidy.IsOnAir());
+		while (spidy.IsOnAir())
+			Engine.Frame();
+		Engine.Frames(5);
+		Assert.True(spidy.animation.IsPlaying("JumpCI"));
+
 		Level.Press("Return", 10);
 		spidy.rigidbody.velocity = new Vector3(0, -100f, 0);
 		while (spidy.IsOnAir())

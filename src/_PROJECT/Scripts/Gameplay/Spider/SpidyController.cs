@@ -184,7 +184,6 @@ public class SpidyController : MonoBehaviour {
 
 			if (grounded && pad.GetGameButtonDown(ButtonType.Jump)) {
 				jumping = true;
-				wasGrounded = false;
 				jumpType = JumpTypes.NONE;
 				body.AddForce(new Vector3(0, JumpSpeed - body.velocity.y, 0), ForceMode.VelocityChange);
 				stateMachine.ChangeState(Singleton<Jump_BhvSpidy>.Instance);
