@@ -282,7 +282,7 @@ public class SpiderWebController : MonoBehaviour {
 			if (length - offset < SpiderWebMinLength) {
 				offset = length - SpiderWebMinLength;
 				
-				if (offset >= -0.03) {
+				if (offset <= 0.03) {
 					return;
 				}
 			}
