@@ -76,7 +76,7 @@ public class Ground_BhvSpidy : Singleton<Ground_BhvSpidy>, FSMState<SpidyControl
 		}
 	}
 	public void ActivateEffects(SpidyController spidy){
-				if(spidy.fallGroundDust != null){
+				if(spidy.fallGroundDust != null || spidy.fallGroundWater != null){
 					if(spidy.isUnderWater == 0 && spidy.fallGroundDust != null) {
 						Object.Instantiate(spidy.fallGroundDust, spidy.transform.position, spidy.transform.rotation);
 					}
