@@ -26,7 +26,7 @@ public class LevelFinished_BhvSpidy : Singleton<LevelFinished_BhvSpidy>, FSMStat
 		SpiderWebController controler = spidy.gameObject.GetComponent<SpiderWebController>();
 		if(controler.IsLinked())
 			controler.UnLink(true);
-		spidy.transform.rotation = new Quaternion(0.0f, 0.0f, 0.0f, 0.0f);
+		spidy.transform.rotation = Quaternion.identity;
 		
 		GameObject levelCGO;
 		levelCGO = GameObject.Find("LevelCompleted/LevelCompleted");
