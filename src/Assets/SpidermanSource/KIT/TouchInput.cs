@@ -16,7 +16,7 @@ public class TouchInput : MonoBehaviour {
 
 	void Start () {
 		
-		if(leftAnalogTransform != null && rightAnalogTransform != null) {
+		if(leftAnalogTransform != null && rightAnalogTransform != null && jumpButtonTransform != null) {
 			
             leftAnalog = leftAnalogTransform.GetComponent<Joystick>();
             rightAnalog = rightAnalogTransform.GetComponent<Joystick>();
