@@ -71,11 +71,11 @@ public class HangOnWeb_BhvSpidy : Singleton<HangOnWeb_BhvSpidy>, FSMState<SpidyC
 						normal = -spidy.transform.up;
 						bool bhit = Physics.Raycast(spidy.GetDummyPivot(), normal, out hitInfo, 4.1f, layers );
 						if(bhit){
-							if(normal.y > 0.3f && spidy.climbVelocity < 0){
-								spidy.climbVelocity = 0;
+							if(hitInfo.normal.y > 0.3f && climbValueSqrt < 0){
+								climbValueSqrt = 0;
 							}
 						}
-						spidy.webController.Up(spidy.climbVelocity);
+						spidy.webController.Up(climbValueSqrt);
 					}else{
 						climbValueSqrt = 0.0f;
 					}
