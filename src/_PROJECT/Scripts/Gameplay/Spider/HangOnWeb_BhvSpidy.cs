@@ -37,6 +37,7 @@ public class HangOnWeb_BhvSpidy : Singleton<HangOnWeb_BhvSpidy>, FSMState<SpidyC
 					spidy.webLaunchrDir = wp - spidy.transform.position;
 					spidy.webLaunchrDir.Normalize();
 					spidy.stateMachine.ChangeState(new WebLaunch_BhvSpidy(0.0f));
+					return;
 				}
 				if(pad.GetGameButtonDown(ButtonType.Shot)) {
 					spidy.webController.SpiderWebShootConeFactor = 4.0f;
