@@ -362,7 +362,6 @@ public class SpidyAnimation : MonoBehaviour {
 			BubbleControl();
 		}
 		else if(spidyController.GetVelocity().y < 0.0f) {
-			spidyController.jumpType = JumpTypes.NONE;
 			AnimationState anim;
 			if(pUpController.GetCurrentPowerUpType() == PowerUpType.JetPack) {
 				if (spidyController.pad.LeftGameAnalog().x > 0.05f) {
@@ -409,6 +408,7 @@ public class SpidyAnimation : MonoBehaviour {
 					anim = animation[ComposeAnimName("JumpC", moveDir)];
 				}
 				animation.CrossFade(anim.name, 0.10f);
+				spidyController.jumpType = JumpTypes.NONE;
 			}
 			else if (!animation.IsPlaying(idleAnimName)) {
 				if (spidyController.isUnderWater > 0) {
