@@ -23,6 +23,9 @@ public class LaserSight : MonoBehaviour {
 	}
 	
 	void Start() {
+		if(pointOfContact != null) {
+			return;
+		}
 		lineObject0 = new LineObject(material0, animationEffect);
 		lineObject1 = new LineObject(material1, animationEffect);
 		pointOfContact = (GameObject)Instantiate(Resources.Load("FX_LasserSight_GlowEnd"));
