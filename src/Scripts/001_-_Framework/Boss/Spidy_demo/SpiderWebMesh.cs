@@ -242,6 +242,9 @@ public class SpiderWebMesh {
 		foreach (GameObject obj in children) {
 			Object.Destroy(obj);
 		}
+		foreach (Material material in materials) {
+			Object.Destroy(material);
+		}
 		threads.Clear();
 		drops.Clear();
 		children.Clear();
