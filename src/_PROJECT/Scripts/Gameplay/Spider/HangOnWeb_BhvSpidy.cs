@@ -37,6 +37,7 @@ public class HangOnWeb_BhvSpidy : Singleton<HangOnWeb_BhvSpidy>, FSMState<SpidyC
 					spidy.webLaunchrDir = wp - spidy.transform.position;
 					spidy.webLaunchrDir.Normalize();
 					spidy.stateMachine.ChangeState(new WebLaunch_BhvSpidy(0.0f));
+					return;
 				}
 				if(pad.GetGameButtonDown(ButtonType.Shot)) {
 					spidy.webController.SpiderWebShootConeFactor = 4.0f;
@@ -71,11 +72,11 @@ public class HangOnWeb_BhvSpidy : Singleton<HangOnWeb_BhvSpidy>, FSMState<SpidyC
 						normal = -spidy.transform.up;
 						bool bhit = Physics.Raycast(spidy.GetDummyPivot(), normal, out hitInfo, 4.1f, layers );
 						if(bhit){
-							if(normal.y > 0.3f && spidy.climbVelocity < 0){
-								spidy.climbVelocity = 0;
+							if(hitInfo.normal.y > 0.3f && climbValueSqrt < 0){
+								climbValueSqrt = 0;
 							}
 						}
-						spidy.webController.Up(spidy.climbVelocity);
+						spidy.webController.Up(climbValueSqrt);
 					}else{
 						climbValueSqrt = 0.0f;
 					}
