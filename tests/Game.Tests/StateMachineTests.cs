@@ -27,12 +27,13 @@ public class StateMachineTests
 
 	class Other : State { public Other() : base("other") { } }
 
-	// A state written before OnEvent existed.
+	// A state that does nothing with events.
 	class Silent : FSMState<Owner>
 	{
 		public void Enter(Owner o) { }
 		public void Execute(Owner o) { }
 		public void Exit(Owner o) { }
+		public void OnEvent(Owner o, ESpidyEvent e, object param) { }
 	}
 
 	[Fact]

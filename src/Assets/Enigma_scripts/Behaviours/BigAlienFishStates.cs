@@ -33,6 +33,9 @@ namespace Behaviours.BigAlienFish_PathStates
 		{
 		}
 		
+		public void OnEvent (BigAlienFish_Path entity, ESpidyEvent e, object param)
+		{
+		}
 		#endregion
 	}
 	
@@ -49,6 +52,9 @@ namespace Behaviours.BigAlienFish_PathStates
 		}
 		
 		public void Exit (BigAlienFish_Path entity)
+		{
+		}
+		public void OnEvent (BigAlienFish_Path entity, ESpidyEvent e, object param)
 		{
 		}
 		#endregion
@@ -68,6 +74,9 @@ namespace Behaviours.BigAlienFish_PathStates
 		}
 		
 		public void Exit (BigAlienFish_Path entity)
+		{
+		}
+		public void OnEvent (BigAlienFish_Path entity, ESpidyEvent e, object param)
 		{
 		}
 		#endregion
@@ -185,6 +194,9 @@ namespace Behaviours.BigAlienFish_PathStates
 		}
 		
 		public void Exit (BigAlienFish_Path entity)
+		{
+		}
+		public void OnEvent (BigAlienFish_Path entity, ESpidyEvent e, object param)
 		{
 		}
 		#endregion

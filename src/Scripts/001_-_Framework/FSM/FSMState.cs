@@ -4,5 +4,5 @@ public interface FSMState<T>
 	void Enter(T entity);
 	void Execute(T entity);
 	void Exit(T entity);
-	void OnEvent(T entity, ESpidyEvent e, object param) { }
+	void OnEvent(T entity, ESpidyEvent e, object param);
 }

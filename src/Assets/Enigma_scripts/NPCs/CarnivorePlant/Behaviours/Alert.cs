@@ -48,6 +48,9 @@ namespace Behaviours.CarnivorousPlant
 		public void Exit(CarnivorePlant entity)
 		{
 		}
+		public void OnEvent(CarnivorePlant entity, ESpidyEvent e, object param)
+		{
+		}
 		#endregion
 	}
 }

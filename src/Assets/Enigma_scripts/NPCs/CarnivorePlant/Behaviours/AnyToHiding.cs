@@ -39,6 +39,9 @@ namespace Behaviours.CarnivorousPlant
 		public void Exit(CarnivorePlant entity)
 		{
 		}
+		public void OnEvent(CarnivorePlant entity, ESpidyEvent e, object param)
+		{
+		}
 		#endregion
 	}
 }

@@ -94,6 +94,9 @@ namespace Behaviours.CarnivorousPlant
 			
 			entity.mouth.collider.isTrigger = false;
 		}
+		public void OnEvent(CarnivorePlant entity, ESpidyEvent e, object param)
+		{
+		}
 		#endregion
 	}
 }
