@@ -505,6 +505,7 @@ public class DataManager : MonoBehaviour
 			{
 				Level[i].highScore = 0;
 				Level[i].starsNumber = 0;
+				Level[i].isAllHighValueItemsCollected = false;
 			}
 			
 			for (int i=0;i<(int)ENVIRONMENT.NONEMAX;i++)
@@ -1474,11 +1475,13 @@ public class DataManager : MonoBehaviour
 	public void ResetVariableData()
 	{
 		variableData.ResetVariableData();
+		InitIsAllHighValueItemsCollectedForAllMap();
 	}
 	
 	public void ResetVariableDataForTesting(int testingType)
 	{
 		variableData.ResetVariableDataForTesting(testingType);
+		InitIsAllHighValueItemsCollectedForAllMap();
 	}
 	
 	// === ENIGMA - ECP06 ===
