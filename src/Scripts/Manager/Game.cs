@@ -138,7 +138,7 @@ public class Game : MonoBehaviour
 		m_fewEnergy1stWarningEffect = spidyContr.transform.Find("FX_PowerUpFewEnergy1stWarning").gameObject;
 		m_fewEnergy2ndWarningEffect = spidyContr.transform.Find("FX_PowerUpFewEnergy2ndWarning").gameObject;
 		
-		GameObject newObject = GameObject.Instantiate(dManager.PreCaching) as GameObject;
+		GameObject newObject = dManager ? GameObject.Instantiate(dManager.PreCaching) as GameObject : null;
 		if (newObject != null) {
 			newObject.SetActiveRecursively(false);
 		}
