@@ -432,7 +432,11 @@ public class Game : MonoBehaviour
 	
 	public void ExitToMenu()
 	{
-		dManager.LoadLevel(1);	
+		if (dManager != null) {
+			dManager.LoadLevel(1);	
+		} else {
+			Application.LoadLevel(1);
+		}
 	}
 
 	
