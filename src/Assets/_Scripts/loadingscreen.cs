@@ -21,7 +21,7 @@ using UnityEngine;
 		}
 		void Update()
 		{
-			if ( this.framescount == 1 )
+			if ( this.framescount == 1 && this.dManager )
 				this.StartCoroutine( this.dManager.Loading_Screen_Load() );
 			this.framescount ++;
 		}
