@@ -366,7 +366,15 @@ public class SaveDataManager : MonoBehaviour
 
         if ( retCode == ReturnCode.Success )
         {
-            ParseLoadedData();
+            try
+            {
+                ParseLoadedData();
+            }
+            catch (System.Exception)
+            {
+                _returnCode = ReturnCode.Corrupted;
+                OpenMessageDialog(ReturnCode.Corrupted);
+            }
         }
 
         AddLog("\nLoad result = " + loadResult + "\n Loaded data='" + loadedData + "'");
@@ -442,7 +450,15 @@ public class SaveDataManager : MonoBehaviour
 		{
 			loadedData = GetData();
 			loadResult = "Sucessful";
-			ParseLoadedData();
+			try
+			{
+				ParseLoadedData();
+			}
+			catch (System.Exception)
+			{
+				_returnCode = ReturnCode.Corrupted;
+				OpenMessageDialog(ReturnCode.Corrupted);
+			}
 		}
 		else
 		{
