@@ -125,6 +125,7 @@ public class ScreenRenderTexture : MonoBehaviour
         if (renderTex != null)
         {
             renderTex.Release();
+            Destroy(renderTex);
         }
     }
 }
