@@ -41,9 +41,11 @@ namespace Host
 			while (!Engine.QuitRequested && (line = input.ReadLine()) != null)
 			{
 				string[] words = line.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
-				int frames = 1;
+				int frames;
 				if (words.Length == 2 && words[0] == "wait" && int.TryParse(words[1], out frames))
 					words = new string[0];
+				else
+					frames = 1;
 				Engine.Hold(words);
 				for (int i = 0; i < frames && !Engine.QuitRequested; i++)
 				{
