@@ -138,7 +138,7 @@ public class Game : MonoBehaviour
 		m_fewEnergy1stWarningEffect = spidyContr.transform.Find("FX_PowerUpFewEnergy1stWarning").gameObject;
 		m_fewEnergy2ndWarningEffect = spidyContr.transform.Find("FX_PowerUpFewEnergy2ndWarning").gameObject;
 		
-		GameObject newObject = GameObject.Instantiate(dManager.PreCaching) as GameObject;
+		GameObject newObject = dManager ? GameObject.Instantiate(dManager.PreCaching) as GameObject : null;
 		if (newObject != null) {
 			newObject.SetActiveRecursively(false);
 		}
@@ -432,7 +432,11 @@ public class Game : MonoBehaviour
 	
 	public void ExitToMenu()
 	{
-		dManager.LoadLevel(1);	
+		if (dManager != null) {
+			dManager.LoadLevel(1);	
+		} else {
+			Application.LoadLevel(1);
+		}
 	}
 
 	
