@@ -117,12 +117,12 @@ namespace Behaviours.InGameScreenStates
 
 						entity.ShowMenuScreen(InGameScreen.State.Leaderboards, true);
 
-						if ((int)dManager.GetCurrentRawLevel() >= 5 && (int)dManager.GetCurrentRawLevel() != 24 && (int)dManager.GetCurrentRawLevel() != 49 && (int)dManager.GetCurrentRawLevel() != 74) {
+						if (dManager.GetCurrentRawLevel() >= 5 && dManager.GetCurrentRawLevel() != 24 && dManager.GetCurrentRawLevel() != 49 && dManager.GetCurrentRawLevel() != 74) {
 								SelectedView = EOptionsView.Level;
 								SelectedMap = (LeaderBoardScript.MAP_VIEW_ID)dManager.GetCurrentRawLevel();
 						} else {
 								SelectedView = EOptionsView.Environment;
-								SelectedMap = (LeaderBoardScript.MAP_VIEW_ID)(LeaderBoardScript.MAP_VIEW_ID.ENV_FOREST + (int)entity.dManager.GetCurrentEnv());
+								SelectedMap = LeaderBoardScript.MAP_VIEW_ID.ENV_FOREST + (int)entity.dManager.GetCurrentEnv();
 								SelectedMap = (LeaderBoardScript.MAP_VIEW_ID)5;
 						}
 
@@ -141,9 +141,9 @@ namespace Behaviours.InGameScreenStates
 						}
 						for (EOptionsView opt = EOptionsView.OverallGame; opt < EOptionsView.Max; opt++) {
 								if (optObjectsView[(int)opt] == null)
-										optObjectsView [(int)(int)opt] = m_currentScreenAssets.transform.Find (optionNameView [(int)opt]).gameObject;
+										optObjectsView [(int)opt] = m_currentScreenAssets.transform.Find (optionNameView [(int)opt]).gameObject;
 								if (textObjectsView [(int)opt] == null)
-										textObjectsView [(int)(int)opt] = m_currentScreenAssets.transform.Find (textNameView [(int)opt]).gameObject;
+										textObjectsView [(int)opt] = m_currentScreenAssets.transform.Find (textNameView [(int)opt]).gameObject;
 						}
 
 						string ss = "LEVELID" + ((int)SelectedMap + 1).ToString ();
@@ -169,10 +169,10 @@ namespace Behaviours.InGameScreenStates
 								entity.AssignTextMaterials (mtext);
 								if (SelectedView == opt) {
 										entity.SelectOption ((int)opt, true, optionAvailableView, textObjectsView);
-										SelectOption ((int)(int)opt, true, optionNameView, optionAvailableView);
+										SelectOption ((int)opt, true, optionNameView, optionAvailableView);
 								} else {
 										entity.SelectOption ((int)opt, false, optionAvailableView, textObjectsView);
-										SelectOption ((int)(int)opt, false, optionNameView, optionAvailableView);
+										SelectOption ((int)opt, false, optionNameView, optionAvailableView);
 								}
 						}
 		
@@ -278,10 +278,10 @@ namespace Behaviours.InGameScreenStates
 								idLCursor = 0;
 								m_selectedPlayerCursor.position = new Vector3 (m_selectedPlayerCursor.position.x, initialPosSelectedPlayerCursor.y + idLCursor * interlin, m_selectedPlayerCursor.position.z);
 								entity.SelectOption ((int)SelectedRanking, false, optionAvailableRanking, textObjectsRanking);
-								SelectOption ((int)(int)SelectedRanking, false, optionNameRanking, optionAvailableRanking);
+								SelectOption ((int)SelectedRanking, false, optionNameRanking, optionAvailableRanking);
 								SelectedRanking = (EOptionsRanking)entity.GetNextOption ((int)SelectedRanking, (int)EOptionsRanking.Max, optionAvailableRanking);
 								entity.SelectOption ((int)SelectedRanking, true, optionAvailableRanking, textObjectsRanking);
-								SelectOption ((int)(int)SelectedRanking, true, optionNameRanking, optionAvailableRanking);
+								SelectOption ((int)SelectedRanking, true, optionNameRanking, optionAvailableRanking);
 
 								currentTableId = 0;
 								if (SelectedRanking == EOptionsRanking.MyScores) {
@@ -294,10 +294,10 @@ namespace Behaviours.InGameScreenStates
 								idLCursor = 0;
 								m_selectedPlayerCursor.position = new Vector3 (m_selectedPlayerCursor.position.x, initialPosSelectedPlayerCursor.y + idLCursor * interlin, m_selectedPlayerCursor.position.z);
 								entity.SelectOption ((int)SelectedRanking, false, optionAvailableRanking, textObjectsRanking);
-								SelectOption ((int)(int)SelectedRanking, false, optionNameRanking, optionAvailableRanking);
+								SelectOption ((int)SelectedRanking, false, optionNameRanking, optionAvailableRanking);
 								SelectedRanking = (EOptionsRanking)entity.GetPrevOption ((int)SelectedRanking, (int)EOptionsRanking.Max, optionAvailableRanking);
 								entity.SelectOption ((int)SelectedRanking, true, optionAvailableRanking, textObjectsRanking);
-								SelectOption ((int)(int)SelectedRanking, true, optionNameRanking, optionAvailableRanking);
+								SelectOption ((int)SelectedRanking, true, optionNameRanking, optionAvailableRanking);
 								currentTableId = 0;
 								if (SelectedRanking == EOptionsRanking.MyScores) {
 										QueryPlayerOnly (false);
@@ -309,10 +309,10 @@ namespace Behaviours.InGameScreenStates
 								idLCursor = 0;
 								m_selectedPlayerCursor.position = new Vector3 (m_selectedPlayerCursor.position.x, initialPosSelectedPlayerCursor.y + idLCursor * interlin, m_selectedPlayerCursor.position.z);
 								entity.SelectOption ((int)SelectedView, false, optionAvailableView, textObjectsView);
-								SelectOption ((int)(int)SelectedView, false, optionNameView, optionAvailableView);
+								SelectOption ((int)SelectedView, false, optionNameView, optionAvailableView);
 								SelectedView = (EOptionsView)entity.GetPrevOption ((int)SelectedView, (int)EOptionsView.Max, optionAvailableView);
 								entity.SelectOption ((int)SelectedView, true, optionAvailableView, textObjectsView);
-								SelectOption ((int)(int)SelectedView, true, optionNameView, optionAvailableView);
+								SelectOption ((int)SelectedView, true, optionNameView, optionAvailableView);
 								
 								currentTableId = 0;
 								if (SelectedRanking == EOptionsRanking.MyScores) {
@@ -329,10 +329,10 @@ namespace Behaviours.InGameScreenStates
 								idLCursor = 0;
 								m_selectedPlayerCursor.position = new Vector3 (m_selectedPlayerCursor.position.x, initialPosSelectedPlayerCursor.y + idLCursor * interlin, m_selectedPlayerCursor.position.z);
 								entity.SelectOption ((int)SelectedView, false, optionAvailableView, textObjectsView);
-								SelectOption ((int)(int)SelectedView, false, optionNameView, optionAvailableView);
+								SelectOption ((int)SelectedView, false, optionNameView, optionAvailableView);
 								SelectedView = (EOptionsView)entity.GetNextOption ((int)SelectedView, (int)EOptionsView.Max, optionAvailableView);
 								entity.SelectOption ((int)SelectedView, true, optionAvailableView, textObjectsView);
-								SelectOption ((int)(int)SelectedView, true, optionNameView, optionAvailableView);
+								SelectOption ((int)SelectedView, true, optionNameView, optionAvailableView);
 
 								currentTableId = 0;
 								if (SelectedRanking == EOptionsRanking.MyScores) {
@@ -816,7 +816,7 @@ namespace Behaviours.InGameScreenStates
 
 				private int GetNextLevelLeaderboardAvailiable(int idCurrentLevel)
 				{
-						int auxNextLevel = (int)dManager.GetNextLevelIndex(idCurrentLevel, false);
+						int auxNextLevel = dManager.GetNextLevelIndex(idCurrentLevel, false);
 
 						// The world boss levels is not used in the menus.
 						if (auxNextLevel == 24 || auxNextLevel == 49 || auxNextLevel == 74)
@@ -836,7 +836,7 @@ namespace Behaviours.InGameScreenStates
 		
 				private int GetPrevLevelLeaderboardAvailiable(int idCurrentLevel)
 				{
-						int auxPrevLevel = (int)dManager.GetPrevLevelIndex(idCurrentLevel, false);
+						int auxPrevLevel = dManager.GetPrevLevelIndex(idCurrentLevel, false);
 
 						// The world boss levels is not used in the menus.
 						if (auxPrevLevel == 24 || auxPrevLevel == 49 || auxPrevLevel == 74)
