@@ -472,7 +472,7 @@ public class LeaderBoardScript : MonoBehaviour{
 			{
 				string str = string.Empty;
 				int row = this.LB_ToRead.mapID;
-				int rank = (int)SteamLBGet_Readed_Row_Rank( i );
+				int rank = SteamLBGet_Readed_Row_Rank( i );
 				long highScore = (long)SteamLBGet_Readed_Row_Score( i );
 
 				LB_OutputData[i] = new LeaderBoardData();
