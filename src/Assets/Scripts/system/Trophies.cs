@@ -145,7 +145,7 @@ public class Trophies : MonoBehaviour {
 			
 			bool isAllHighValueItemsCollected = true;
 			
-			for(int nMap = 0; nMap < 75; nMap++) {
+			for(int nMap = 0; nMap < DataManager.MAX_LEVELS; nMap++) {
 				if(!dataManager.variableData.GetIsAllHighValueItemsCollected(nMap)) {
 					isAllHighValueItemsCollected = false;
 					break;
@@ -168,7 +168,7 @@ public class Trophies : MonoBehaviour {
 				bool allStar4 = true;
 				bool allStar5 = true;
 				
-				for(int nMap = 0; nMap < 75; nMap++) {
+				for(int nMap = 0; nMap < DataManager.MAX_LEVELS; nMap++) {
 					//Ignore special levels
 					if( 
 					   (nMap == 0) || (nMap == 1) || (nMap == 2) || (nMap == 3) || (nMap == 4) 
@@ -220,7 +220,7 @@ public class Trophies : MonoBehaviour {
 			if(isFinishingMap) {
 				int minRate = 6;
 				
-				for(int nMap = 0; nMap < 75; nMap++) {
+				for(int nMap = 0; nMap < DataManager.MAX_LEVELS; nMap++) {
 					//Ignore special levels
 					if( 
 					   (nMap == 0) || (nMap == 1) || (nMap == 2) || (nMap == 3) || (nMap == 4) 
