@@ -241,17 +241,17 @@ public class LeaderBoardScript : MonoBehaviour{
 		DataManager.ENVIRONMENT env = DataManager.ENVIRONMENT.CAVES;
 		if( mapID >= 0 && mapID <= 24)
 		{
-			envid = 75;
+			envid = (int)MAP_VIEW_ID.ENV_FOREST;
 			env = DataManager.ENVIRONMENT.FOREST;
 		}
 		if( mapID >= 25 && mapID <= 49)
 		{
-			envid = 76;
+			envid = (int)MAP_VIEW_ID.ENV_PONDS;
 			env = DataManager.ENVIRONMENT.POND;
 		}
 		if( mapID >= 50 && mapID <= 74)
 		{
-			envid = 77;
+			envid = (int)MAP_VIEW_ID.ENV_CAVES;
 			env = DataManager.ENVIRONMENT.CAVES;
 		}
 		// Until we have other systems to pass information we find the gameMgr to get this data.
@@ -273,7 +273,7 @@ public class LeaderBoardScript : MonoBehaviour{
 		LB_EnvToWrite.mapID = envid;
 		LB_EnvToWrite.highScore = envHS;
 		LB_EnvToWrite.numStars = envAvgStars;
-		LB_GameToWrite.mapID = 78;
+		LB_GameToWrite.mapID = (int)MAP_VIEW_ID.FULL_GAME;
 		LB_GameToWrite.highScore = gameHS;
 		LB_GameToWrite.numStars = gameAvgStars;
 	}
