@@ -28,7 +28,7 @@ namespace Behaviours.InGameScreenStates
 				//When the selected Rank=MyScores exit the screen, the rank and name of our user remain. we store it in this vars to later prepare the user selector after enter the screen...
 				private uint playerRank;
 				static private string playerName = string.Empty;
-				private int NUMLB = 79;
+				private int NUMLB = (int)LeaderBoardScript.MAP_VIEW_ID.MAX_LEVELS;
 				private bool swInitQuery;
 				private bool swInitLB;
 				//It is for  restore the user rank and name. There is  one query at a time to  the leaderboard class, it can fail depending from its state if we make to many queries.
@@ -147,7 +147,7 @@ namespace Behaviours.InGameScreenStates
 						}
 
 						string ss = "LEVELID" + ((int)SelectedMap + 1).ToString ();
-						MenuText introSN0 = textObjectsView [2].GetComponent<MenuText>();
+						MenuText introSN0 = textObjectsView [(int)EOptionsView.Level].GetComponent<MenuText>();
 						introSN0.AssignLocalizedText (ss);
 
 						for (EOptionsRanking opt = EOptionsRanking.OverallScores; opt < EOptionsRanking.Max; opt++) {
@@ -680,7 +680,7 @@ namespace Behaviours.InGameScreenStates
 										string aux = "LEVELNAME" + ((int)SelectedMap + 1).ToString ();
 										string aux2 = "LEVELID" + ((int)SelectedMap + 1).ToString ();
 										ValueEnvMap.AssignLocalizedText (aux);
-										MenuText introSN0 = textObjectsView [2].GetComponent<MenuText>();
+										MenuText introSN0 = textObjectsView [(int)EOptionsView.Level].GetComponent<MenuText>();
 										introSN0.AssignLocalizedText (aux2);
 
 										SelectEnvironmentIcon(DataManager.ENVIRONMENT.NONEMAX);
