@@ -97,7 +97,7 @@ namespace Behaviours.ASMenuStates
 		public static extern bool SteamLBAreFoundAll ();
 
 		
-		private int NUMLB=79;
+		private int NUMLB=(int)LeaderBoardScript.MAP_VIEW_ID.MAX_LEVELS;
 		
 		[System.Runtime.InteropServices.DllImport ("ASimplePlugin")]
 		
