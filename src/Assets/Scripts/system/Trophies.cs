@@ -89,7 +89,7 @@ public class Trophies : MonoBehaviour {
 			if(dataManager.gameState == DataManager.GameState.Trial)
 				return;
 
-			bool k = ((dataManager.GetCurrentRawLevel() >= 0) && (dataManager.GetCurrentRawLevel() <= 4));
+			bool isTutorialLevel = ((dataManager.GetCurrentRawLevel() >= 0) && (dataManager.GetCurrentRawLevel() <= 4));
 
 			//Special levels end games/chapters			
 			if(isFinishingMap && (dataManager.GetCurrentRawLevel() == 4)) {
@@ -119,13 +119,13 @@ public class Trophies : MonoBehaviour {
 
 
 			//Star Amount required in-game (without replay markers)
-			if((dataManager.GetInGameStarsNumber() >= 3) && !k) {
+			if((dataManager.GetInGameStarsNumber() >= 3) && !isTutorialLevel) {
 				AwardTrophy(TrophyID.TROPHY_09);
 			}	
-			if((dataManager.GetInGameStarsNumber() >= 4) && !k) {
+			if((dataManager.GetInGameStarsNumber() >= 4) && !isTutorialLevel) {
 				AwardTrophy(TrophyID.TROPHY_10);
 			}
-			if((dataManager.GetInGameStarsNumber() == 5) && !k) {
+			if((dataManager.GetInGameStarsNumber() == 5) && !isTutorialLevel) {
 				AwardTrophy(TrophyID.TROPHY_11);
 			}	
 			
