@@ -471,12 +471,12 @@ public class LeaderBoardScript : MonoBehaviour{
 			for( int i = 0 ; i < numEntries ; i++ )
 			{
 				string str = string.Empty;
-				int row = this.LB_ToRead.mapID;
+				int mapID = this.LB_ToRead.mapID;
 				int rank = SteamLBGet_Readed_Row_Rank( i );
 				long highScore = (long)SteamLBGet_Readed_Row_Score( i );
 
 				LB_OutputData[i] = new LeaderBoardData();
-				LB_OutputData[i].mapID = row;
+				LB_OutputData[i].mapID = mapID;
 				LB_OutputData[i].rank = (uint)rank;
 				LB_OutputData[i].gamerTag = GetGamerTagRow( i );
 				LB_OutputData[i].highScore = SteamLBGet_Readed_Row_Score(i);
