@@ -146,9 +146,9 @@ namespace Behaviours.InGameScreenStates
 										textObjectsView [(int)opt] = m_currentScreenAssets.transform.Find (textNameView [(int)opt]).gameObject;
 						}
 
-						string ss = "LEVELID" + ((int)SelectedMap + 1).ToString ();
-						MenuText introSN0 = textObjectsView [(int)EOptionsView.Level].GetComponent<MenuText>();
-						introSN0.AssignLocalizedText (ss);
+						string sKeyLevel = "LEVELID" + ((int)SelectedMap + 1).ToString ();
+						MenuText levelText = textObjectsView [(int)EOptionsView.Level].GetComponent<MenuText>();
+						levelText.AssignLocalizedText (sKeyLevel);
 
 						for (EOptionsRanking opt = EOptionsRanking.OverallScores; opt < EOptionsRanking.Max; opt++) {
 								// Selected line or blank line
@@ -677,11 +677,11 @@ namespace Behaviours.InGameScreenStates
 										break;
 								case EOptionsView.Level:
 										mapType = SelectedMap;
-										string aux = "LEVELNAME" + ((int)SelectedMap + 1).ToString ();
-										string aux2 = "LEVELID" + ((int)SelectedMap + 1).ToString ();
-										ValueEnvMap.AssignLocalizedText (aux);
-										MenuText introSN0 = textObjectsView [(int)EOptionsView.Level].GetComponent<MenuText>();
-										introSN0.AssignLocalizedText (aux2);
+										string sKeyName = "LEVELNAME" + ((int)SelectedMap + 1).ToString ();
+										string sKeyId = "LEVELID" + ((int)SelectedMap + 1).ToString ();
+										ValueEnvMap.AssignLocalizedText (sKeyName);
+										MenuText levelText = textObjectsView [(int)EOptionsView.Level].GetComponent<MenuText>();
+										levelText.AssignLocalizedText (sKeyId);
 
 										SelectEnvironmentIcon(DataManager.ENVIRONMENT.NONEMAX);
 										buttonBarTrigger.gameObject.SetActiveRecursively (true);
