@@ -125,8 +125,8 @@ namespace Behaviours.ASMenuStates
 			if (!SteamLBAreFoundAll())
 			{
 				dManager.status="Not all leaderboards were found \n";
-				int aux=SteamLBGetFirstNotFound();
-				dManager.status+="First not found = "+aux+"\n";
+				int idLB=SteamLBGetFirstNotFound();
+				dManager.status+="First not found = "+idLB+"\n";
 			}
 			else
 			{
@@ -282,7 +282,7 @@ namespace Behaviours.ASMenuStates
 			}
 			else
 			{
-				int aux=SteamLBGetFirstNotFound();
+				int idLB=SteamLBGetFirstNotFound();
 
 				dManager.GetComponent<SaveDataManager>().OpenMessageDialog(SaveDataManager.ReturnCode.UpdatingLeaderboards);
 				dManager.GetComponent<SaveDataManager>().lastMessageDialogType = SaveDataManager.ReturnCode.UpdatingLeaderboards;
@@ -351,8 +351,8 @@ namespace Behaviours.ASMenuStates
 				}
 				else
 				{
-					int aux=SteamLBGetFirstNotFound();
-					string cad=Language.Get("LEADERBOARDS_UPDATING")+":  "+(NUMLB-aux);
+					int idLB=SteamLBGetFirstNotFound();
+					string cad=Language.Get("LEADERBOARDS_UPDATING")+":  "+(NUMLB-idLB);
 					dManager.GetWindowManager().UpdateCurrentWindowText(cad);
 				}
 				return;
