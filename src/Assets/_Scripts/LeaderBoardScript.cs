@@ -3,7 +3,6 @@ using System.Runtime.InteropServices;
 
 using System;
 using System.Collections.Generic; // For Dictionary and List
-using System.Runtime.InteropServices;
 
 [AddComponentMenu("- Enigma -/System/LeaderBoardScript")]
 public class LeaderBoardScript : MonoBehaviour{
@@ -481,7 +480,7 @@ public class LeaderBoardScript : MonoBehaviour{
 				LB_OutputData[i].gamerTag = GetGamerTagRow( i );
 				LB_OutputData[i].highScore = SteamLBGet_Readed_Row_Score(i);
 				LB_OutputData[i].numStars = SteamLBGet_Readed_Row_NumStars(i);
-				str += "Rank:" + FormatStringToSize( LB_OutputData[i].rank.ToString() , ' ' , 4 ) + " ";;
+				str += "Rank:" + FormatStringToSize( LB_OutputData[i].rank.ToString() , ' ' , 4 ) + " ";
 				str += "gamerTag:" + FormatStringToSize( LB_OutputData[i].gamerTag , ' ' , 18  ) + " ";
 				str += "mapID:" + FormatStringToSize( LB_OutputData[i].mapID.ToString() , ' ' , 3 ) + " ";
 				str += "highScore:" + FormatStringToSize( LB_OutputData[i].highScore.ToString() , ' ' , 15 ) + " ";
