@@ -133,7 +133,7 @@ public class ThreadNode {
 	
 	private void ConfigureRigidBody(){		
 		Rigidbody rigidBody = (Rigidbody)node.AddComponent(typeof(Rigidbody));
-		rigidBody.constraints =  (RigidbodyConstraints)(RigidbodyConstraints.FreezePositionZ | RigidbodyConstraints.FreezeRotationX | RigidbodyConstraints.FreezeRotationY );
+		rigidBody.constraints =  RigidbodyConstraints.FreezePositionZ | RigidbodyConstraints.FreezeRotationX | RigidbodyConstraints.FreezeRotationY;
 		rigidBody.drag = NodeDrag;
 		rigidBody.angularDrag = NodeDrag;
 		rigidBody.solverIterationCount = SOLVER_ITERATION_COUNT;
