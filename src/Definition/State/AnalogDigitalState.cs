@@ -2,9 +2,9 @@ using UnityEngine;
 
 public class AnalogDigitalState{
 	
-	public bool[][] adStates = new bool[3][]; //[(int)AnalogType.Trigger] [(int)AnalogDigitalType.Right] が右への入力だったらtrue
-	public float[][] adTimes = new float[3][]; //同上、状態変化時刻Time.timeが記録される
-	public bool[][] adUsed = new bool[3][]; //状態が使われたかどうか
+	public bool[][] adStates = new bool[(int)AnalogType.SizeInGame][]; //[(int)AnalogType.Trigger] [(int)AnalogDigitalType.Right] が右への入力だったらtrue
+	public float[][] adTimes = new float[(int)AnalogType.SizeInGame][]; //同上、状態変化時刻Time.timeが記録される
+	public bool[][] adUsed = new bool[(int)AnalogType.SizeInGame][]; //状態が使われたかどうか
 	
 	public AnalogDigitalState(){
 		for(int k=0;k<(int)AnalogType.SizeInGame;k++){
