@@ -99,8 +99,7 @@ public class HangOnWeb_BhvSpidy : Singleton<HangOnWeb_BhvSpidy>, FSMState<SpidyC
 						float swingAceleration = Mathf.Min(swingLateralImpulse, spidy.movement.swingMaxImpulseAceleration);
 						float swingMaximumVelocitySquare = spidy.movement.swingMaximumVelocity*spidy.movement.swingMaximumVelocity;
 
-						float d = spidy.GetVelocity().sqrMagnitude;
-						if(d > swingMaximumVelocitySquare) {
+						if(spidy.GetVelocity().sqrMagnitude > swingMaximumVelocitySquare) {
 							swingAceleration = 0.0f;
 						}
 						
