@@ -54,15 +54,15 @@ public class HangOnWeb_BhvSpidy : Singleton<HangOnWeb_BhvSpidy>, FSMState<SpidyC
 					return;
 				}
 				
-				float climbValueSqrt;
+				float climbValue;
 				// Up/Down
 				{
 					float	direction_up_y  = pad.LeftGameAnalog().y;
 					if ( System.Math.Abs (direction_up_y) > spidy.joystickDeathZoneWeb) {
 						if( direction_up_y > 0 ){
-							climbValueSqrt = spidy.movement.webClimbSpeedUp * direction_up_y  *Time.deltaTime;
+							climbValue = spidy.movement.webClimbSpeedUp * direction_up_y  *Time.deltaTime;
 						}else{
-							climbValueSqrt = spidy.movement.webClimbSpeedDown * direction_up_y  *Time.deltaTime;
+							climbValue = spidy.movement.webClimbSpeedDown * direction_up_y  *Time.deltaTime;
 						}
 						
 						int layers = 528;
@@ -72,15 +72,15 @@ public class HangOnWeb_BhvSpidy : Singleton<HangOnWeb_BhvSpidy>, FSMState<SpidyC
 						normal = -spidy.transform.up;
 						bool bhit = Physics.Raycast(spidy.GetDummyPivot(), normal, out hitInfo, 4.1f, layers );
 						if(bhit){
-							if(hitInfo.normal.y > 0.3f && climbValueSqrt < 0){
-								climbValueSqrt = 0;
+							if(hitInfo.normal.y > 0.3f && climbValue < 0){
+								climbValue = 0;
 							}
 						}
-						spidy.webController.Up(climbValueSqrt);
+						spidy.webController.Up(climbValue);
 					}else{
-						climbValueSqrt = 0.0f;
+						climbValue = 0.0f;
 					}
-					spidy.climbVelocity = climbValueSqrt;
+					spidy.climbVelocity = climbValue;
 				}
 				// X
 				{
