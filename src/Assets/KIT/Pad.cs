@@ -694,22 +694,22 @@ public class Pad {
         if (m_padMode != GAMEMODE) return false;
         if (swControlsDisabled) return false;
 
-        bool returnType = GetButton(buttonType);
-        if (returnType == true) return true;
+        bool swAction = GetButton(buttonType);
+        if (swAction == true) return true;
 
         // ala, esto es un puñetazo en el estómago, porque el método en si, no evalua, por tanto,
         // pasamos a modo PAD con el sistema modernizado de pulsación
         switch (buttonType)
         {
 
-            case ButtonType.Aim: returnType = GetButton(ButtonType.AimPC); break;
-            case ButtonType.AimPC: returnType = GetButton(ButtonType.Aim); break;
+            case ButtonType.Aim: swAction = GetButton(ButtonType.AimPC); break;
+            case ButtonType.AimPC: swAction = GetButton(ButtonType.Aim); break;
 
-            case ButtonType.Start: returnType = GetButton(ButtonType.StartPC); break;
-            case ButtonType.StartPC: returnType = GetButton(ButtonType.Start); break;
+            case ButtonType.Start: swAction = GetButton(ButtonType.StartPC); break;
+            case ButtonType.StartPC: swAction = GetButton(ButtonType.Start); break;
         }
 
-        return returnType;
+        return swAction;
     }
 
     //*************************************************
@@ -719,22 +719,22 @@ public class Pad {
         if (m_padMode != GAMEMODE) return false;
         if (swControlsDisabled) return false;
 
-        bool returnType = GetButtonDown(buttonType);
-        if (returnType == true) return true;
+        bool swAction = GetButtonDown(buttonType);
+        if (swAction == true) return true;
 
         // ala, esto es un puñetazo en el estómago, porque el método en si, no evalua, por tanto,
         // pasamos a modo PAD con el sistema modernizado de pulsación
         switch (buttonType)
         {
 
-            case ButtonType.Aim: returnType = GetButtonDown(ButtonType.AimPC); break;
-            case ButtonType.AimPC: returnType = GetButtonDown(ButtonType.Aim); break;
+            case ButtonType.Aim: swAction = GetButtonDown(ButtonType.AimPC); break;
+            case ButtonType.AimPC: swAction = GetButtonDown(ButtonType.Aim); break;
 
-            case ButtonType.Start: returnType = GetButtonDown(ButtonType.StartPC); break;
-            case ButtonType.StartPC: returnType = GetButtonDown(ButtonType.Start); break;
+            case ButtonType.Start: swAction = GetButtonDown(ButtonType.StartPC); break;
+            case ButtonType.StartPC: swAction = GetButtonDown(ButtonType.Start); break;
         }
 
-        return returnType;
+        return swAction;
     }
 
     //*************************************************
@@ -744,22 +744,22 @@ public class Pad {
         if (m_padMode != GAMEMODE) return false;
         if (swControlsDisabled) return false;
 
-        bool returnType = GetButtonUp(buttonType);
-        if (returnType == true) return true;
+        bool swAction = GetButtonUp(buttonType);
+        if (swAction == true) return true;
 
         // ala, esto es un puñetazo en el estómago, porque el método en si, no evalua, por tanto,
         // pasamos a modo PAD con el sistema modernizado de pulsación
         switch (buttonType)
         {
 
-            case ButtonType.Aim: returnType = GetButtonUp(ButtonType.AimPC); break;
-            case ButtonType.AimPC: returnType = GetButtonUp(ButtonType.Aim); break;
+            case ButtonType.Aim: swAction = GetButtonUp(ButtonType.AimPC); break;
+            case ButtonType.AimPC: swAction = GetButtonUp(ButtonType.Aim); break;
 
-            case ButtonType.Start: returnType = GetButtonUp(ButtonType.StartPC); break;
-            case ButtonType.StartPC: returnType = GetButtonUp(ButtonType.Start); break;
+            case ButtonType.Start: swAction = GetButtonUp(ButtonType.StartPC); break;
+            case ButtonType.StartPC: swAction = GetButtonUp(ButtonType.Start); break;
         }
 
-        return returnType;
+        return swAction;
     }
 
     //*************************************************
