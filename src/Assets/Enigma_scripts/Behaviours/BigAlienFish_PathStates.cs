@@ -171,16 +171,16 @@ namespace Behaviours.BigAlienFish_PathStates
 			}
 			else 
 			{ 
-				Vector3 boar = Vector3.Lerp(initPosition, targetPosition, dt);
+				Vector3 nextPosition = Vector3.Lerp(initPosition, targetPosition, dt);
 				
-				Vector3 direction = boar - entity.transform.position;
+				Vector3 direction = nextPosition - entity.transform.position;
 				if (direction.magnitude > 0.001f)
 				{
 					double angle = Math.Atan2(direction.y, direction.x) * Mathf.Rad2Deg;
 					entity.transform.rotation = Quaternion.Euler(0, 0, (float)angle);
 				}
 				
-				entity.transform.position = boar; 
+				entity.transform.position = nextPosition; 
 				
 				dt += (entity.velocity * 2 * Time.deltaTime) / Vector3.Distance(initPosition, targetPosition); 
 			}
