@@ -20,9 +20,9 @@ namespace Behaviours.SawRolyStates
 
         public void Execute(SawRoly entity)
         {
-			var attackAnimState = entity.animationCatalog["Tired"];
+			var animationState = entity.animationCatalog["Tired"];
             this.time += Time.deltaTime;
-            if (this.time/attackAnimState.length >= entity.loopsResting)
+            if (this.time/animationState.length >= entity.loopsResting)
             {
                 entity.ChangeState(SawRoly.State.RestToRoll);
             }

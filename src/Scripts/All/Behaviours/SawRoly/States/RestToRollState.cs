@@ -29,13 +29,13 @@ namespace Behaviours.SawRolyStates
 		public void Execute(SawRoly entity)
 		{
 			//Obtenemos
-			var attackAnimState = entity.animationCatalog["TiredToRolling"];
+			var animationState = entity.animationCatalog["TiredToRolling"];
 
 			//Actualizamos el tiempo desde que se inició el estado
 			this.time += Time.deltaTime;
 			
 			//Si el estado ha durado lo mismo que la animación, ponemos la animación de rodar
-			if (this.time >= attackAnimState.length)
+			if (this.time >= animationState.length)
 			{
 				//Cambiamos al estado de rodando
 				entity.ChangeState(SawRoly.State.Roll);

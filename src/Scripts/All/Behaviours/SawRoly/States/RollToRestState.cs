@@ -28,13 +28,13 @@ namespace Behaviours.SawRolyStates
 		public void Execute(SawRoly entity)
 		{
 			//Obtenemos
-			var attackAnimState = entity.animationCatalog["RollingToTired"];
+			var animationState = entity.animationCatalog["RollingToTired"];
 
 			//Actualizamos el tiempo desde que se inició el estado
 			this.time += Time.deltaTime;
 			
 			//Si el estado ha durado lo mismo que la animación, ponemos la animación de descansar
-			if (this.time >= attackAnimState.length)
+			if (this.time >= animationState.length)
 			{
 				//Cambiamos al estado de Descansando
 				entity.ChangeState(SawRoly.State.Rest);
