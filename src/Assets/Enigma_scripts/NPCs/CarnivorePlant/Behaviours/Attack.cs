@@ -38,12 +38,12 @@ namespace Behaviours.CarnivorousPlant
 					add = true;
 				}
 				float angleSep = 22.5f;
-				int animNames = Mathf.CeilToInt(angle/angleSep);
+				int animNumber = Mathf.CeilToInt(angle/angleSep);
 				
 				// Start attack one time only
 				if (currentAttackAnimation == null)
 				{
-					currentAttackAnimation = "Attack0"+((add)?5-animNames:animNames);
+					currentAttackAnimation = "Attack0"+((add)?5-animNumber:animNumber);
 					entity.animationCatalog.CrossFade(currentAttackAnimation);
 					
 					// Start sfx
