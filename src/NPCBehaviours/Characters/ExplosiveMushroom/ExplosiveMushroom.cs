@@ -17,10 +17,10 @@ public class ExplosiveMushroom : NPCBase
 			animation.Play();
 		if(!audio.isPlaying)
             audio.Play();
-		GameObject prefab = (GameObject)Instantiate(ExplosionFX, transform.position, transform.rotation);
-		if(prefab != null)
+		GameObject explosion = (GameObject)Instantiate(ExplosionFX, transform.position, transform.rotation);
+		if(explosion != null)
 		{
-			prefab.transform.parent = transform;
+			explosion.transform.parent = transform;
 		}
 		
 		MessageArgs ma = new MessageArgs(this, 0f);
