@@ -78,7 +78,7 @@ public class TermiteQueenDamageReceiver : GenericNPCDamageReceiver {
 			
 			SplineInterpolator splineInterpolator = GetComponent<SplineInterpolator>();
 			
-			if((bool)splineInterpolator)
+			if(splineInterpolator)
 				splineInterpolator.enabled = false;
 
   			ExplodeOnContact eoc = other.GetComponent<ExplodeOnContact>();
