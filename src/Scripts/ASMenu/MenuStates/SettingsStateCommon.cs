@@ -156,7 +156,7 @@ using Behaviours.ASMenuStates;
             this.bDataHasModified = true;
         }
 
-        //Step 8: apply settings in resolution
+        //apply settings in resolution
         if (ScreenOptionsChanged() && entity.GetPad().GetUIOk())
         {
             ScreenApplyChanges();
@@ -240,7 +240,7 @@ using Behaviours.ASMenuStates;
         m_currentFullScreen = entity.dManager.GetConfigFullScreen();
     }
 
-    public void InitResolutionValue(int idResolution,  GameObject[] valObjects)         // Step 6: Get resolutions setting
+    public void InitResolutionValue(int idResolution,  GameObject[] valObjects)
     {
         Resolution[] res = Screen.resolutions;
 
@@ -296,7 +296,7 @@ using Behaviours.ASMenuStates;
         }
 
         valObjects[idResolution].GetComponent<MenuText>().AssignText( m_resolutions[m_currentActiveRes].width.ToString() + "x" + m_resolutions[m_currentActiveRes].height.ToString()
-                                          + "x" + m_resolutions[m_currentActiveRes].refreshRate.ToString());                           // Step 7: Store Resolution settings
+                                          + "x" + m_resolutions[m_currentActiveRes].refreshRate.ToString());
     }
 
 
@@ -435,7 +435,7 @@ using Behaviours.ASMenuStates;
 
 
         valObjects[idResolution].GetComponent<MenuText>().AssignText( m_resolutions[m_currentres].width.ToString() + "x" + m_resolutions[m_currentres].height.ToString()
-                                          + "x" + m_resolutions[m_currentres].refreshRate.ToString());  // Step 12: Set Resolution
+                                          + "x" + m_resolutions[m_currentres].refreshRate.ToString());
         
         ShowApplyButton(ScreenOptionsChanged());
 
@@ -507,7 +507,7 @@ using Behaviours.ASMenuStates;
 
     public void ShowApplyButton(bool swShow)
     {
-        // Step 10: Show resolution change buttons
+        // Show resolution change buttons
         if (swShow)
         {
             ButtonApply.SetActiveRecursively(true);

@@ -67,7 +67,7 @@ public class SettingsState_PC : FSMState <ASMenu>
         Common.InitFullScreenValue((int)EOptions.FullScreen,valObjects);
 
         //Screen resolution
-        Common.InitResolutionValue((int)EOptions.ScrResolution,valObjects);                                  // Step 6: Get resolutions setting
+        Common.InitResolutionValue((int)EOptions.ScrResolution,valObjects);
     }
 
     public void Execute(ASMenu entity)
