@@ -351,7 +351,7 @@ public class WindowManager : MonoBehaviour
                 m_currentWindowType = windowType.max;
                 break;
         }
-        if (prevPadMode == 0)
+        if (prevPadMode == Pad.GAMEMODE)
         {
             pad.SetGameMode();
         }

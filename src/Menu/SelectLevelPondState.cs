@@ -7,8 +7,8 @@ namespace Behaviours.ASMenuStates
 		private GameObject 		   OBJSelect;
 		private GameObject         menuScreen;
 		private DataManager.ENVIRONMENT currentEnv;
-		private int                numLevels = 25;
-		private ASMenu.TLevelsKeyMap[]  KeyMap = new ASMenu.TLevelsKeyMap[25] {
+		private int                numLevels = DataManager.MAX_POND_LEVELS;
+		private ASMenu.TLevelsKeyMap[]  KeyMap = new ASMenu.TLevelsKeyMap[DataManager.MAX_POND_LEVELS] {
 			new ASMenu.TLevelsKeyMap( 24, 1,24, 1),
 			new ASMenu.TLevelsKeyMap(  0, 2, 0, 2),
 			new ASMenu.TLevelsKeyMap(  1, 3, 1, 3),

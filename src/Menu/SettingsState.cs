@@ -33,11 +33,11 @@ namespace Behaviours.ASMenuStates
 		{
 			Common.CommonEnter(entity, (int)EOptions.Max, optionAvailable, optObjects, nameObjects, valObjects, nameValues);
 
-			Common.InitVibrationValue (0, valObjects);
+			Common.InitVibrationValue ((int)EOptions.Vibration, valObjects);
 
-			Common.InitSFXVolValue (1, valObjects);
+			Common.InitSFXVolValue ((int)EOptions.SFXVol, valObjects);
 			
-			Common.InitMusicVolValue (2, valObjects);
+			Common.InitMusicVolValue ((int)EOptions.MusicVol, valObjects);
 		}
 		
 		public void Execute(ASMenu entity)
@@ -54,13 +54,13 @@ namespace Behaviours.ASMenuStates
 				switch( (EOptions) Common.GetSelected() )
 				{
 					case EOptions.Vibration:
-						Common.SetVibration (0, valObjects);
+						Common.SetVibration ((int)EOptions.Vibration, valObjects);
 						break;
 					case EOptions.SFXVol:
-						Common.SetVolSoundFX(1,valObjects);
+						Common.SetVolSoundFX((int)EOptions.SFXVol,valObjects);
 						break;
 					case EOptions.MusicVol:
-						Common.SetVolMusic(2,valObjects);
+						Common.SetVolMusic((int)EOptions.MusicVol,valObjects);
 						break;
 				}
 			}

@@ -783,7 +783,7 @@ public class StatisticsScreen : MonoBehaviour
 			int num = this.m_currentIdRawLevel;
 			num++;
 			bool flag = false;
-			if (num < 75 && this.m_dManager != null && this.m_dManager.fixedData.IsAnSpecialLevel(num) && this.m_dManager.fixedData.GetSpecialLevelStars(num) <= this.m_numStarsScored)
+			if (num < DataManager.MAX_LEVELS && this.m_dManager != null && this.m_dManager.fixedData.IsAnSpecialLevel(num) && this.m_dManager.fixedData.GetSpecialLevelStars(num) <= this.m_numStarsScored)
 			{
 				flag = true;
 			}
@@ -931,7 +931,7 @@ public class StatisticsScreen : MonoBehaviour
 			{
 				this.m_dManager.AddRespawnsToAccumulatedRespawns(Globals.mapInfoData.numRespawns);
 			}
-			if (this.m_dManager.GetCurrentEnvLevel() != 24 && ((int)this.m_dManager.GetCurrentEnv() != 0 || this.m_dManager.GetCurrentEnvLevel() >= 5))
+			if (this.m_dManager.GetCurrentEnvLevel() != 24 && (this.m_dManager.GetCurrentEnv() != DataManager.ENVIRONMENT.FOREST || this.m_dManager.GetCurrentEnvLevel() >= 5))
 			{
 				this.m_dManager.AddGlobalAccumulatedLevelStars(this.m_numStarsScored);
 				Globals.game.AddScoreToAccumulatedScore(this.m_gsi.GetScore());

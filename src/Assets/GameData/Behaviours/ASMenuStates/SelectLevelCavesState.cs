@@ -14,7 +14,7 @@ public class SelectLevelCavesState : FSMState<ASMenu>
 	
 	private DataManager.ENVIRONMENT currentAmb;
 	
-	int numLevels = 25;
+	int numLevels = DataManager.MAX_CAVES_LEVELS;
 
 	ASMenu.TLevelsKeyMap[] KeyMap = new ASMenu.TLevelsKeyMap[] {
 		new ASMenu.TLevelsKeyMap (24, 1,  24, 1),
