@@ -457,8 +457,8 @@ public class StatisticsScreen : MonoBehaviour
 		}
 		this.m_Score = Globals.game.gameScoreInfo.GetScore();
 		Globals.mapInfoData.numRespawns -= 2;
-		this.m_TimeScore = (long)(-(long)((int)Globals.mapInfoData.mapTimeSeconds * Globals.game.gameScoreInfo.scoreLostBySecond));
-		this.m_RespawnsScore = (long)(-(long)Globals.game.gameScoreInfo.scoreRespawnCost);
+		this.m_TimeScore = -(long)((int)Globals.mapInfoData.mapTimeSeconds * Globals.game.gameScoreInfo.scoreLostBySecond);
+		this.m_RespawnsScore = -(long)Globals.game.gameScoreInfo.scoreRespawnCost;
 		this.m_PickupsScore = this.m_Score - this.m_TimeScore - this.m_RespawnsScore;
 		this.m_numStarsScored = this.m_gsi.ComputeNumStars(this.m_MinScore, this.m_MaxScore, this.m_Score);
 		this.m_isChallengeAccomplished = true;
@@ -565,7 +565,7 @@ public class StatisticsScreen : MonoBehaviour
         {
             this.UpdateStarObjects(Globals.mapInfoData.challengeNumStars, "ScoreDifferenceStarsCenterPosition01", false);
             MenuText component = this.m_ElementsObj.Find("ScoreDifference").Find("ScoreDifferenceVALUE").GetComponent<MenuText>();
-            component.AssignValue((long)Globals.mapInfoData.challengeMapScore);
+            component.AssignValue(Globals.mapInfoData.challengeMapScore);
         }
     }
 

@@ -62,24 +62,24 @@ public class MainMenuCommonState
 		
 		if(entity.dManager.gameState == DataManager.GameState.Full || entity.dManager.gameState == DataManager.GameState.Dlc1 ||
 		   entity.dManager.gameState == DataManager.GameState.Dlc2 || entity.dManager.gameState == DataManager.GameState.DlcAll)
-			optObjects[(int)OPT_STARTNEWGAME].GetComponent<MenuText>().AssignLocalizedText("MAINMENU_START_NEW_GAME");
+			optObjects[OPT_STARTNEWGAME].GetComponent<MenuText>().AssignLocalizedText("MAINMENU_START_NEW_GAME");
 		else
-			optObjects[(int)OPT_STARTNEWGAME].GetComponent<MenuText>().AssignLocalizedText("MAINMENU_START_DEMO");
+			optObjects[OPT_STARTNEWGAME].GetComponent<MenuText>().AssignLocalizedText("MAINMENU_START_DEMO");
 		
 		OBJSelect = entity.m_ScrMainMenu.transform.Find("OBJSelect").gameObject;
 		OBJSelect.SetActiveRecursively(true);
 		
 		//-- Init menu buttons based on available data and last selected option: --//
 		//-//
-		if (entity.dManager.GetDataInitalizedSw())	optionAvailable[(int)OPT_CONTINUE] = true;
+		if (entity.dManager.GetDataInitalizedSw())	optionAvailable[OPT_CONTINUE] = true;
 		
 		if (entity.dManager.GetDataInitalizedSw())
 		{
-			if (Selected == -1 || Selected == (int)OPT_CONTINUE || Selected == (int)OPT_STARTNEWGAME)
-				Selected = (int)OPT_CONTINUE;
+			if (Selected == -1 || Selected == OPT_CONTINUE || Selected == OPT_STARTNEWGAME)
+				Selected = OPT_CONTINUE;
 		}
 		else if (Selected == -1)
-			Selected = (int)OPT_STARTNEWGAME;
+			Selected = OPT_STARTNEWGAME;
 
 		for (int i=0; i<numOptions; i++)
 		{
@@ -175,13 +175,13 @@ public class MainMenuCommonState
 				if (swDataInitialized)
 				if(entity.dManager.gameState != DataManager.GameState.Trial)	// this check is in case saved file is not from this app
 				{
-					if (Selected == -1 || Selected == (int)OPT_CONTINUE || Selected == (int)OPT_STARTNEWGAME)
+					if (Selected == -1 || Selected == OPT_CONTINUE || Selected == OPT_STARTNEWGAME)
 					{						
-						optionAvailable[(int)OPT_CONTINUE] = true;
+						optionAvailable[OPT_CONTINUE] = true;
 						
 						entity.SelectOption (Selected, false, optionAvailable, optObjects);
 						
-						Selected = (int)OPT_CONTINUE;
+						Selected = OPT_CONTINUE;
 
 						entity.SelectOption (Selected, true, optionAvailable, optObjects);
 						
@@ -254,7 +254,7 @@ public class MainMenuCommonState
 	
 	public void OnStartNewGame()
 	{
-		if (optionAvailable[(int)OPT_CONTINUE])
+		if (optionAvailable[OPT_CONTINUE])
 		{
 			entity.dManager.GetComponent<SaveDataManager>().OpenMessageDialog
 				(SaveDataManager.ReturnCode.CreateCampaign, false, new WindowManager.OnAcceptCB(StartNewGame));
