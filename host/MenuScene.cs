@@ -50,8 +50,7 @@ namespace Host
 			menu.m_materialTextCrewShadow = TextMaterial("TextCrewShadow");
 
 			// The credits line HelpCredits copies (a prefab: its label is empty, so it shows nothing itself).
-			MenuText creditsText = Scenes.Text(null, "CreditsText", "");
-			menu.CreditsTextPrefab = creditsText;
+			menu.CreditsTextPrefab = Scenes.Text(null, "CreditsText", "");
 		}
 
 		static Transform AddScreen(Transform root, string name)

@@ -263,10 +263,9 @@ public class StatisticsScreen : MonoBehaviour
 		if (memberByPath3 != null)
 		{
 			Transform[] componentsInChildren = memberByPath3.GetComponentsInChildren<Transform>();
-			Transform[] array = componentsInChildren;
-			for (int j = 0; j < array.Length; j++)
+			for (int j = 0; j < componentsInChildren.Length; j++)
 			{
-				Transform transform3 = array[j];
+				Transform transform3 = componentsInChildren[j];
 				if (transform3.gameObject.renderer != null)
 				{
 					if (transform3.localScale.x < 2f)
@@ -467,8 +466,7 @@ public class StatisticsScreen : MonoBehaviour
 			this.m_isChallengeAccomplished = false;
 		}
 		this.m_isFirstPlayedMap = (Globals.game.GetDataManagerStarsNumber() == 0);
-		int challengeNumStars = Globals.mapInfoData.challengeNumStars;
-		this.m_isChallengeAccomplished = (this.m_numStarsScored >= challengeNumStars && this.m_numStarsScored > 1);
+		this.m_isChallengeAccomplished = (this.m_numStarsScored >= Globals.mapInfoData.challengeNumStars && this.m_numStarsScored > 1);
 		if (this.m_dManager != null && this.m_FriendsHighScore < this.m_CampaignHighScore)
 		{
 			this.m_FriendsHighScore = this.m_CampaignHighScore;
@@ -548,15 +546,13 @@ public class StatisticsScreen : MonoBehaviour
                 text = "MENU_ENV_AMBIENTNAME2";
                 break;
         }
-        MenuText component = this.m_ElementsObj.Find("Progress").Find("ProgressLevelVALUE").GetComponent<MenuText>();
-        component.AssignLocalizedText(text);
+        this.m_ElementsObj.Find("Progress").Find("ProgressLevelVALUE").GetComponent<MenuText>().AssignLocalizedText(text);
     }
 
     private void RenderLevelName()
     {
         string newText = "LEVELNAME" + (this.m_currentIdRawLevel + 1).ToString();
-        MenuText component = this.m_ElementsObj.Find("LevelNameTXT").Find("LevelNameVALUE").GetComponent<MenuText>();
-        component.AssignLocalizedText(newText);
+        this.m_ElementsObj.Find("LevelNameTXT").Find("LevelNameVALUE").GetComponent<MenuText>().AssignLocalizedText(newText);
     }
 
     private void RenderChallenge()
@@ -564,8 +560,7 @@ public class StatisticsScreen : MonoBehaviour
         if (this.m_windowType == StatisticsScreen.EChallengeType.STANDARD)
         {
             this.UpdateStarObjects(Globals.mapInfoData.challengeNumStars, "ScoreDifferenceStarsCenterPosition01", false);
-            MenuText component = this.m_ElementsObj.Find("ScoreDifference").Find("ScoreDifferenceVALUE").GetComponent<MenuText>();
-            component.AssignValue(Globals.mapInfoData.challengeMapScore);
+            this.m_ElementsObj.Find("ScoreDifference").Find("ScoreDifferenceVALUE").GetComponent<MenuText>().AssignValue(Globals.mapInfoData.challengeMapScore);
         }
     }
 
@@ -573,11 +568,9 @@ public class StatisticsScreen : MonoBehaviour
     {
         if (this.m_windowType == StatisticsScreen.EChallengeType.STANDARD)
         {
-            MenuText component = this.m_ElementsObj.Find("PickupsScore").Find("PickupsScoreVALUE").GetComponent<MenuText>();
-            component.AssignValue(this.m_PickupsScore);
+            this.m_ElementsObj.Find("PickupsScore").Find("PickupsScoreVALUE").GetComponent<MenuText>().AssignValue(this.m_PickupsScore);
             string newText = Globals.mapInfoData.numCollectedItems.ToString() + " / " + Globals.mapInfoData.maxNumItemsToCollect.ToString();
-            MenuText component2 = this.m_ElementsObj.Find("Pickups").Find("PickupsVALUE").GetComponent<MenuText>();
-            component2.AssignText(newText);
+            this.m_ElementsObj.Find("Pickups").Find("PickupsVALUE").GetComponent<MenuText>().AssignText(newText);
         }
     }
 
@@ -594,8 +587,7 @@ public class StatisticsScreen : MonoBehaviour
             {
                 this.UpdateStarObjects(num + 1, "NextChallengeStarsCenterPosition", true);
                 long challengeScoreStar = this.m_gsi.GetChallengeScoreStar(this.m_MinScore, this.m_MaxScore, num + 1);
-                MenuText component = this.m_ElementsObj.Find("NextChallengeScore").Find("NextChallengeScoreVALUE").GetComponent<MenuText>();
-                component.AssignValue(challengeScoreStar);
+                this.m_ElementsObj.Find("NextChallengeScore").Find("NextChallengeScoreVALUE").GetComponent<MenuText>().AssignValue(challengeScoreStar);
             }
             else
             {
@@ -622,10 +614,8 @@ public class StatisticsScreen : MonoBehaviour
                 text += "0";
             }
             text += num5.ToString();
-            MenuText component = this.m_ElementsObj.Find("Time").Find("TimeVALUE").GetComponent<MenuText>();
-            component.AssignText(text);
-            MenuText component2 = this.m_ElementsObj.Find("TimeScore").Find("TimeScoreVALUE").GetComponent<MenuText>();
-            component2.AssignValue(this.m_TimeScore);
+            this.m_ElementsObj.Find("Time").Find("TimeVALUE").GetComponent<MenuText>().AssignText(text);
+            this.m_ElementsObj.Find("TimeScore").Find("TimeScoreVALUE").GetComponent<MenuText>().AssignValue(this.m_TimeScore);
         }
     }
 
@@ -633,10 +623,8 @@ public class StatisticsScreen : MonoBehaviour
     {
         if (this.m_windowType == StatisticsScreen.EChallengeType.STANDARD)
         {
-            MenuText component = this.m_ElementsObj.Find("RespawnsScore").Find("RespawnsScoreVALUE").GetComponent<MenuText>();
-            component.AssignValue(this.m_RespawnsScore);
-            MenuText component2 = this.m_ElementsObj.Find("Respawns").Find("RespawnsVALUE").GetComponent<MenuText>();
-            component2.AssignValue((long)Globals.mapInfoData.numRespawns);
+            this.m_ElementsObj.Find("RespawnsScore").Find("RespawnsScoreVALUE").GetComponent<MenuText>().AssignValue(this.m_RespawnsScore);
+            this.m_ElementsObj.Find("Respawns").Find("RespawnsVALUE").GetComponent<MenuText>().AssignValue((long)Globals.mapInfoData.numRespawns);
         }
     }
 
@@ -665,8 +653,7 @@ public class StatisticsScreen : MonoBehaviour
             numberFormat.animationClipName = "GUI_ScreenNumbers_IN01";
             numberFormat.showPlusCaracter = false;
             numberFormat.alignement = NumberFactory.Alignement.Center;
-            NumberFactory.CharacterSet charSet = NumberFactory.CharacterSet.Blue;
-            this.m_totalScoreObj = this.CreateMetaScoreObject("Score", value, charSet, 2.7f, numberFormat);
+            this.m_totalScoreObj = this.CreateMetaScoreObject("Score", value, NumberFactory.CharacterSet.Blue, 2.7f, numberFormat);
         }
         int numStars = this.m_numStarsScored;
         if (this.m_windowType == StatisticsScreen.EChallengeType.FINAL)
@@ -691,10 +678,8 @@ public class StatisticsScreen : MonoBehaviour
 		}
 		if (this.m_windowType == StatisticsScreen.EChallengeType.STANDARD)
 		{
-			MenuText component = this.m_ElementsObj.Find("FriendsHighScore").Find("FriendsHighScoreVALUE").GetComponent<MenuText>();
-			component.AssignValue(this.m_FriendsHighScore);
-			MenuText component2 = this.m_ElementsObj.Find("HighScore").Find("HighScoreVALUE").GetComponent<MenuText>();
-			component2.AssignValue(this.m_CampaignHighScore);
+			this.m_ElementsObj.Find("FriendsHighScore").Find("FriendsHighScoreVALUE").GetComponent<MenuText>().AssignValue(this.m_FriendsHighScore);
+			this.m_ElementsObj.Find("HighScore").Find("HighScoreVALUE").GetComponent<MenuText>().AssignValue(this.m_CampaignHighScore);
 		}
 		else
 		{
@@ -705,10 +690,8 @@ public class StatisticsScreen : MonoBehaviour
 				{
 					num = this.m_dManager.GetHighScore(this.m_currentEnv);
 				}
-				MenuText component = this.m_ElementsObj.Find("FriendsHighScore").Find("FriendsHighScoreVALUE").GetComponent<MenuText>();
-				component.AssignValue(this.m_FriendsHighScore);
-				MenuText component3 = this.m_ElementsObj.Find("HighScore").Find("HighScoreVALUE").GetComponent<MenuText>();
-				component3.AssignText(num.ToString());
+				this.m_ElementsObj.Find("FriendsHighScore").Find("FriendsHighScoreVALUE").GetComponent<MenuText>().AssignValue(this.m_FriendsHighScore);
+				this.m_ElementsObj.Find("HighScore").Find("HighScoreVALUE").GetComponent<MenuText>().AssignText(num.ToString());
 			}
 		}
 	}
@@ -913,10 +896,9 @@ public class StatisticsScreen : MonoBehaviour
 				obj.GetComponent<PlatformDependent>().ApplyPlatformDependentVisibility();
 			}
 			PlatformDependent[] componentsInChildren = obj.GetComponentsInChildren<PlatformDependent>();
-			PlatformDependent[] array = componentsInChildren;
-			for (int i = 0; i < array.Length; i++)
+			for (int i = 0; i < componentsInChildren.Length; i++)
 			{
-				PlatformDependent pl = array[i];
+				PlatformDependent pl = componentsInChildren[i];
 				pl.ApplyPlatformDependentVisibility();
 			}
 		}

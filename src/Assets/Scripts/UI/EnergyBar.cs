@@ -279,9 +279,7 @@ public class EnergyBar : MonoBehaviour {
 	public int GetCurrentBonusMultiplier()
 	{
 		
-		int value = 1;
-
-		return value;
+		return 1;
 	}
 	
 	public int GetEnergyLostWhenSpidyDie()

@@ -360,8 +360,7 @@ public class NumberFactory : MonoBehaviour
             reorderStr += '%';
         }
 
-        GameObject resultObject = CreateStringObject(reorderStr, format);
-        return resultObject;
+        return CreateStringObject(reorderStr, format);
     }
 
     // Process the make the number GameObject

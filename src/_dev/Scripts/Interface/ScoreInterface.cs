@@ -90,8 +90,6 @@ public class ScoreInterface : MonoBehaviour
     // Call to set a new score value, score will be updated acordingly
     public void SetNewScore(int newScore)
     {
-        int oldScore = newScore;
-
         if (totalScoreObj != null && totalScoreObj)
         {
             if (Globals.game.numberFactory != null)
@@ -108,8 +106,7 @@ public class ScoreInterface : MonoBehaviour
 
         if (Globals.game.numberFactory != null)
         {
-            NumberFactory.CharacterSet chraSet = NumberFactory.CharacterSet.Cyan; //chraSet: Character Set
-            totalScoreObj = CreateNewScoreObject(oldScore, totalScoreOrigin + new Vector3(75f, 18.4f, 20f), chraSet, false);
+            totalScoreObj = CreateNewScoreObject(newScore, totalScoreOrigin + new Vector3(75f, 18.4f, 20f), NumberFactory.CharacterSet.Cyan, false);
         }
 
 
