@@ -107,25 +107,25 @@ public class StatisticsScreen : MonoBehaviour
 		this.m_ElementsObj = base.transform.Find("Elements");
 		this.m_ChallengeAccomplishedTR = this.m_ElementsObj.transform.Find("ChallengeAccomplished");
 		this.m_spidyStatistics = this.m_ElementsObj.transform.Find("SpidyStatistics").gameObject;
-		Transform transform = this.m_ElementsObj.transform.Find("Button(A)");
-		if (transform != null)
+		Transform button = this.m_ElementsObj.transform.Find("Button(A)");
+		if (button != null)
 		{
-			this.m_Screenbuttons[0] = transform.gameObject;
+			this.m_Screenbuttons[0] = button.gameObject;
 		}
-		transform = this.m_ElementsObj.transform.Find("Button(B)");
-		if (transform != null)
+		button = this.m_ElementsObj.transform.Find("Button(B)");
+		if (button != null)
 		{
-			this.m_Screenbuttons[1] = transform.gameObject;
+			this.m_Screenbuttons[1] = button.gameObject;
 		}
-		transform = this.m_ElementsObj.transform.Find("Button(Y)");
-		if (transform != null)
+		button = this.m_ElementsObj.transform.Find("Button(Y)");
+		if (button != null)
 		{
-			this.m_Screenbuttons[2] = transform.gameObject;
+			this.m_Screenbuttons[2] = button.gameObject;
 		}
-		transform = this.m_ElementsObj.transform.Find("ButtonsStart");
-		if (transform != null)
+		button = this.m_ElementsObj.transform.Find("ButtonsStart");
+		if (button != null)
 		{
-			this.m_Screenbuttons[3] = transform.gameObject;
+			this.m_Screenbuttons[3] = button.gameObject;
 		}
 		base.gameObject.SetActiveRecursively(false);
 		this.m_animLength = base.animation.clip.length;
@@ -183,98 +183,98 @@ public class StatisticsScreen : MonoBehaviour
 
 	private void PreDestroySceneObjects1()
 	{
-		GameObject gameObject = null;
-		gameObject = GameObject.Find("Render BG_00");
-		if (gameObject != null)
+		GameObject renderObject = null;
+		renderObject = GameObject.Find("Render BG_00");
+		if (renderObject != null)
 		{
-			gameObject.camera.gameObject.active = false;
+			renderObject.camera.gameObject.active = false;
 		}
-		gameObject = GameObject.Find("Render BG_01");
-		if (gameObject != null)
+		renderObject = GameObject.Find("Render BG_01");
+		if (renderObject != null)
 		{
-			gameObject.camera.gameObject.active = false;
+			renderObject.camera.gameObject.active = false;
 		}
-		gameObject = GameObject.Find("Render BG_02");
-		if (gameObject != null)
+		renderObject = GameObject.Find("Render BG_02");
+		if (renderObject != null)
 		{
-			gameObject.camera.gameObject.active = false;
+			renderObject.camera.gameObject.active = false;
 		}
-		gameObject = GameObject.Find("Render BG_03");
-		if (gameObject != null)
+		renderObject = GameObject.Find("Render BG_03");
+		if (renderObject != null)
 		{
-			gameObject.camera.gameObject.active = false;
+			renderObject.camera.gameObject.active = false;
 		}
-		gameObject = GameObject.Find("Render BG_04");
-		if (gameObject != null)
+		renderObject = GameObject.Find("Render BG_04");
+		if (renderObject != null)
 		{
-			gameObject.camera.gameObject.active = false;
+			renderObject.camera.gameObject.active = false;
 		}
-		gameObject = GameObject.Find("Render BG_05");
-		if (gameObject != null)
+		renderObject = GameObject.Find("Render BG_05");
+		if (renderObject != null)
 		{
-			gameObject.camera.gameObject.active = false;
+			renderObject.camera.gameObject.active = false;
 		}
-		gameObject = GameObject.Find("Render Water");
-		if (gameObject != null)
+		renderObject = GameObject.Find("Render Water");
+		if (renderObject != null)
 		{
-			gameObject.camera.gameObject.active = false;
+			renderObject.camera.gameObject.active = false;
 		}
-		GameObject gameObject2 = GameObject.Find("Stage_BackGround");
-		if (gameObject2 != null)
+		GameObject stageBackground = GameObject.Find("Stage_BackGround");
+		if (stageBackground != null)
 		{
-			UnityEngine.Object.DestroyObject(gameObject2.gameObject);
+			UnityEngine.Object.DestroyObject(stageBackground.gameObject);
 		}
 		GC.Collect();
 	}
 
 	private void PreDestroySceneObjects()
 	{
-		GameObject gameObject = GameObject.Find("Player Spidy");
-		if (gameObject != null)
+		GameObject playerSpidy = GameObject.Find("Player Spidy");
+		if (playerSpidy != null)
 		{
-			UnityEngine.Object.DestroyObject(gameObject.gameObject);
+			UnityEngine.Object.DestroyObject(playerSpidy.gameObject);
 		}
 		GC.Collect();
-		GameObject memberByPath = GameObject.Find("Scenary_Base");
-		if (memberByPath != null)
+		GameObject scenaryBase = GameObject.Find("Scenary_Base");
+		if (scenaryBase != null)
 		{
-			Transform transform = memberByPath.transform.FindChild("Game Interface");
-			if (transform)
+			Transform gameInterface = scenaryBase.transform.FindChild("Game Interface");
+			if (gameInterface)
 			{
-				int childCount = transform.GetChildCount();
+				int childCount = gameInterface.GetChildCount();
 				for (int i = 0; i < childCount; i++)
 				{
-					if (transform.GetChild(i).name != base.name)
+					if (gameInterface.GetChild(i).name != base.name)
 					{
-						UnityEngine.Object.Destroy(transform.GetChild(i).gameObject);
+						UnityEngine.Object.Destroy(gameInterface.GetChild(i).gameObject);
 					}
 				}
 			}
-            Transform transform2 = memberByPath.transform.FindChild("Game");
-            if (transform2 != null)
+            Transform gameChild = scenaryBase.transform.FindChild("Game");
+            if (gameChild != null)
 			{
-				UnityEngine.Object.DestroyObject(transform2.gameObject);
+				UnityEngine.Object.DestroyObject(gameChild.gameObject);
 			}
 		}
 		GC.Collect();
-		GameObject memberByPath2 = GameObject.Find("GameCamera");
-		Vector2 vector = new Vector2(memberByPath2.transform.position.x, memberByPath2.transform.position.y);
-		GameObject memberByPath3 = GameObject.Find("Stage_Scenary");
-		if (memberByPath3 != null)
+		GameObject gameCamera = GameObject.Find("GameCamera");
+		Vector2 cameraPosition = new Vector2(gameCamera.transform.position.x, gameCamera.transform.position.y);
+		GameObject stageScenary = GameObject.Find("Stage_Scenary");
+		if (stageScenary != null)
 		{
-			Transform[] componentsInChildren = memberByPath3.GetComponentsInChildren<Transform>();
+			Transform[] componentsInChildren = stageScenary.GetComponentsInChildren<Transform>();
 			for (int j = 0; j < componentsInChildren.Length; j++)
 			{
-				Transform transform3 = componentsInChildren[j];
-				if (transform3.gameObject.renderer != null)
+				Transform child = componentsInChildren[j];
+				if (child.gameObject.renderer != null)
 				{
-					if (transform3.localScale.x < 2f)
+					if (child.localScale.x < 2f)
 					{
-						if (transform3.localScale.y < 2f)
+						if (child.localScale.y < 2f)
 						{
-							if (Vector2.Distance(new Vector2(transform3.position.x, transform3.position.y), vector) > 220f)
+							if (Vector2.Distance(new Vector2(child.position.x, child.position.y), cameraPosition) > 220f)
 							{
-								UnityEngine.Object.DestroyObject(transform3.gameObject);
+								UnityEngine.Object.DestroyObject(child.gameObject);
 							}
 						}
 					}
@@ -509,40 +509,40 @@ public class StatisticsScreen : MonoBehaviour
         {
             return;
         }
-        Transform transform = this.m_ElementsObj.Find("LevelNameIcoForest");
-        Transform transform2 = this.m_ElementsObj.Find("LevelNameIcoPonds");
-        Transform transform3 = this.m_ElementsObj.Find("LevelNameIcoCaves");
-        Transform transform4 = this.m_ElementsObj.Find("ProgressIcoForest");
-        Transform transform5 = this.m_ElementsObj.Find("ProgressIcoPonds");
-        Transform transform6 = this.m_ElementsObj.Find("ProgressIcoCaves");
+        Transform levelNameIcoForest = this.m_ElementsObj.Find("LevelNameIcoForest");
+        Transform levelNameIcoPonds = this.m_ElementsObj.Find("LevelNameIcoPonds");
+        Transform levelNameIcoCaves = this.m_ElementsObj.Find("LevelNameIcoCaves");
+        Transform progressIcoForest = this.m_ElementsObj.Find("ProgressIcoForest");
+        Transform progressIcoPonds = this.m_ElementsObj.Find("ProgressIcoPonds");
+        Transform progressIcoCaves = this.m_ElementsObj.Find("ProgressIcoCaves");
         string text = string.Empty;
         switch (this.m_currentEnv)
         {
             case DataManager.ENVIRONMENT.FOREST:
-                transform.gameObject.active = true;
-                transform2.gameObject.active = false;
-                transform3.gameObject.active = false;
-                transform4.gameObject.active = true;
-                transform5.gameObject.active = false;
-                transform6.gameObject.active = false;
+                levelNameIcoForest.gameObject.active = true;
+                levelNameIcoPonds.gameObject.active = false;
+                levelNameIcoCaves.gameObject.active = false;
+                progressIcoForest.gameObject.active = true;
+                progressIcoPonds.gameObject.active = false;
+                progressIcoCaves.gameObject.active = false;
                 text = "MENU_ENV_AMBIENTNAME0";
                 break;
             case DataManager.ENVIRONMENT.POND:
-                transform.gameObject.active = false;
-                transform2.gameObject.active = true;
-                transform3.gameObject.active = false;
-                transform4.gameObject.active = false;
-                transform5.gameObject.active = true;
-                transform6.gameObject.active = false;
+                levelNameIcoForest.gameObject.active = false;
+                levelNameIcoPonds.gameObject.active = true;
+                levelNameIcoCaves.gameObject.active = false;
+                progressIcoForest.gameObject.active = false;
+                progressIcoPonds.gameObject.active = true;
+                progressIcoCaves.gameObject.active = false;
                 text = "MENU_ENV_AMBIENTNAME1";
                 break;
             case DataManager.ENVIRONMENT.CAVES:
-                transform.gameObject.active = false;
-                transform2.gameObject.active = false;
-                transform3.gameObject.active = true;
-                transform4.gameObject.active = false;
-                transform5.gameObject.active = false;
-                transform6.gameObject.active = true;
+                levelNameIcoForest.gameObject.active = false;
+                levelNameIcoPonds.gameObject.active = false;
+                levelNameIcoCaves.gameObject.active = true;
+                progressIcoForest.gameObject.active = false;
+                progressIcoPonds.gameObject.active = false;
+                progressIcoCaves.gameObject.active = true;
                 text = "MENU_ENV_AMBIENTNAME2";
                 break;
         }
@@ -578,15 +578,15 @@ public class StatisticsScreen : MonoBehaviour
     {
         if (this.m_windowType == StatisticsScreen.EChallengeType.STANDARD)
         {
-            int num = this.m_numStarsScored;
-            if (num < Globals.game.GetDataManagerStarsNumber())
+            int bestNumStars = this.m_numStarsScored;
+            if (bestNumStars < Globals.game.GetDataManagerStarsNumber())
             {
-                num = Globals.game.GetDataManagerStarsNumber();
+                bestNumStars = Globals.game.GetDataManagerStarsNumber();
             }
-            if (num < 5)
+            if (bestNumStars < 5)
             {
-                this.UpdateStarObjects(num + 1, "NextChallengeStarsCenterPosition", true);
-                long challengeScoreStar = this.m_gsi.GetChallengeScoreStar(this.m_MinScore, this.m_MaxScore, num + 1);
+                this.UpdateStarObjects(bestNumStars + 1, "NextChallengeStarsCenterPosition", true);
+                long challengeScoreStar = this.m_gsi.GetChallengeScoreStar(this.m_MinScore, this.m_MaxScore, bestNumStars + 1);
                 this.m_ElementsObj.Find("NextChallengeScore").Find("NextChallengeScoreVALUE").GetComponent<MenuText>().AssignValue(challengeScoreStar);
             }
             else
@@ -603,17 +603,17 @@ public class StatisticsScreen : MonoBehaviour
         if (this.m_windowType == StatisticsScreen.EChallengeType.STANDARD)
         {
             int parMapTimeSeconds = Globals.mapInfoData.parMapTimeSeconds;
-            int num = parMapTimeSeconds / 60;
-            int num2 = parMapTimeSeconds - num * 60;
-            int num3 = (int)Globals.mapInfoData.mapTimeSeconds;
-            int num4 = num3 / 60;
-            int num5 = num3 - num4 * 60;
-            string text = num4.ToString() + ":";
-            if (num5 < 10)
+            int parMinutes = parMapTimeSeconds / 60;
+            int parSeconds = parMapTimeSeconds - parMinutes * 60;
+            int timeSeconds = (int)Globals.mapInfoData.mapTimeSeconds;
+            int minutes = timeSeconds / 60;
+            int seconds = timeSeconds - minutes * 60;
+            string text = minutes.ToString() + ":";
+            if (seconds < 10)
             {
                 text += "0";
             }
-            text += num5.ToString();
+            text += seconds.ToString();
             this.m_ElementsObj.Find("Time").Find("TimeVALUE").GetComponent<MenuText>().AssignText(text);
             this.m_ElementsObj.Find("TimeScore").Find("TimeScoreVALUE").GetComponent<MenuText>().AssignValue(this.m_TimeScore);
         }
@@ -685,13 +685,13 @@ public class StatisticsScreen : MonoBehaviour
 		{
 			if (this.m_windowType == StatisticsScreen.EChallengeType.FINAL)
 			{
-				long num = this.m_HighScore;
+				long highScore = this.m_HighScore;
 				if (this.m_dManager != null)
 				{
-					num = this.m_dManager.GetHighScore(this.m_currentEnv);
+					highScore = this.m_dManager.GetHighScore(this.m_currentEnv);
 				}
 				this.m_ElementsObj.Find("FriendsHighScore").Find("FriendsHighScoreVALUE").GetComponent<MenuText>().AssignValue(this.m_FriendsHighScore);
-				this.m_ElementsObj.Find("HighScore").Find("HighScoreVALUE").GetComponent<MenuText>().AssignText(num.ToString());
+				this.m_ElementsObj.Find("HighScore").Find("HighScoreVALUE").GetComponent<MenuText>().AssignText(highScore.ToString());
 			}
 		}
 	}
@@ -731,9 +731,9 @@ public class StatisticsScreen : MonoBehaviour
 		{
 			if (this.m_dManager != null)
 			{
-				int num = (int)((float)this.m_dManager.GetStarsNumber(this.m_currentEnv) / (float)this.m_dManager.GetEnvStarsToUnlock(this.m_currentEnv) * 100f);
+				int percent = (int)((float)this.m_dManager.GetStarsNumber(this.m_currentEnv) / (float)this.m_dManager.GetEnvStarsToUnlock(this.m_currentEnv) * 100f);
 				this.m_ElementsObj.Find("Progress").Find("ProgressVALUE").GetComponent<MenuText>().AssignText(
-					num.ToString() + "% - " + 
+					percent.ToString() + "% - " + 
 					this.m_dManager.GetStarsNumber(this.m_currentEnv).ToString() + "/" + 
 					this.m_dManager.GetEnvStarsToUnlock(this.m_currentEnv).ToString());
 				if (this.m_windowType == StatisticsScreen.EChallengeType.STANDARD)
@@ -744,12 +744,12 @@ public class StatisticsScreen : MonoBehaviour
 					}
 					else
 					{
-						bool flag = true;
+						bool showFinalLevelUnlocked = true;
 						if (this.m_dManager.GetStarsNumber(this.m_currentEnv, 24) > 0)
 						{
-							flag = false;
+							showFinalLevelUnlocked = false;
 						}
-						if (!flag)
+						if (!showFinalLevelUnlocked)
 						{
 							this.m_ElementsObj.Find("FinalLevelUnlockedTXT").gameObject.SetActiveRecursively(false);
 						}
@@ -763,14 +763,14 @@ public class StatisticsScreen : MonoBehaviour
 	{
 		if (this.m_windowType == StatisticsScreen.EChallengeType.STANDARD || this.m_windowType == StatisticsScreen.EChallengeType.FINAL)
 		{
-			int num = this.m_currentIdRawLevel;
-			num++;
-			bool flag = false;
-			if (num < DataManager.MAX_LEVELS && this.m_dManager != null && this.m_dManager.fixedData.IsAnSpecialLevel(num) && this.m_dManager.fixedData.GetSpecialLevelStars(num) <= this.m_numStarsScored)
+			int nextRawLevel = this.m_currentIdRawLevel;
+			nextRawLevel++;
+			bool specialLevelUnlocked = false;
+			if (nextRawLevel < DataManager.MAX_LEVELS && this.m_dManager != null && this.m_dManager.fixedData.IsAnSpecialLevel(nextRawLevel) && this.m_dManager.fixedData.GetSpecialLevelStars(nextRawLevel) <= this.m_numStarsScored)
 			{
-				flag = true;
+				specialLevelUnlocked = true;
 			}
-			if (flag)
+			if (specialLevelUnlocked)
 			{
 				this.m_ElementsObj.Find("SpecialLevelUnlockedTXT").gameObject.SetActiveRecursively(true);
 			}
@@ -856,9 +856,9 @@ public class StatisticsScreen : MonoBehaviour
 			if (this.m_ElementsObj.Find("ChallengeAccomplished").gameObject.active)
 			{
 				spidyAnimType = StatisticsScreen.SpidyAnimType.Completed;
-				int num = Globals.game.GetDataManagerStarsNumber();
-				num = Mathf.Clamp(num, 2, 5);
-				if (this.m_numStarsScored > num || this.m_numStarsScored == 5)
+				int savedNumStars = Globals.game.GetDataManagerStarsNumber();
+				savedNumStars = Mathf.Clamp(savedNumStars, 2, 5);
+				if (this.m_numStarsScored > savedNumStars || this.m_numStarsScored == 5)
 				{
 					spidyAnimType = StatisticsScreen.SpidyAnimType.VeryGood;
 				}
@@ -880,9 +880,9 @@ public class StatisticsScreen : MonoBehaviour
 				this.m_currentAnimation = "_LevelPerfect_0";
 				break;
 		}
-		int min = UnityEngine.Random.Range(1, 4);
-		Mathf.Clamp(min, 1, 3);
-		this.m_currentAnimation = this.m_currentAnimation + min.ToString() + "_St";
+		int animVariant = UnityEngine.Random.Range(1, 4);
+		Mathf.Clamp(animVariant, 1, 3);
+		this.m_currentAnimation = this.m_currentAnimation + animVariant.ToString() + "_St";
 		this.m_spidyStatistics.animation.clip = this.m_spidyStatistics.animation[this.m_currentAnimation].clip;
 		this.m_spidyStatistics.animation.Play();
 	}
@@ -940,24 +940,24 @@ public class StatisticsScreen : MonoBehaviour
 
 	private void UpdateStarObjects(int numstars, string starsContainerString, bool hidebackground)
 	{
-		Transform transform = this.m_ElementsObj.Find(starsContainerString);
-		if (transform != null)
+		Transform starsContainer = this.m_ElementsObj.Find(starsContainerString);
+		if (starsContainer != null)
 		{
 			for (int i = 1; i <= 5; i++)
 			{
 				string text = "Star0" + i.ToString();
-				GameObject gameObject = transform.Find(text).gameObject;
+				GameObject star = starsContainer.Find(text).gameObject;
 				if (numstars == 0 || i > numstars)
 				{
-					gameObject.SetActiveRecursively(false);
+					star.SetActiveRecursively(false);
 				}
 				if (hidebackground)
 				{
 					text = "StarOFF0" + i.ToString();
-					gameObject = transform.Find(text).gameObject;
+					star = starsContainer.Find(text).gameObject;
 					if (numstars == 0 || i > numstars)
 					{
-						gameObject.SetActiveRecursively(false);
+						star.SetActiveRecursively(false);
 					}
 				}
 			}
@@ -966,29 +966,29 @@ public class StatisticsScreen : MonoBehaviour
 
 	private GameObject CreateMetaScoreObject(string strName, int _value, NumberFactory.CharacterSet charSet, float scale, NumberFactory.NumberFormat format)
 	{
-		Transform transform = this.m_ElementsObj.Find(strName);
-		GameObject gameObject = this.CreateNumberObject(_value, transform.transform.position, charSet, scale, format);
-		gameObject.name = strName;
-		gameObject.transform.parent = transform.transform;
-		return gameObject;
+		Transform placeholder = this.m_ElementsObj.Find(strName);
+		GameObject scoreObject = this.CreateNumberObject(_value, placeholder.transform.position, charSet, scale, format);
+		scoreObject.name = strName;
+		scoreObject.transform.parent = placeholder.transform;
+		return scoreObject;
 	}
 
 	private GameObject CreateMetaScoreObject(string strName, long _value, NumberFactory.CharacterSet charSet, float scale, NumberFactory.NumberFormat format)
 	{
-		Transform transform = this.m_ElementsObj.Find(strName);
-		GameObject gameObject = this.CreateNumberObject(_value, transform.transform.position, charSet, scale, format);
-		gameObject.name = strName;
-		gameObject.transform.parent = transform.transform;
-		return gameObject;
+		Transform placeholder = this.m_ElementsObj.Find(strName);
+		GameObject scoreObject = this.CreateNumberObject(_value, placeholder.transform.position, charSet, scale, format);
+		scoreObject.name = strName;
+		scoreObject.transform.parent = placeholder.transform;
+		return scoreObject;
 	}
 
 	private GameObject CreateMetaScoreObject(string strName, string strValue, NumberFactory.CharacterSet charSet, float scale, NumberFactory.NumberFormat format)
 	{
-		Transform transform = this.m_ElementsObj.Find(strName);
-		GameObject gameObject = this.CreateStringObject(strValue, transform.transform.position, charSet, scale, format);
-		gameObject.name = strName;
-		gameObject.transform.parent = transform.transform;
-		return gameObject;
+		Transform placeholder = this.m_ElementsObj.Find(strName);
+		GameObject scoreObject = this.CreateStringObject(strValue, placeholder.transform.position, charSet, scale, format);
+		scoreObject.name = strName;
+		scoreObject.transform.parent = placeholder.transform;
+		return scoreObject;
 	}
 
 	private GameObject CreateNumberObject(int newScore, Vector3 pos, NumberFactory.CharacterSet charSet, float scale, NumberFactory.NumberFormat format)
@@ -997,9 +997,9 @@ public class StatisticsScreen : MonoBehaviour
 		format.layer = Layers.GameInterface;
 		format.characterSet = charSet;
 		format.animationClipName = "GUI_ScreenNumbers_IN01";
-		GameObject gameObject = Globals.game.numberFactory.CreateNumberObject(newScore, format);
-		gameObject.transform.position = pos;
-		return gameObject;
+		GameObject numberObject = Globals.game.numberFactory.CreateNumberObject(newScore, format);
+		numberObject.transform.position = pos;
+		return numberObject;
 	}
 
 	private GameObject CreateNumberObject(long newScore, Vector3 pos, NumberFactory.CharacterSet charSet, float scale, NumberFactory.NumberFormat format)
@@ -1008,9 +1008,9 @@ public class StatisticsScreen : MonoBehaviour
 		format.layer = Layers.GameInterface;
 		format.characterSet = charSet;
 		format.animationClipName = "GUI_ScreenNumbers_IN01";
-		GameObject gameObject = Globals.game.numberFactory.CreateNumberObject(newScore, format);
-		gameObject.transform.position = pos;
-		return gameObject;
+		GameObject numberObject = Globals.game.numberFactory.CreateNumberObject(newScore, format);
+		numberObject.transform.position = pos;
+		return numberObject;
 	}
 
 	private GameObject CreateStringObject(string str, Vector3 pos, NumberFactory.CharacterSet charSet, float scale, NumberFactory.NumberFormat format)
@@ -1020,9 +1020,9 @@ public class StatisticsScreen : MonoBehaviour
 		format.characterSet = charSet;
 		format.animationClipName = "GUI_ScreenNumbers_IN01";
 		format.showPlusCaracter = false;
-		GameObject gameObject = Globals.game.numberFactory.CreateStringObject(str, format);
-		gameObject.transform.position = pos;
-		return gameObject;
+		GameObject stringObject = Globals.game.numberFactory.CreateStringObject(str, format);
+		stringObject.transform.position = pos;
+		return stringObject;
 	}
 
 	public bool DoIHaveToSearchFriends()
