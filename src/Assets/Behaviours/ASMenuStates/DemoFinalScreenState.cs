@@ -65,18 +65,18 @@ namespace Behaviours.ASMenuStates
 
 		void SelectOption(option opt, bool swSelect)
 		{
-			GameObject opt2 = m_currentScreenAssets.transform.Find(optionName[(int)opt]).gameObject;
-			MenuText txt2 = opt2.GetComponent<MenuText>();
+			GameObject optObject = m_currentScreenAssets.transform.Find(optionName[(int)opt]).gameObject;
+			MenuText optText = optObject.GetComponent<MenuText>();
 			
-			txt2.SetDefault();
+			optText.SetDefault();
 		}
 
 		void AssignTexturesToTexts(option opt, ASMenu entity)
 		{
-			GameObject opt2 = m_currentScreenAssets.transform.Find(optionName[(int)opt]).gameObject;
-			MenuText txt2 = opt2.GetComponent<MenuText>();
+			GameObject optObject = m_currentScreenAssets.transform.Find(optionName[(int)opt]).gameObject;
+			MenuText optText = optObject.GetComponent<MenuText>();
 
-			entity.AssignTextMaterials(txt2);
+			entity.AssignTextMaterials(optText);
 		}
 		
 		#region Callbacks

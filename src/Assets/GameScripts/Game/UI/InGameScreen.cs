@@ -431,10 +431,10 @@ public class InGameScreen : MonoBehaviour
 			SetGameInterfaceLayerInChilds(m_helpControlsObj);
 			
 			GameObject background_src    = m_helpControlsObj.transform.Find("Background").gameObject;
-			GameObject miniman_src = background_src.transform.Find("Menu_AlienSpidy").gameObject;
-			GameObject.Destroy(miniman_src);
-			miniman_src    = background_src.transform.Find("Menu_AlienSpidy_Logo").gameObject;
-			GameObject.Destroy(miniman_src);
+			GameObject menuSpidy_src = background_src.transform.Find("Menu_AlienSpidy").gameObject;
+			GameObject.Destroy(menuSpidy_src);
+			menuSpidy_src    = background_src.transform.Find("Menu_AlienSpidy_Logo").gameObject;
+			GameObject.Destroy(menuSpidy_src);
 		}
 		
 		m_SrcHelpControls.transform.parent.gameObject.active = false;
@@ -455,10 +455,10 @@ public class InGameScreen : MonoBehaviour
 			SetGameInterfaceLayerInChilds(m_helpHowToPlayObj);
 
 			GameObject background_src    = m_helpHowToPlayObj.transform.Find("Background").gameObject;
-			GameObject miniman_src = background_src.transform.Find("Menu_AlienSpidy").gameObject;
-			GameObject.Destroy(miniman_src);
-			miniman_src    = background_src.transform.Find("Menu_AlienSpidy_Logo").gameObject;
-			GameObject.Destroy(miniman_src);
+			GameObject menuSpidy_src = background_src.transform.Find("Menu_AlienSpidy").gameObject;
+			GameObject.Destroy(menuSpidy_src);
+			menuSpidy_src    = background_src.transform.Find("Menu_AlienSpidy_Logo").gameObject;
+			GameObject.Destroy(menuSpidy_src);
 		}
 	}
 }

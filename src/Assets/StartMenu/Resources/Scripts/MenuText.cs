@@ -167,12 +167,12 @@ public class MenuText : MonoBehaviour {
         string newWord = string.Empty;
         
         int size = source.Length;
-        int temp = val < 0 ? size - 2 : size - 1;
+        int lastDigit = val < 0 ? size - 2 : size - 1;
         int n = 0;
         for (int i = size - 1; i >= 0; i--, n++)
         {
             newWord = source[i] + newWord;
-            if (n > 0 && n < temp && (n + 1) % 3 == 0)
+            if (n > 0 && n < lastDigit && (n + 1) % 3 == 0)
                 newWord = m_decimalSpot + newWord;
         }
         return newWord;
