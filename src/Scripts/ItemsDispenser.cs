@@ -112,14 +112,14 @@ public class ItemsDispenser : MonoBehaviour
 	
 	private ItemCollectable GenerateCollectableItem()
 	{
-		SpawnPoint sw = Globals.game.spawnPointManager.GetCurrent();
+		SpawnPoint spawnPoint = Globals.game.spawnPointManager.GetCurrent();
 		
 		ItemCollectable item = (ItemCollectable) Instantiate(itemsType, m_origin.transform.position, m_origin.transform.rotation);
 		item.dinamicItem = true;
 		item.catchDelayTime = itemsCatchDelayTime;
 		item.respawnWhenSpidyDie = false;
 		
-		sw.OnItemCollectableGenerated(item);
+		spawnPoint.OnItemCollectableGenerated(item);
 
 		return item;  
 	}
