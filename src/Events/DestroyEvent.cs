@@ -32,20 +32,20 @@ public class DestroyEvent : MonoBehaviour
     void OnInstantKillEvent(string eventName, MessageArgs args)
     {
         bool sw = false;
-        GameObject goBlt2 = null;
+        GameObject goEffect = null;
 
         if(destroyEffect != null && Globals.game.IsVisibleByCamera(this.transform.position))
         {
-            goBlt2 = Instantiate(destroyEffect, this.transform.position, this.transform.rotation) as GameObject;
+            goEffect = Instantiate(destroyEffect, this.transform.position, this.transform.rotation) as GameObject;
 
-            goBlt2.transform.parent = Globals.game.instancesTransform;
+            goEffect.transform.parent = Globals.game.instancesTransform;
             sw = true;
         }
         
-        if (sw && goBlt2.audio != null && destroySFX != null)
+        if (sw && goEffect.audio != null && destroySFX != null)
         {
-            goBlt2.audio.clip = destroySFX;
-            goBlt2.audio.Play();
+            goEffect.audio.clip = destroySFX;
+            goEffect.audio.Play();
         }
 
         Destroy(this.gameObject);
