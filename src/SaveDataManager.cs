@@ -947,7 +947,7 @@ public class SaveDataManager : MonoBehaviour
 			vData.SetCampStarsNumber( ToUInt16( values[count] ) ); count++;
 			vData.SetCampAverageStars( ToUInt16( values[count] ) ); count++;
 			vData.SetCampStarsToUnlock( ToUInt16( values[count] ) ); count++;
-			vData.SetCampPlayedLevels( (ushort) ToUInt16( values[count] ) ); count++;
+			vData.SetCampPlayedLevels( ToUInt16( values[count] ) ); count++;
 
 
 			DataManager.ENVIRONMENT env = DataManager.ENVIRONMENT.FOREST;
@@ -957,21 +957,21 @@ public class SaveDataManager : MonoBehaviour
 			vData.SetStarsNumber(env, (int) ToUInt16( values[count] )); count++;
 			vData.SetAverageStars(env, ToUInt16( values[count] )); count++;
 			vData.SetEnvUnlocked(env, ToBoolean( values[count] )); count++;
-			vData.SetPlayedLevels(env, (ushort) ToUInt16( values[count] )); count++;
+			vData.SetPlayedLevels(env, ToUInt16( values[count] )); count++;
 			
 			env = DataManager.ENVIRONMENT.POND;
 			vData.SetHighScore (env, ToUInt32( values[count] )); count++;
 			vData.SetStarsNumber(env, (int) ToUInt16( values[count] )); count++;
 			vData.SetAverageStars(env, ToUInt16( values[count] )); count++;
 			vData.SetEnvUnlocked(env, ToBoolean( values[count] )); count++;
-			vData.SetPlayedLevels(env, (ushort) ToUInt16( values[count] )); count++;
+			vData.SetPlayedLevels(env, ToUInt16( values[count] )); count++;
 				
 			env = DataManager.ENVIRONMENT.CAVES;
 			vData.SetHighScore (env, ToUInt32( values[count] )); count++;
 			vData.SetStarsNumber(env, (int) ToUInt16( values[count] )); count++;
 			vData.SetAverageStars(env, ToUInt16( values[count] )); count++;
 			vData.SetEnvUnlocked(env, ToBoolean( values[count] )); count++;
-			vData.SetPlayedLevels(env, (ushort) ToUInt16( values[count] )); count++;
+			vData.SetPlayedLevels(env, ToUInt16( values[count] )); count++;
 
 			for(int rl=0;rl<75;rl++)
 			{
@@ -984,7 +984,7 @@ public class SaveDataManager : MonoBehaviour
 			for(int rl=0;rl<75;rl++)
 			{
 				dataMgr.SetGlobalHighScore( rl, ToUInt32( values[count] ) ); count++;
-				dataMgr.SetGlobalLevelTimesPlayed( rl, (ushort) ToUInt16( values[count] ) ); count++;
+				dataMgr.SetGlobalLevelTimesPlayed( rl, ToUInt16( values[count] ) ); count++;
 			}
 
 			vData. SetDataInitializedSw(true);
@@ -1220,10 +1220,10 @@ public class SaveDataManager : MonoBehaviour
 		objDataMgr.gameObject.name = "DataManager_OLD";
 		objDataMgr.gameObject.SetActiveRecursively(false);
 
-		GameObject objToDelete = GameObject.Find("OBJ_TO_DELETE") as GameObject;
+		GameObject objToDelete = GameObject.Find("OBJ_TO_DELETE");
 		if( objToDelete == null )
 		{
-			objToDelete = new GameObject("OBJ_TO_DELETE") as GameObject;
+			objToDelete = new GameObject("OBJ_TO_DELETE");
 			GameObject.DontDestroyOnLoad(objToDelete);
 		}
 

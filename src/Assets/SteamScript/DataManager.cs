@@ -1364,13 +1364,13 @@ public class DataManager : MonoBehaviour
 		switch(amb)
 		{
 			case ENVIRONMENT.FOREST:
-				id = (int)idEnvLevel;
+				id = idEnvLevel;
 				break;
 			case ENVIRONMENT.POND:
-				id = MAX_FOREST_LEVELS + (int)idEnvLevel;
+				id = MAX_FOREST_LEVELS + idEnvLevel;
 				break;
 			case ENVIRONMENT.CAVES:
-				id = (MAX_FOREST_LEVELS+MAX_POND_LEVELS) + (int)idEnvLevel;
+				id = (MAX_FOREST_LEVELS+MAX_POND_LEVELS) + idEnvLevel;
 				break;		
 		}	
 		if( id>=MAX_LEVELS) id=-1;

@@ -253,7 +253,7 @@ public class Game : MonoBehaviour
 							dManager.LoadLevel(1);
 						}
 					} else if (dManager.gameState == DataManager.GameState.PressDemo) {
-						DataManager.ENVIRONMENT nextEnvironment = (DataManager.ENVIRONMENT)dManager.GetCurrentEnv() + 1;
+						DataManager.ENVIRONMENT nextEnvironment = dManager.GetCurrentEnv() + 1;
 						if (nextEnvironment == DataManager.ENVIRONMENT.NONEMAX) {
 							dManager.LoadLevel(1);
 						} else {
@@ -293,7 +293,7 @@ public class Game : MonoBehaviour
 						
 						dManager.LoadLevel(1);
 					} else {
-						DataManager.ENVIRONMENT prevEnvironment = (DataManager.ENVIRONMENT)dManager.GetCurrentEnv() - 1;
+						DataManager.ENVIRONMENT prevEnvironment = dManager.GetCurrentEnv() - 1;
 					
 						if (prevEnvironment == DataManager.ENVIRONMENT.NONEMAX) {
 							dManager.LoadLevel(1);
@@ -447,10 +447,10 @@ public class Game : MonoBehaviour
 
 	public void InitStatisticsScreenLinks() 
 	{
-		statisticsScreen = ((GameObject)GameObject.Find("StatisticsScreen")).GetComponent<StatisticsScreen>();
-		statisticsScreenFinal = ((GameObject)GameObject.Find("StatisticsScreenFinal")).GetComponent<StatisticsScreen>();
-		statisticsScreenTraining = ((GameObject)GameObject.Find("StatisticsScreenTraining")).GetComponent<StatisticsScreen>();
-		statisticsScreenTraining5 = ((GameObject)GameObject.Find("StatisticsScreenTraining5")).GetComponent<StatisticsScreen>();
+		statisticsScreen = GameObject.Find("StatisticsScreen").GetComponent<StatisticsScreen>();
+		statisticsScreenFinal = GameObject.Find("StatisticsScreenFinal").GetComponent<StatisticsScreen>();
+		statisticsScreenTraining = GameObject.Find("StatisticsScreenTraining").GetComponent<StatisticsScreen>();
+		statisticsScreenTraining5 = GameObject.Find("StatisticsScreenTraining5").GetComponent<StatisticsScreen>();
 		
 		if (dManager != null) {
 			if (dManager.GetCurrentRawLevel() < 4) {
@@ -475,9 +475,9 @@ public class Game : MonoBehaviour
 	
 	public void InitChallengeScreenLinks() 
 	{
-		challengeScreen = ((GameObject)GameObject.Find("ChallengeScreen")).GetComponent<ChallengeScreen>();
-		challengeScreenTraining = ((GameObject)GameObject.Find("ChallengeScreenTraining")).GetComponent<ChallengeScreen>();
-		challengeScreenFinalLevel = ((GameObject)GameObject.Find("ChallengeScreenFinalLevel")).GetComponent<ChallengeScreen>();
+		challengeScreen = GameObject.Find("ChallengeScreen").GetComponent<ChallengeScreen>();
+		challengeScreenTraining = GameObject.Find("ChallengeScreenTraining").GetComponent<ChallengeScreen>();
+		challengeScreenFinalLevel = GameObject.Find("ChallengeScreenFinalLevel").GetComponent<ChallengeScreen>();
 		
 		if (dManager != null) {
 			if (dManager.GetCurrentRawLevel() < 5) {
