@@ -587,7 +587,7 @@ public class SaveDataManager : MonoBehaviour
 			
 			if( dataMgr.GetCurrentEnv()==DataManager.ENVIRONMENT.NONEMAX )
 			{
-				loadSaveParams.subtitleName =  Language.Get("MENU_ENV_AMBIENTNAME" + (int)(0)) ;
+				loadSaveParams.subtitleName =  Language.Get("MENU_ENV_AMBIENTNAME" + (int)(DataManager.ENVIRONMENT.FOREST)) ;
 			}
 			else
 			{
@@ -672,14 +672,14 @@ public class SaveDataManager : MonoBehaviour
 			Write( vData.IsEnvUnlocked(env) );	
 			Write( vData.GetPlayedLevels(env) );
 			
-			for(int rl=0;rl<75;rl++)
+			for(int rl=0;rl<DataManager.MAX_LEVELS;rl++)
 			{
 				Write( vData.GetHighScore(rl) );
 				Write( vData.GetStarsNumber(rl) );
 				Write( vData.GetIsAllHighValueItemsCollected(rl)  );
 			}
 
-			for(int rl=0;rl<75;rl++)
+			for(int rl=0;rl<DataManager.MAX_LEVELS;rl++)
 			{
 				Write( dataMgr.GetGlobalHighScore(rl) );
 				Write( dataMgr.GetGlobalLevelTimesPlayed(rl));
@@ -973,7 +973,7 @@ public class SaveDataManager : MonoBehaviour
 			vData.SetEnvUnlocked(env, ToBoolean( values[count] )); count++;
 			vData.SetPlayedLevels(env, ToUInt16( values[count] )); count++;
 
-			for(int rl=0;rl<75;rl++)
+			for(int rl=0;rl<DataManager.MAX_LEVELS;rl++)
 			{
 				vData.SetHighScore (rl, ToUInt32( values[count] )); count++;
 				vData.SetStarsNumber(rl, (int) ToUInt16( values[count] )); count++;
@@ -981,7 +981,7 @@ public class SaveDataManager : MonoBehaviour
 				vData.SetIsAllHighValueItemsCollected(rl, ToBoolean( values[count] )  ); count++;
 			}
 
-			for(int rl=0;rl<75;rl++)
+			for(int rl=0;rl<DataManager.MAX_LEVELS;rl++)
 			{
 				dataMgr.SetGlobalHighScore( rl, ToUInt32( values[count] ) ); count++;
 				dataMgr.SetGlobalLevelTimesPlayed( rl, ToUInt16( values[count] ) ); count++;

@@ -250,12 +250,12 @@ public class Game : MonoBehaviour
 								break;
 							}
 						} else {
-							dManager.LoadLevel(1);
+							dManager.LoadLevel((int)DataManager.MAP.MENU_MAINMENU);
 						}
 					} else if (dManager.gameState == DataManager.GameState.PressDemo) {
 						DataManager.ENVIRONMENT nextEnvironment = dManager.GetCurrentEnv() + 1;
 						if (nextEnvironment == DataManager.ENVIRONMENT.NONEMAX) {
-							dManager.LoadLevel(1);
+							dManager.LoadLevel((int)DataManager.MAP.MENU_MAINMENU);
 						} else {
 							int nextL = 0;
 							if (!dManager.IsMapAvailable(nextL, true))
@@ -269,7 +269,7 @@ public class Game : MonoBehaviour
 					}
 				}
 			} else {
-				dManager.LoadLevel(1);
+				dManager.LoadLevel((int)DataManager.MAP.MENU_MAINMENU);
 			}
 			
 		}
@@ -291,12 +291,12 @@ public class Game : MonoBehaviour
 						dManager.gameState == DataManager.GameState.Dlc2 ||
 						dManager.gameState == DataManager.GameState.DlcAll) {
 						
-						dManager.LoadLevel(1);
+						dManager.LoadLevel((int)DataManager.MAP.MENU_MAINMENU);
 					} else {
 						DataManager.ENVIRONMENT prevEnvironment = dManager.GetCurrentEnv() - 1;
 					
 						if (prevEnvironment == DataManager.ENVIRONMENT.NONEMAX) {
-							dManager.LoadLevel(1);
+							dManager.LoadLevel((int)DataManager.MAP.MENU_MAINMENU);
 						} else {
 							prevLevelIndex = dManager.GetPrevLevelIndex(prevEnvironment, 0, true);
 							dManager.LoadLevel(prevEnvironment, prevLevelIndex );
@@ -304,7 +304,7 @@ public class Game : MonoBehaviour
 					}
 				}
 			} else {
-				dManager.LoadLevel(1);
+				dManager.LoadLevel((int)DataManager.MAP.MENU_MAINMENU);
 			}
 		}
 	}
@@ -433,7 +433,7 @@ public class Game : MonoBehaviour
 	public void ExitToMenu()
 	{
 		if (dManager != null) {
-			dManager.LoadLevel(1);	
+			dManager.LoadLevel((int)DataManager.MAP.MENU_MAINMENU);	
 		} else {
 			Application.LoadLevel(1);
 		}
