@@ -691,7 +691,7 @@ public class SaveDataManager : MonoBehaviour
 
 			string strVal = strWrt.ToString();
 			// Total size: num elements (4) + '_' + size (8) + '_' + data
-			int numElements = strVal.Length + 5 + 9;
+			int totalSize = strVal.Length + 5 + 9;
 			
 			string[] tokens = strVal.Split(separatorChar);
 
@@ -704,7 +704,7 @@ public class SaveDataManager : MonoBehaviour
 			savedData += separatorChar;
 
 			// Add correct size text.
-			savedData += AddZeros(System.Convert.ToString(numElements, 16), 8);
+			savedData += AddZeros(System.Convert.ToString(totalSize, 16), 8);
 			savedData += separatorChar;
 			
 			savedData += strVal;

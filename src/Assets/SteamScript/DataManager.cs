@@ -1253,9 +1253,9 @@ public class DataManager : MonoBehaviour
 		return variableData.GetDebugDataInfo();
 	}
 
-	public void SetDebugDataInfo(bool swJetPack)
+	public void SetDebugDataInfo(bool swInfo)
 	{
-		variableData.SetDebugDataInfo(swJetPack);
+		variableData.SetDebugDataInfo(swInfo);
 	}	
 	
 	SystemLanguage GetSystemLanguage() 
