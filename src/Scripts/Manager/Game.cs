@@ -250,12 +250,12 @@ public class Game : MonoBehaviour
 								break;
 							}
 						} else {
-							dManager.LoadLevel(1);
+							dManager.LoadLevel((int)DataManager.MAP.MENU_MAINMENU);
 						}
 					} else if (dManager.gameState == DataManager.GameState.PressDemo) {
-						DataManager.ENVIRONMENT nextEnvironment = (DataManager.ENVIRONMENT)dManager.GetCurrentEnv() + 1;
+						DataManager.ENVIRONMENT nextEnvironment = dManager.GetCurrentEnv() + 1;
 						if (nextEnvironment == DataManager.ENVIRONMENT.NONEMAX) {
-							dManager.LoadLevel(1);
+							dManager.LoadLevel((int)DataManager.MAP.MENU_MAINMENU);
 						} else {
 							int nextL = 0;
 							if (!dManager.IsMapAvailable(nextL, true))
@@ -269,7 +269,7 @@ public class Game : MonoBehaviour
 					}
 				}
 			} else {
-				dManager.LoadLevel(1);
+				dManager.LoadLevel((int)DataManager.MAP.MENU_MAINMENU);
 			}
 			
 		}
@@ -291,12 +291,12 @@ public class Game : MonoBehaviour
 						dManager.gameState == DataManager.GameState.Dlc2 ||
 						dManager.gameState == DataManager.GameState.DlcAll) {
 						
-						dManager.LoadLevel(1);
+						dManager.LoadLevel((int)DataManager.MAP.MENU_MAINMENU);
 					} else {
-						DataManager.ENVIRONMENT prevEnvironment = (DataManager.ENVIRONMENT)dManager.GetCurrentEnv() - 1;
+						DataManager.ENVIRONMENT prevEnvironment = dManager.GetCurrentEnv() - 1;
 					
 						if (prevEnvironment == DataManager.ENVIRONMENT.NONEMAX) {
-							dManager.LoadLevel(1);
+							dManager.LoadLevel((int)DataManager.MAP.MENU_MAINMENU);
 						} else {
 							prevLevelIndex = dManager.GetPrevLevelIndex(prevEnvironment, 0, true);
 							dManager.LoadLevel(prevEnvironment, prevLevelIndex );
@@ -304,7 +304,7 @@ public class Game : MonoBehaviour
 					}
 				}
 			} else {
-				dManager.LoadLevel(1);
+				dManager.LoadLevel((int)DataManager.MAP.MENU_MAINMENU);
 			}
 		}
 	}
@@ -433,7 +433,7 @@ public class Game : MonoBehaviour
 	public void ExitToMenu()
 	{
 		if (dManager != null) {
-			dManager.LoadLevel(1);	
+			dManager.LoadLevel((int)DataManager.MAP.MENU_MAINMENU);	
 		} else {
 			Application.LoadLevel(1);
 		}
@@ -447,10 +447,10 @@ public class Game : MonoBehaviour
 
 	public void InitStatisticsScreenLinks() 
 	{
-		statisticsScreen = ((GameObject)GameObject.Find("StatisticsScreen")).GetComponent<StatisticsScreen>();
-		statisticsScreenFinal = ((GameObject)GameObject.Find("StatisticsScreenFinal")).GetComponent<StatisticsScreen>();
-		statisticsScreenTraining = ((GameObject)GameObject.Find("StatisticsScreenTraining")).GetComponent<StatisticsScreen>();
-		statisticsScreenTraining5 = ((GameObject)GameObject.Find("StatisticsScreenTraining5")).GetComponent<StatisticsScreen>();
+		statisticsScreen = GameObject.Find("StatisticsScreen").GetComponent<StatisticsScreen>();
+		statisticsScreenFinal = GameObject.Find("StatisticsScreenFinal").GetComponent<StatisticsScreen>();
+		statisticsScreenTraining = GameObject.Find("StatisticsScreenTraining").GetComponent<StatisticsScreen>();
+		statisticsScreenTraining5 = GameObject.Find("StatisticsScreenTraining5").GetComponent<StatisticsScreen>();
 		
 		if (dManager != null) {
 			if (dManager.GetCurrentRawLevel() < 4) {
@@ -475,9 +475,9 @@ public class Game : MonoBehaviour
 	
 	public void InitChallengeScreenLinks() 
 	{
-		challengeScreen = ((GameObject)GameObject.Find("ChallengeScreen")).GetComponent<ChallengeScreen>();
-		challengeScreenTraining = ((GameObject)GameObject.Find("ChallengeScreenTraining")).GetComponent<ChallengeScreen>();
-		challengeScreenFinalLevel = ((GameObject)GameObject.Find("ChallengeScreenFinalLevel")).GetComponent<ChallengeScreen>();
+		challengeScreen = GameObject.Find("ChallengeScreen").GetComponent<ChallengeScreen>();
+		challengeScreenTraining = GameObject.Find("ChallengeScreenTraining").GetComponent<ChallengeScreen>();
+		challengeScreenFinalLevel = GameObject.Find("ChallengeScreenFinalLevel").GetComponent<ChallengeScreen>();
 		
 		if (dManager != null) {
 			if (dManager.GetCurrentRawLevel() < 5) {

@@ -587,7 +587,7 @@ public class SaveDataManager : MonoBehaviour
 			
 			if( dataMgr.GetCurrentEnv()==DataManager.ENVIRONMENT.NONEMAX )
 			{
-				loadSaveParams.subtitleName =  Language.Get("MENU_ENV_AMBIENTNAME" + (int)(0)) ;
+				loadSaveParams.subtitleName =  Language.Get("MENU_ENV_AMBIENTNAME" + (int)(DataManager.ENVIRONMENT.FOREST)) ;
 			}
 			else
 			{
@@ -672,14 +672,14 @@ public class SaveDataManager : MonoBehaviour
 			Write( vData.IsEnvUnlocked(env) );	
 			Write( vData.GetPlayedLevels(env) );
 			
-			for(int rl=0;rl<75;rl++)
+			for(int rl=0;rl<DataManager.MAX_LEVELS;rl++)
 			{
 				Write( vData.GetHighScore(rl) );
 				Write( vData.GetStarsNumber(rl) );
 				Write( vData.GetIsAllHighValueItemsCollected(rl)  );
 			}
 
-			for(int rl=0;rl<75;rl++)
+			for(int rl=0;rl<DataManager.MAX_LEVELS;rl++)
 			{
 				Write( dataMgr.GetGlobalHighScore(rl) );
 				Write( dataMgr.GetGlobalLevelTimesPlayed(rl));
@@ -691,7 +691,7 @@ public class SaveDataManager : MonoBehaviour
 
 			string strVal = strWrt.ToString();
 			// Total size: num elements (4) + '_' + size (8) + '_' + data
-			int numElements = strVal.Length + 5 + 9;
+			int totalSize = strVal.Length + 5 + 9;
 			
 			string[] tokens = strVal.Split(separatorChar);
 
@@ -704,7 +704,7 @@ public class SaveDataManager : MonoBehaviour
 			savedData += separatorChar;
 
 			// Add correct size text.
-			savedData += AddZeros(System.Convert.ToString(numElements, 16), 8);
+			savedData += AddZeros(System.Convert.ToString(totalSize, 16), 8);
 			savedData += separatorChar;
 			
 			savedData += strVal;
@@ -947,7 +947,7 @@ public class SaveDataManager : MonoBehaviour
 			vData.SetCampStarsNumber( ToUInt16( values[count] ) ); count++;
 			vData.SetCampAverageStars( ToUInt16( values[count] ) ); count++;
 			vData.SetCampStarsToUnlock( ToUInt16( values[count] ) ); count++;
-			vData.SetCampPlayedLevels( (ushort) ToUInt16( values[count] ) ); count++;
+			vData.SetCampPlayedLevels( ToUInt16( values[count] ) ); count++;
 
 
 			DataManager.ENVIRONMENT env = DataManager.ENVIRONMENT.FOREST;
@@ -957,23 +957,23 @@ public class SaveDataManager : MonoBehaviour
 			vData.SetStarsNumber(env, (int) ToUInt16( values[count] )); count++;
 			vData.SetAverageStars(env, ToUInt16( values[count] )); count++;
 			vData.SetEnvUnlocked(env, ToBoolean( values[count] )); count++;
-			vData.SetPlayedLevels(env, (ushort) ToUInt16( values[count] )); count++;
+			vData.SetPlayedLevels(env, ToUInt16( values[count] )); count++;
 			
 			env = DataManager.ENVIRONMENT.POND;
 			vData.SetHighScore (env, ToUInt32( values[count] )); count++;
 			vData.SetStarsNumber(env, (int) ToUInt16( values[count] )); count++;
 			vData.SetAverageStars(env, ToUInt16( values[count] )); count++;
 			vData.SetEnvUnlocked(env, ToBoolean( values[count] )); count++;
-			vData.SetPlayedLevels(env, (ushort) ToUInt16( values[count] )); count++;
+			vData.SetPlayedLevels(env, ToUInt16( values[count] )); count++;
 				
 			env = DataManager.ENVIRONMENT.CAVES;
 			vData.SetHighScore (env, ToUInt32( values[count] )); count++;
 			vData.SetStarsNumber(env, (int) ToUInt16( values[count] )); count++;
 			vData.SetAverageStars(env, ToUInt16( values[count] )); count++;
 			vData.SetEnvUnlocked(env, ToBoolean( values[count] )); count++;
-			vData.SetPlayedLevels(env, (ushort) ToUInt16( values[count] )); count++;
+			vData.SetPlayedLevels(env, ToUInt16( values[count] )); count++;
 
-			for(int rl=0;rl<75;rl++)
+			for(int rl=0;rl<DataManager.MAX_LEVELS;rl++)
 			{
 				vData.SetHighScore (rl, ToUInt32( values[count] )); count++;
 				vData.SetStarsNumber(rl, (int) ToUInt16( values[count] )); count++;
@@ -981,10 +981,10 @@ public class SaveDataManager : MonoBehaviour
 				vData.SetIsAllHighValueItemsCollected(rl, ToBoolean( values[count] )  ); count++;
 			}
 
-			for(int rl=0;rl<75;rl++)
+			for(int rl=0;rl<DataManager.MAX_LEVELS;rl++)
 			{
 				dataMgr.SetGlobalHighScore( rl, ToUInt32( values[count] ) ); count++;
-				dataMgr.SetGlobalLevelTimesPlayed( rl, (ushort) ToUInt16( values[count] ) ); count++;
+				dataMgr.SetGlobalLevelTimesPlayed( rl, ToUInt16( values[count] ) ); count++;
 			}
 
 			vData. SetDataInitializedSw(true);
@@ -1220,10 +1220,10 @@ public class SaveDataManager : MonoBehaviour
 		objDataMgr.gameObject.name = "DataManager_OLD";
 		objDataMgr.gameObject.SetActiveRecursively(false);
 
-		GameObject objToDelete = GameObject.Find("OBJ_TO_DELETE") as GameObject;
+		GameObject objToDelete = GameObject.Find("OBJ_TO_DELETE");
 		if( objToDelete == null )
 		{
-			objToDelete = new GameObject("OBJ_TO_DELETE") as GameObject;
+			objToDelete = new GameObject("OBJ_TO_DELETE");
 			GameObject.DontDestroyOnLoad(objToDelete);
 		}
 
